@@ -1,0 +1,9 @@
+public enum AGCellType
+{
+	STRAIGHT,
+	BALCONY,
+	DECLINE,
+	OFFICE_START,
+	OFFICE_INNER,
+	OFFICE_END
+}

@@ -1,0 +1,5 @@
+public enum AVMsgBoxType
+{
+	YES_NO,
+	OK
+}

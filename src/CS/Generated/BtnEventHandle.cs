@@ -1,0 +1,3 @@
+using System;
+
+public delegate void BtnEventHandle(object sender, EventArgs e);

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void EventObjectSelected (Transform trans, int index);

@@ -1,0 +1,12 @@
+public enum GameState
+{
+	MainMenu,
+	MenuStatistics,
+	MenuOptions,
+	MenuStore,
+	MenuCharacterSelect,
+	MenuMoreCoins,
+	Playing,
+	Pause,
+	Death
+}

@@ -1,0 +1,13 @@
+public enum PlayerState
+{
+	Dead,
+	Running,
+	Flying,
+	Halfpipe,
+	OnHill,
+	MegaRamp,
+	DeathRocket,
+	BoostHelicopter,
+	BoostHelicopterStart,
+	Grinding
+}

@@ -1,0 +1,13 @@
+public enum PowerUpType
+{
+	CoinMultiplier,
+	Magnet,
+	ScoreMultiplier,
+	DailyTaskLetter,
+	Random,
+	MonthlyCollectable,
+	MysteryBox,
+	DoubleJump,
+	Helmet,
+	ChristmasPresent
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void TouchEndedEventHandler(object sender, Touch t);

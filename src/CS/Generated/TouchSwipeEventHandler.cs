@@ -1,0 +1,1 @@
+public delegate void TouchSwipeEventHandler(object sender, Swipe.SwipeDirection s);

@@ -1,0 +1,9 @@
+public interface WeightedInterface
+{
+	float Chance
+	{
+		get;
+		set;
+	}
+
+}

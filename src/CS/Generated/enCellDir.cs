@@ -1,0 +1,10 @@
+public enum enCellDir
+{
+	North,
+	East,
+	West,
+	South,
+	NorthSouth,
+	EastWest,
+	None
+}

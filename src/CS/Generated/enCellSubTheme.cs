@@ -1,0 +1,7 @@
+public enum enCellSubTheme
+{
+	Default,
+	City,
+	Park,
+	Tutorial
+}

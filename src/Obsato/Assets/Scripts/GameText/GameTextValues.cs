@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class GameTextValues : MonoBehaviour 
+{
+	void Start()
+	{
+	}
+
+	void Update()
+	{
+	}
+}

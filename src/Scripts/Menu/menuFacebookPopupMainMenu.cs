@@ -1,0 +1,88 @@
+using System;
+using Magic;
+using UnityEngine;
+using System.Collections;
+
+
+public class MenuFacebookPopupMainMenu : IMenu
+{
+    public tk2dUIItem CloseButton;
+    public tk2dUIItem ConnectButton;
+    public GameObject Holder;
+
+    private Vector3 startScale = new Vector3(1f, 1f, 1f);
+
+    private bool isAnimating;
+
+    #region Unity/Override
+    // Use this for initialization
+    void Start ()
+    {
+        CloseButton.OnClick += BackButtonOnClick;
+        ConnectButton.OnClick += ConnectButtonOnClick;
+    }
+
+    public override void Show()
+    {  base.Show();
+
+        ResetForAnimation();
+
+        StartCoroutine(AnimatedShow());
+    }
+
+    #endregion
+    #region Animations
+    IEnumerator AnimatedShow()
+    {
+        isAnimating = true;
+        ResetForAnimation();
+
+        TweenScale scaleTween = TweenScale.Begin(Holder, 0.3f, startScale);
+        scaleTween.method = UITweener.Method.EaseInOut;
+
+        yield return new WaitForSeconds(0.3f);
+
+        isAnimating = false;
+    }
+    void ResetForAnimation()
+    {
+        Holder.transform.localScale = Vector3.zero;
+    }
+
+    public IEnumerator AnimatedHide(Action finishAction)
+    {
+        isAnimating = true;
+
+        TweenScale scaleTween = TweenScale.Begin(Holder, 0.3f, Vector3.zero);
+        scaleTween.method = UITweener.Method.EaseInOut;
+
+        yield return new WaitForSeconds(0.3f);
+
+        isAnimating = false;
+
+        finishAction.Invoke();
+    }
+    #endregion
+
+
+    void ConnectButtonOnClick()
+    {
+        GoogleAnalytics.Instance.LogEvent("Facebook", "Login", "Facebook Popup From Main Menu", 1);
+    }
+
+    void BackButtonOnClick()
+    {
+        if (!isAnimating && IsPanelShowing())
+        {
+            StartCoroutine(AnimatedHide(() =>
+            {
+                NMenuManager.Manager.PopMenu();
+            }));
+        }
+    }
+
+    public override void OnBackButtonPressed()
+    {
+        BackButtonOnClick();
+    }
+}

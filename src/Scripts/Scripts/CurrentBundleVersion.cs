@@ -1,0 +1,7 @@
+using System.Xml.XPath;
+using UnityEngine;
+
+public static class CurrentBundleVersion 
+{
+	public static readonly string version = "1.0.0";
+}

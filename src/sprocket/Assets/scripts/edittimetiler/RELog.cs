@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RELog
+{
+	public LogType LType;
+	public string Message;
+}
