@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+
+namespace Host {
+    // One run of the game: the scene list, the player loop at 60 frames a second of game time, and the player's commands.
+    public class Session {
+        static readonly Vector2 ScreenCentre = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+        public bool Ended { get; private set; }
+
+        public Session() {
+            Scenes.Register();
+        }
+
+        public void Start(string scene) {
+            PlayerLoop.Reset();
+            if (!PlayerLoop.Scenes.ContainsKey(scene))
+                throw new ArgumentException("Scene '" + scene + "' is not in this build; the scenes are: " + string.Join(", ", PlayerLoop.Scenes.Keys));
+            PlayerLoop.LoadLevelNow(scene);
+        }
+
+        public void Frames(int count) {
+            for (int i = 0; i < count && !Ended; i++) {
+                PlayerLoop.Frame();
+                if (PlayerLoop.QuitRequested) Quit();
+            }
+        }
+
+        public void Wait(float seconds) { Frames((int)Math.Round(seconds * 60f)); }
+
+        // Runs one command line; gives back what it prints.
+        public string Run(string line) {
+            string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return "";
+            string arg = words.Length > 1 ? words[1].Trim() : "";
+            switch (words[0]) {
+                case "wait": Wait(Number(arg)); break;
+                case "frames": Frames((int)Number(arg)); break;
+                case "key": Press(arg, 1, false); break;
+                case "hold": {
+                    string[] parts = arg.Split(' ');
+                    Press(parts[0], (int)Math.Round(Number(parts.Length > 1 ? parts[1] : "1") * 60f), false);
+                    break;
+                }
+                case "swipe": Swipe(arg); break;
+                case "tap": Tap(ScreenCentre); Frames(3); break;
+                case "doubletap": Tap(ScreenCentre); Frames(2); Tap(ScreenCentre); Frames(3); break;
+                case "tilt": Input.Tilt = new Vector3(Number(arg), 0f, 0f); Frames(1); break;
+                case "click": return Click(arg);
+                case "gui":
+                    GUI.PendingClicks.Add(arg);
+                    Frames(1);
+                    return GUI.LastFrame.Exists(t => t.Contains(arg)) ? "" : "no control '" + arg + "' on the screen\n";
+                case "type": GUI.PendingTyping = arg; Frames(1); break;
+                case "screen": return Screen();
+                case "quit": Quit(); break;
+                default:
+                    if (words[0].StartsWith("shift+")) { Press(words[0].Substring(6), 1, true); break; }
+                    return "unknown command '" + line.Trim() + "'\n";
+            }
+            return "";
+        }
+
+        static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
+
+        void Press(string name, int frames, bool shift) {
+            KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+            Input.Held.Add(key);
+            if (shift) Input.Held.Add(KeyCode.LeftShift);
+            Frames(Math.Max(frames, 1));
+            Input.Held.Remove(key);
+            Input.Held.Remove(KeyCode.LeftShift);
+        }
+
+        // A finger down at the centre, moved 200 pixels over six frames, then lifted.
+        void Swipe(string direction) {
+            Vector2 step;
+            switch (direction) {
+                case "left": step = new Vector2(-40f, 0f); break;
+                case "right": step = new Vector2(40f, 0f); break;
+                case "up": step = new Vector2(0f, 40f); break;
+                case "down": step = new Vector2(0f, -40f); break;
+                default: throw new ArgumentException("swipe left, right, up or down");
+            }
+            Vector2 at = ScreenCentre;
+            Input.TouchFrames.Enqueue(new[] { new Touch(0, at, Vector2.zero, TouchPhase.Began) });
+            for (int i = 0; i < 5; i++) {
+                at = new Vector2(at.x + step.x, at.y + step.y);
+                Input.TouchFrames.Enqueue(new[] { new Touch(0, at, step, i < 4 ? TouchPhase.Moved : TouchPhase.Ended) });
+            }
+            Frames(8);
+        }
+
+        static void Tap(Vector2 at) {
+            Input.TouchFrames.Enqueue(new[] { new Touch(0, at, Vector2.zero, TouchPhase.Began) });
+            Input.TouchFrames.Enqueue(new[] { new Touch(0, at, Vector2.zero, TouchPhase.Ended) });
+        }
+
+        // Taps the active object of that name: its mouse-down handlers run, then one frame.
+        string Click(string name) {
+            GameObject target = null;
+            foreach (GameObject go in PlayerLoop.Objects())
+                if (go.name == name && go.activeInHierarchy) { target = go; break; }
+            if (target == null) return "no active object '" + name + "'\n";
+            if (target.GetComponent<Collider>() != null)
+                foreach (Component c in target.m_Components.ToArray())
+                    if (c is MonoBehaviour) PlayerLoop.Send((MonoBehaviour)c, "OnMouseDown");
+            Frames(1);
+            return "";
+        }
+
+        public void Quit() {
+            if (Ended) return;
+            Ended = true;
+            PlayerLoop.SendToAll("OnApplicationQuit");
+            PlayerPrefs.Save();
+        }
+
+        // What a player would see now.
+        public string Screen() {
+            StringBuilder s = new StringBuilder();
+            s.Append("scene: ").Append(PlayerLoop.LoadedLevel).Append('\n');
+            List<string> roots = new List<string>();
+            foreach (GameObject go in PlayerLoop.Objects())
+                if (go.transform.parent == null && go.activeSelf) roots.Add(go.name);
+            s.Append("objects: ").Append(string.Join(", ", roots)).Append('\n');
+            if (PlayerLoop.RequestedLevel != null) s.Append("requested scene: ").Append(PlayerLoop.RequestedLevel).Append('\n');
+            foreach (string text in GUI.LastFrame) s.Append("gui: ").Append(text).Append('\n');
+            return s.ToString();
+        }
+    }
+}

@@ -1,0 +1,238 @@
+// Stand-in for Unity's assets and their loading (UnityEngine: Resources, TextAsset, Texture, Material, Shader, AudioClip, Font): text assets from src/Assets/Resources, blank placeholders for the missing art, Instantiate's copy and the scene loader's filling of unset references.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine {
+    public class TextAsset : Object {
+        readonly string m_Text;
+        internal TextAsset(string text) { m_Text = text; }
+        public string text { get { return m_Text; } }
+    }
+
+    public class Texture : Object {
+        public virtual int width { get { return 64; } }
+        public virtual int height { get { return 64; } }
+    }
+
+    public class Texture2D : Texture { }
+
+    public class AudioClip : Object { }
+
+    public class Font : Object { }
+
+    public class Shader : Object {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
+    public class Material : Object {
+        readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
+        public Shader shader;
+        public Material(string contents) { shader = new Shader { name = contents }; }
+        public Material(Shader shader) { this.shader = shader; }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Texture GetTexture(string propertyName) { Texture t; return m_Textures.TryGetValue(propertyName, out t) ? t : null; }
+        public Texture GetTexture(int nameID) { return nameID == 0 ? mainTexture : GetTexture(nameID.ToString()); }
+        public void SetTexture(string propertyName, Texture value) { m_Textures[propertyName] = value; }
+        public void SetTexture(int nameID, Texture value) { if (nameID == 0) mainTexture = value; else SetTexture(nameID.ToString(), value); }
+        public void SetFloat(string propertyName, float value) { }
+        public bool SetPass(int pass) { return true; }
+    }
+
+    public static class Resources {
+        static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+        static readonly string[] s_TextExtensions = { ".json", ".txt", ".xml", ".bytes" };
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+        public static Object Load(string path, Type systemTypeInstance) {
+            string key = path + "|" + systemTypeInstance.FullName;
+            Object found;
+            if (s_Loaded.TryGetValue(key, out found) && found) return found;
+            string root = Path.Combine(Application.dataPath, "Resources");
+            foreach (string ext in s_TextExtensions) {
+                string file = Path.Combine(root, path + ext);
+                if (File.Exists(file) && systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) {
+                    found = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+                    s_Loaded[key] = found;
+                    return found;
+                }
+            }
+            if (systemTypeInstance == typeof(TextAsset)) return null;
+            found = Blanks.Asset(systemTypeInstance == typeof(Object) ? typeof(GameObject) : systemTypeInstance, Path.GetFileName(path));
+            s_Loaded[key] = found;
+            return found;
+        }
+
+        public static void UnloadAsset(Object assetToUnload) { }
+        public static AsyncOperation UnloadUnusedAssets() { return null; }
+    }
+
+    // Blank placeholders for art that isn't here, and for scene references the build's scenes had set.
+    internal static class Blanks {
+        // The host widens this to the kits' components; game components never get a blank.
+        public static Func<Type, bool> BlankableComponent = t => t.Assembly == typeof(Object).Assembly;
+
+        public static GameObject Cube(string name, bool asset) {
+            GameObject go = new GameObject(name, asset);
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<Animation>();
+            go.AddComponent<AudioSource>();
+            return go;
+        }
+
+        public static Object Asset(Type type, string name) {
+            bool was = PlayerLoop.CreatingAsset;
+            PlayerLoop.CreatingAsset = true;
+            try { return Make(type, name, null); } finally { PlayerLoop.CreatingAsset = was; }
+        }
+
+        static Object Make(Type type, string name, Transform parent) {
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
+                if (type != typeof(GameObject) && type != typeof(Transform) && !BlankableComponent(type)) return null;
+                GameObject go = Cube(name, PlayerLoop.CreatingAsset);
+                if (parent != null) go.transform.parent = parent;
+                if (type == typeof(GameObject)) return go;
+                return go.GetComponent(type) ?? go.AddComponent(type);
+            }
+            if (type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+                return null;
+            Object blank = (Object)Activator.CreateInstance(type, true);
+            blank.name = name;
+            return blank;
+        }
+
+        static IEnumerable<FieldInfo> SerializedFields(Type type) {
+            for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))) yield return f;
+        }
+
+        internal static bool IsSerializableClass(Type t) {
+            return t.IsClass && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t)
+                && t.GetConstructor(Type.EmptyTypes) != null && !t.IsArray && !typeof(IEnumerable).IsAssignableFrom(t);
+        }
+
+        // As Unity's scene loading does: unset engine references become blanks, unset arrays and lists empty, serializable classes new.
+        public static void FillUnsetReferences(MonoBehaviour owner) { Fill(owner, owner.transform, 0); }
+
+        static void Fill(object target, Transform parent, int depth) {
+            foreach (FieldInfo f in SerializedFields(target.GetType())) {
+                Type t = f.FieldType;
+                object value = f.GetValue(target);
+                if (typeof(Object).IsAssignableFrom(t)) {
+                    if ((Object)value == null) f.SetValue(target, Make(t, f.Name, parent));
+                } else if (value == null) {
+                    if (t == typeof(string)) f.SetValue(target, "");
+                    else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                    else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
+                    else if (IsSerializableClass(t) && depth < 4) {
+                        object inner = Activator.CreateInstance(t);
+                        Fill(inner, parent, depth + 1);
+                        f.SetValue(target, inner);
+                    }
+                } else if (IsSerializableClass(t) && depth < 4) Fill(value, parent, depth + 1);
+            }
+        }
+    }
+
+    // Instantiate: copies the object tree, its components and their serialized fields, pointing references inside the tree at the copies.
+    internal static class Cloner {
+        public static Object Clone(Object original, Vector3? position, Quaternion? rotation) {
+            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+            if (source == null) {
+                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
+                CopyAllFields(original, copy, original.GetType(), null);
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+            PlayerLoop.BeginDefer();
+            try {
+                GameObject root = CopyTree(source, null, map);
+                root.name = source.name + "(Clone)";
+                foreach (KeyValuePair<Object, Object> pair in map)
+                    if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
+                root.transform.localPosition = position ?? source.transform.localPosition;
+                root.transform.localRotation = rotation ?? source.transform.localRotation;
+                return original is GameObject ? (Object)root : map[original];
+            } finally {
+                PlayerLoop.EndDefer();
+            }
+        }
+
+        static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map) {
+            GameObject copy = new GameObject(source.name, false);
+            copy.tag = source.tag;
+            copy.layer = source.layer;
+            copy.m_ActiveSelf = source.m_ActiveSelf;
+            map[source] = copy;
+            map[source.transform] = copy.transform;
+            if (parent != null) {
+                copy.transform.m_Parent = parent;
+                parent.m_Children.Add(copy.transform);
+            }
+            copy.transform.localPosition = source.transform.localPosition;
+            copy.transform.localRotation = source.transform.localRotation;
+            copy.transform.localScale = source.transform.localScale;
+            foreach (Component c in source.m_Components) {
+                if (c is Transform || c.m_Destroyed) continue;
+                Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
+                cc.m_GameObject = copy;
+                copy.m_Components.Add(cc);
+                map[c] = cc;
+            }
+            foreach (Transform child in source.transform) CopyTree(child.gameObject, copy.transform, map);
+            foreach (Component c in copy.m_Components) if (!(c is Transform)) PlayerLoop.ComponentAdded(c);
+            return copy;
+        }
+
+        static object Remap(object value, Dictionary<Object, Object> map) {
+            Object o = value as Object;
+            Object mapped;
+            if (!ReferenceEquals(o, null) && map.TryGetValue(o, out mapped)) return mapped;
+            Array array = value as Array;
+            if (array != null && !array.GetType().GetElementType().IsValueType) {
+                Array copy = (Array)array.Clone();
+                for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
+                return copy;
+            }
+            if (array != null) return array.Clone();
+            if (value is IList && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>)) {
+                IList list = (IList)Activator.CreateInstance(value.GetType());
+                foreach (object item in (IList)value) list.Add(Remap(item, map));
+                return list;
+            }
+            return value;
+        }
+
+        static void CopyFields(Component source, Component copy, Dictionary<Object, Object> map) {
+            if (source is Behaviour) ((Behaviour)copy).enabled = ((Behaviour)source).enabled;
+            Type t = source.GetType();
+            if (t.Assembly == typeof(Object).Assembly) { CopyAllFields(source, copy, t, map); return; }
+            for (; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                        f.SetValue(copy, CopyValue(f.GetValue(source), map, 0));
+        }
+
+        static object CopyValue(object value, Dictionary<Object, Object> map, int depth) {
+            if (value == null || !Blanks.IsSerializableClass(value.GetType()) || depth > 4) return Remap(value, map);
+            object copy = Activator.CreateInstance(value.GetType());
+            foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                if (!f.IsInitOnly) f.SetValue(copy, CopyValue(f.GetValue(value), map, depth + 1));
+            return copy;
+        }
+
+        // Engine components and assets: their own values and references; state kept in other objects starts new.
+        static void CopyAllFields(object source, object copy, Type type, Dictionary<Object, Object> map) {
+            for (Type t = type; t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(Behaviour); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && (f.FieldType.IsValueType || f.FieldType == typeof(string) || typeof(Object).IsAssignableFrom(f.FieldType)))
+                        f.SetValue(copy, map == null ? f.GetValue(source) : Remap(f.GetValue(source), map));
+        }
+    }
+}
