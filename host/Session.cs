@@ -8,14 +8,23 @@ namespace Host {
     // One run of the game: the scene list, the player loop at 60 frames a second of game time, and the player's commands.
     public class Session {
         static readonly Vector2 ScreenCentre = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+        // The push server stand-in, at the address of the setting PROGRAM_PUSH_SERVER (else a free loopback port); WWW sends the game's push.example there.
+        internal static PushServer Push;
         public bool Ended { get; private set; }
 
         public Session() {
             Scenes.Register();
+            Blanks.BlankableComponent = t => t.Assembly == typeof(UnityEngine.Object).Assembly || Scenes.IsKitComponent(t);
+            if (Push == null) {
+                string address = Environment.GetEnvironmentVariable("PROGRAM_PUSH_SERVER");
+                Push = PushServer.Start(string.IsNullOrEmpty(address) ? PushServer.FreeLoopbackAddress() : address);
+                WWW.Redirects["push.example"] = Push.Address;
+            }
         }
 
         public void Start(string scene) {
             PlayerLoop.Reset();
+            AVMsgBox.Clear();
             if (!PlayerLoop.Scenes.ContainsKey(scene))
                 throw new ArgumentException("Scene '" + scene + "' is not in this build; the scenes are: " + string.Join(", ", PlayerLoop.Scenes.Keys));
             PlayerLoop.LoadLevelNow(scene);
@@ -54,6 +63,9 @@ namespace Host {
                     Frames(1);
                     return GUI.LastFrame.Exists(t => t.Contains(arg)) ? "" : "no control '" + arg + "' on the screen\n";
                 case "type": GUI.PendingTyping = arg; Frames(1); break;
+                case "yes": return Answer(AVMsgBoxResponse.YES);
+                case "no": return Answer(AVMsgBoxResponse.NO);
+                case "ok": return Answer(AVMsgBoxResponse.OK);
                 case "screen": return Screen();
                 case "quit": Quit(); break;
                 default:
@@ -98,15 +110,25 @@ namespace Host {
             Input.TouchFrames.Enqueue(new[] { new Touch(0, at, Vector2.zero, TouchPhase.Ended) });
         }
 
-        // Taps the active object of that name: its mouse-down handlers run, then one frame.
+        string Answer(AVMsgBoxResponse response) {
+            if (AVMsgBox.Current == null) return "no dialog is shown\n";
+            AVMsgBox.Answer(response);
+            Frames(1);
+            return "";
+        }
+
+        // Taps the active object of that name: its button, toggle or mouse-down handlers run, then one frame.
         string Click(string name) {
             GameObject target = null;
             foreach (GameObject go in PlayerLoop.Objects())
                 if (go.name == name && go.activeInHierarchy) { target = go; break; }
             if (target == null) return "no active object '" + name + "'\n";
-            if (target.GetComponent<Collider>() != null)
-                foreach (Component c in target.m_Components.ToArray())
-                    if (c is MonoBehaviour) PlayerLoop.Send((MonoBehaviour)c, "OnMouseDown");
+            foreach (Component c in target.m_Components.ToArray()) {
+                if (c is tk2dUIItem) ((tk2dUIItem)c).Click();
+                else if (c is tk2dUIToggleButton) ((tk2dUIToggleButton)c).Click();
+                else if (c is ButtonEventHandler) ((ButtonEventHandler)c).OnTouchUpInside();
+                else if (c is MonoBehaviour && target.GetComponent<Collider>() != null) PlayerLoop.Send((MonoBehaviour)c, "OnMouseDown");
+            }
             Frames(1);
             return "";
         }
@@ -127,8 +149,27 @@ namespace Host {
                 if (go.transform.parent == null && go.activeSelf) roots.Add(go.name);
             s.Append("objects: ").Append(string.Join(", ", roots)).Append('\n');
             if (PlayerLoop.RequestedLevel != null) s.Append("requested scene: ").Append(PlayerLoop.RequestedLevel).Append('\n');
+            foreach (GameObject go in PlayerLoop.Objects()) {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.m_Components) {
+                    if (c is tk2dTextMesh && ((tk2dTextMesh)c).text.Length > 0) s.Append(go.name).Append(": ").Append(((tk2dTextMesh)c).text).Append('\n');
+                    else if (c is UILabel && ((UILabel)c).text.Length > 0) s.Append(go.name).Append(": ").Append(((UILabel)c).text).Append('\n');
+                    else if (c is tk2dClippedSprite) Bar(s, go.name, ((tk2dClippedSprite)c).ClipRect.width);
+                    else if (c is UIFilledSprite) Bar(s, go.name, ((UIFilledSprite)c).fillAmount);
+                    else if (c is UISprite) s.Append(go.name).Append(" shown\n");
+                }
+            }
             foreach (string text in GUI.LastFrame) s.Append("gui: ").Append(text).Append('\n');
+            AVMsgBox.Dialog dialog = AVMsgBox.Current;
+            if (dialog != null)
+                s.Append("dialog: ").Append(dialog.Title.Trim()).Append(" - ").Append(dialog.Message.Replace('\n', ' ')).Append(dialog.Type == AVMsgBoxType.YES_NO ? " [yes/no]\n" : " [ok]\n");
             return s.ToString();
+        }
+
+        static void Bar(StringBuilder s, string name, float fill) {
+            int filled = (int)Math.Round(Math.Clamp(fill, 0f, 1f) * 20);
+            s.Append(name).Append(": [").Append(new string('#', filled)).Append(new string('-', 20 - filled)).Append("] ")
+                .Append(Math.Round(fill * 100)).Append("%\n");
         }
     }
 }

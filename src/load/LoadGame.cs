@@ -28,6 +28,7 @@ public class LoadGame : MonoBehaviour {
         GoogleAnalytics.Instance.ToString(); //Force init
 
         AVAdMobVideoManager videoManager = AVAdMobVideoManager.Instance;
+        DalvaTra.AVPushNotificationManager.Instance.Initialize();
     }
 
     bool DetectSiteLock() {

@@ -1,11 +1,10 @@
-using Host;
 using Xunit;
 
 namespace Game.Tests {
     public class CharacterBikeManagerTests {
         [Fact]
         public void EightCharactersAndFiveBikesFromTheirPrefabPaths() {
-            Play.Start("main").Frames(1);
+            Play.Objects();
             BMXCharaceBikeManager manager = BMXCharaceBikeManager.Instance;
 
             Assert.Equal("Characters/Cars/BelAir", manager.GetCharacter(0, 0).Path);

@@ -1,4 +1,3 @@
-using Host;
 using UnityEngine;
 using Xunit;
 
@@ -6,9 +5,8 @@ namespace Game.Tests {
     public class PoolingTests {
         [Fact]
         public void RecycledObjectIsHandedOutAgainAndABusyOneIsNot() {
-            Session session = Play.Start("main");
-            session.Frames(1);
-            GameObject prefab = Clouds.m_Instance.CloudObjects[0];
+            Play.Objects();
+            GameObject prefab = Play.Prefab("Cloud");
 
             AVManagedGameObject first = PoolingManager.Create(prefab, new Vector3(1, 2, 3));
             Assert.NotSame(prefab, first.gameObject);
@@ -28,8 +26,7 @@ namespace Game.Tests {
 
         [Fact]
         public void CloudsAreLaidOnAThreeByThreeGridAboveTheirCell() {
-            Session session = Play.Start("main");
-            session.Frames(1);
+            Play.Objects();
             Vector3 cell = new Vector3(100, 0, 200);
 
             Vector3 corner = Clouds.m_Instance.SpawnCloud(cell, Quaternion.identity, 0).transform.position;

@@ -1,0 +1,50 @@
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+    public class LoadingTests {
+        [Fact]
+        public void LoadingScreenShowsItsBarAndTextAndAsksForTheGame() {
+            Session session = Play.Start("Loading");
+            session.Wait(3);
+
+            LoadGame load = Object.FindObjectOfType<LoadGame>();
+            Assert.Equal(0.45f, load.loadingBar.ClipRect.width, 3);
+            Assert.Equal("main", PlayerLoop.RequestedLevel);
+            string screen = session.Screen();
+            Assert.Contains("loadingText: Loading...", screen);
+            Assert.Contains("loadingBar: [#########-----------] 45%", screen);
+            Assert.Contains("requested scene: main", screen);
+        }
+
+        [Fact]
+        public void WebLoadingFillsItsBarOverSixSecondsThenShowsSpinnersAndAsksForDemo() {
+            Session session = Play.Start("WebLoading");
+            LoadWebGame load = Object.FindObjectOfType<LoadWebGame>();
+
+            session.Wait(4);
+            Assert.Equal(Vector3.one, load.LoaderParent.transform.localScale);
+            Assert.InRange(load.loadingBar.fillAmount, 0.4f, 0.6f);
+            Assert.False(load.loadingRotationSpriteOne.gameObject.activeSelf);
+            Assert.Null(PlayerLoop.RequestedLevel);
+
+            session.Wait(3.5f);
+            Assert.Equal(1f, load.loadingBar.fillAmount);
+            Assert.True(load.loadingRotationSpriteOne.gameObject.activeSelf);
+            Assert.True(load.loadingRotationSpriteTwo.gameObject.activeSelf);
+            Assert.Equal("Demo", PlayerLoop.RequestedLevel);
+        }
+
+        [Fact]
+        public void LoadingScreenRegistersTheDeviceTokenWithThePushServerAndKeepsIt() {
+            Session session = Play.Start("Loading");
+            session.Frames(10);
+
+            string token = AVAndroidInterface.PushNotifications.DeviceToken;
+            Assert.Contains(token, Session.Push.Tokens);
+            Assert.Equal(token, PlayerPrefs.GetString("push_token"));
+            Assert.Equal(CurrentBundleVersion.version, PlayerPrefs.GetString("push_versionKey"));
+        }
+    }
+}
