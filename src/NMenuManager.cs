@@ -218,7 +218,7 @@ public class NMenuManager : IMenuManager {
         PushMenu(m_MenuShop);
     }
     public override void DisplayFreeCoinsGemsMenu() {
-
+        PushMenu(m_MenuFreeCoinGem);
     }
     public override void DisplayFriendsMenu() {
     }

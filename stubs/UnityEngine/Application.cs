@@ -97,6 +97,11 @@ namespace UnityEngine {
             JsonElement e;
             return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? e.GetInt32() : defaultValue;
         }
+        public static void SetFloat(string key, float value) { Set(key, value); }
+        public static float GetFloat(string key, float defaultValue) {
+            JsonElement e;
+            return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
+        }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) {
             JsonElement e;

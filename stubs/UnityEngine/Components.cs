@@ -118,7 +118,7 @@ namespace UnityEngine {
         bool m_Playing;
         float m_StartTime;
         public AudioClip clip;
-        public float volume = 1f;
+        public float volume = 1f, pitch = 1f;
         public bool loop, mute;
 
         public void Play() { m_Playing = true; m_StartTime = Time.time; }

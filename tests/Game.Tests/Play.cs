@@ -16,7 +16,7 @@ namespace Game.Tests {
             return session;
         }
 
-        static void FreshProgress() {
+        public static void FreshProgress() {
             string prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("PROGRAM_PREFS_DIR", prefs);
             PlayerPrefs.Reload();

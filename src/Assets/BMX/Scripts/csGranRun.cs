@@ -150,6 +150,7 @@ public class csGranRun : MonoBehaviour
     private GameObject m_CutsceneTileAnimationObject;
 
     public MenuCameraTransforms MenuCamTransforms;
+    public float MenuCameraOffset = 0;
     #endregion
     #endregion
     #region Properties
@@ -484,6 +485,11 @@ public class csGranRun : MonoBehaviour
         }
 
 
+    }
+
+    public float GetCameraOrtzoomSize()
+    {
+        return Camera.main.orthographicSize;
     }
 
     public void ApplyCameraTransform(CutsceneCameraTransform trans)

@@ -156,7 +156,7 @@ public class MenuMissions : IMenu
         NextMultiplier.text = "x" + (currentRank + 2) + " multiplier";
         
         CurrentMultiplierStar.text = "x" + (Mission.CurrentMultiplier + 1);
-        NextMultiplierStar.text = "x" + (Mission.CurrentMultiplier + 1 + (Mission.Ranks[Mission.CurrentRank].Reward == MissionRewardType.Multiplier ? 1 : 0));
+        NextMultiplierStar.text = "x" + (Mission.CurrentMultiplier + 1 + (Mission.Ranks[Mission.CurrentRank].Reward == Mission.RankRewards.Multiplier ? 1 : 0));
     
         NextRankCoinAmount.text = string.Empty + Mission.Ranks[Mission.CurrentRank].CoinReward;
        
@@ -253,7 +253,7 @@ public class MenuMissions : IMenu
     public void SkipMissionAfterPopup(Mission missionToSkip, int abc)
     {
        
-        if (NMenuManager.Manager.CanSpendAmountAndPurchase(missionToSkip.Stars * 2500) == AVSpender.TransactionStatus.SUCCESSFUL)
+        if (NMenuManager.Manager.CanSpendAmountAndPurchase(missionToSkip.Stars * 2500) == NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
         {
             UpdateCoinGem();
             

@@ -741,7 +741,7 @@ public class MenuDeath : IMenu {
 	public void SkipMissionAfterPopup(Mission missionToSkip, int abc) {
 		if(missionToSkip.Progress < missionToSkip.Goal)
 		{
-			if(NMenuManager.Manager.CanSpendAmountAndPurchase(2500 * (missionToSkip.Stars)) == SpendStatus.CanPurchase) {
+			if(NMenuManager.Manager.CanSpendAmountAndPurchase(2500 * (missionToSkip.Stars)) == NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD) {
 				TotalCoins.text = GameData.CoinsToSpend.ToString("N0");
 				
 				int oldStars = Mission.StarsInRank;

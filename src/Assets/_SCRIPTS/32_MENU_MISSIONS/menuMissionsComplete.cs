@@ -131,7 +131,7 @@ public class MenuMissionsComplete : IMenu
         NextMultiplier.text = "x" + (currentRank + 2) + " multiplier";
 
         CurrentMultiplierStar.text = "x" + (Mission.CurrentMultiplier + 1);
-        NextMultiplierStar.text = "x" + (Mission.CurrentMultiplier + 1 + ((Mission.Ranks[Mission.CurrentRank].Reward == Mission.eMissionRankRewards.OneCoin) ? 1 : 0));
+        NextMultiplierStar.text = "x" + (Mission.CurrentMultiplier + 1 + ((Mission.Ranks[Mission.CurrentRank].Reward == Mission.RankRewards.Multiplier) ? 1 : 0));
 
         NextRankCoinAmount.text = string.Empty + Mission.Ranks[Mission.CurrentRank].CoinReward;
 
@@ -213,7 +213,7 @@ public class MenuMissionsComplete : IMenu
     }
 
     public void SkipMissionAfterPopup(Mission missionToSkip, int abc) {
-        if (NMenuManager.Manager.CanSpendAmountAndPurchase(2500 * missionToSkip.Stars) == NMenuManager.ePurchaseResult.Success )
+        if (NMenuManager.Manager.CanSpendAmountAndPurchase(2500 * missionToSkip.Stars) == NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD )
         {
             //Save the state before the complete mission
             var originalStars = Mission.StarsInRank;
