@@ -47,6 +47,8 @@ namespace UnityEngine {
     }
 
     public static class GUI {
+        public delegate void WindowFunction(int id);
+
         // What the host has queued: clicks on the control drawn with a text, and text typed into the focused field.
         internal static readonly List<string> PendingClicks = new List<string>();
         internal static string PendingTyping;
@@ -93,6 +95,8 @@ namespace UnityEngine {
         public static bool Button(Rect position, string text) { Record("[" + text + "]"); return Clicked(text); }
         public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
         public static void DrawTexture(Rect position, Texture image) { }
+        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { Record(text); func(id); return clientRect; }
+        public static void DragWindow(Rect position) { }
         public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue) { return value; }
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
         public static void EndScrollView() { }

@@ -261,6 +261,7 @@ namespace UnityEngine {
             return a + delta * Clamp01(t);
         }
         public static float Sin(float f) => (float)Math.Sin(f);
+        public static float Cos(float f) => (float)Math.Cos(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
     }
 

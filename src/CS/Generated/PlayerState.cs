@@ -9,5 +9,7 @@ public enum PlayerState
 	DeathRocket,
 	BoostHelicopter,
 	BoostHelicopterStart,
-	Grinding
+	Grinding,
+	Idle,
+	NONE
 }

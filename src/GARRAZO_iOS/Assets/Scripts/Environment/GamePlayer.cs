@@ -476,7 +476,7 @@ public class GamePlayer : MonoBehaviour
         if (!IsOnGround())
         {
             timeInAir += Time.deltaTime;
-            Achievements.AddProgressToSpecificAchievements(AchievementType.TimeInAir, Time.deltaTime);
+            Achievements.AddProgressToSpecificAchievements(AchievementType.AirTime, Time.deltaTime);
         }
         if (m_IsInResurrectionMenu)
         {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SimpleJSON;
-using REUtility;
+using static REUtility;
 using System;
 using System.Text;
 /// <summary>

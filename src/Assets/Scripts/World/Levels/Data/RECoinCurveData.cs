@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using REUtility;
+using static REUtility;
 
 public class RECoinCurveData
 {

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+// The jetpack on the character, shown while the double jump powerup lasts, with its puff on the second jump.
+public class JetpackController : MonoBehaviour
+{
+    public GameObject Jetpack;
+
+    private Transform m_Player;
+
+    public void Setup(Transform player)
+    {
+        m_Player = player;
+        Jetpack.SetActive(false);
+    }
+
+    public void ShowJetpack()
+    {
+        Jetpack.SetActive(true);
+    }
+
+    public void HideJetpack()
+    {
+        Jetpack.SetActive(false);
+    }
+
+    // The puff of the second jump.
+    public void Jump()
+    {
+        if (Jetpack.animation != null)
+        {
+            Jetpack.animation.Play();
+        }
+    }
+
+    public void Cleanup()
+    {
+        HideJetpack();
+    }
+}
