@@ -1,12 +1,19 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 
 namespace Host {
     // The build's scenes: which objects each has, with which game components, and the least the scripts need beyond blanks.
     public static class Scenes {
+        // Where the managers and menus stand: off the track, so their blanks' colliders are never in the rider's way.
+        static readonly Vector3 OffStage = new Vector3(0f, -1000f, 0f);
+
         public static void Register() {
             PlayerLoop.Scenes["Loading"] = Loading;
             PlayerLoop.Scenes["WebLoading"] = WebLoading;
+            PlayerLoop.Scenes["main"] = Game;
+            PlayerLoop.Scenes["Demo"] = Game;
+            Blanks.BlankParent = owner => owner is IMenu && ((IMenu)owner).Panel != null ? ((IMenu)owner).Panel.transform : owner.transform;
         }
 
         // The kits' components get blanks like the engine's; the game's own never do.
@@ -24,11 +31,19 @@ namespace Host {
             return Object(name, parent).AddComponent<T>();
         }
 
-        static void MainCamera() {
+        static T Manager<T>() where T : Component {
+            T manager = Add<T>(typeof(T).Name);
+            manager.transform.position = OffStage;
+            return manager;
+        }
+
+        static GameObject Prefab(string path) { return (GameObject)Resources.Load(path, typeof(GameObject)); }
+
+        static Camera MainCamera() {
             GameObject camera = Object("Main Camera");
             camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
             camera.AddComponent<AudioSource>();
+            return camera.AddComponent<Camera>();
         }
 
         // The loading screen of the apps: a bar and a line of text; it loads "main".
@@ -47,6 +62,164 @@ namespace Host {
             load.loadingLabel = Add<UILabel>("loadingLabel", load.transform);
             load.loadingLabel.text = "Loading...";
             load.Box10Button = Add<ButtonEventHandler>("Box10Button", load.transform);
+            load.LoaderParent = Object("LoaderParent", load.transform);
+        }
+
+        // A menu on its own object, with its Panel hidden until the menu is shown.
+        static T Menu<T>() where T : IMenu {
+            T menu = Manager<T>();
+            menu.Panel = Object("Panel", menu.transform);
+            menu.Panel.SetActive(false);
+            return menu;
+        }
+
+        static T[] Tabs<T>(IMenu menu, int count) where T : Component {
+            T[] tabs = new T[count];
+            for (int i = 0; i < count; i++) tabs[i] = Add<T>(typeof(T).Name + (i + 1), menu.Panel.transform);
+            return tabs;
+        }
+
+        // The game: the track and its rider, the HUD and every menu.
+        static void Game() {
+            MainCamera().gameObject.AddComponent<csSmoothFollow>();
+            // MenuDailyTask's field initialisers read csGranRun.Instance: its Awake runs first.
+            csGranRun run = Manager<csGranRun>();
+            PlayerLoop.FlushPending();
+            Track(run.Obstacles);
+            foreach (FieldInfo f in typeof(csGranRun.Powerups).GetFields()) Art((GameObject)f.GetValue(run.PowerupPrefabs));
+            Art(Prefab("Powerups/Letter"));
+
+            GamePlayer player = Manager<GamePlayer>();
+            player.PlayerHelmetPrefabs = new GameObject[1];
+            GameCoinManager coins = Manager<GameCoinManager>();
+            coins.CoinPrefab = Art((GameObject)Blanks.Asset(typeof(GameObject), "Coin"));
+            BMXCharaceBikeManager characters = Manager<BMXCharaceBikeManager>();
+            BoostHelicopter helicopter = Manager<BoostHelicopter>();
+            run.m_GamePlayer = player;
+            run.m_CoinManager = coins;
+            player.boostHelicopter = helicopter;
+            player.CharacterBikeManager = characters;
+            Manager<PoolingManager>();
+            Manager<AVSegmentLoader>();
+            Manager<Clouds>().CloudObjects = new GameObject[1];
+            Manager<InputManager>();
+            GameAudioController audio = Manager<GameAudioController>();
+            foreach (FieldInfo f in typeof(GameAudioController).GetFields())
+                if (f.FieldType == typeof(AudioClip[])) f.SetValue(audio, new AudioClip[1]);
+            Manager<NMenuManager>().ResurrectionWhiteBack = Add<tk2dSprite>("ResurrectionWhiteBack").gameObject;
+
+            Menu<MenuDailyTask>().TaskPanels = new MenuDailyTask.TaskPanel[PlayerData.DailyRewards.Length];
+            MenuDeath death = Menu<MenuDeath>();
+            death.CharacterBikeManager = characters;
+            death.MissionTabs = Tabs<MissionTabObject>(death, 3);
+            Menu<MenuMain>().CharacterBikeManager = characters;
+            Menu<MenuMain2>();
+            MenuCharacterSelect select = Menu<MenuCharacterSelect>();
+            select.CharacterBikeManager = characters;
+            select.Outfits = new tk2dUIToggleButton[2];
+            select.OutfitsPadlocks = new GameObject[2];
+            select.CharacterDataArray = new MenuCharacterSelect.CharacterSelectCharacterData[8];
+            for (int i = 0; i < 8; i++) select.CharacterDataArray[i] = new MenuCharacterSelect.CharacterSelectCharacterData { CharacterId = (BMXCharacterBikeIds.Characters)i };
+            select.BikeDataArray = new MenuCharacterSelect.CharacterSelectBikeData[5];
+            for (int i = 0; i < 5; i++) select.BikeDataArray[i] = new MenuCharacterSelect.CharacterSelectBikeData { BikeId = (BMXCharacterBikeIds.Bikes)i };
+            MenuMissions missions = Menu<MenuMissions>();
+            missions.MissionTabs = Tabs<MissionTabObject>(missions, 3);
+            Menu<MenuOptions>();
+            Menu<MenuPlay>().PowerupFills = new MenuPlay.PowerupFill[4];
+            Shop(Menu<MenuShop>());
+            Menu<MenuPause>();
+            Menu<MenuResurrection>();
+            MenuNotEnoughGems notEnoughGems = Menu<MenuNotEnoughGems>();
+            notEnoughGems.InAppItems = new MenuNotEnoughGems.InAppItem[3];
+            for (int i = 0; i < 3; i++) notEnoughGems.InAppItems[i] = new MenuNotEnoughGems.InAppItem { inAppArrayPos = i };
+            Menu<MenuFreeCoinGem>();
+            Menu<MenuDaredevilPopup>();
+            Menu<MenuSantaPopup>();
+            MenuMissionsComplete complete = Menu<MenuMissionsComplete>();
+            complete.MissionTabs = Tabs<MissionTabObject>(complete, 3);
+            Menu<MenuHighScore>().CharacterBikeManager = characters;
+            Menu<MenuMonthlyPopup>();
+            Menu<MenuMysteryCard>().Cards = new MenuMysteryCard.MysteryCard[3];
+            Menu<MenuMysteryCardPopup>();
+            Menu<MenuCardCharacterUnlock>().CharacterBikeManager = characters;
+
+            PlayerLoop.FlushPending();
+            Prefabs();
+            Art(player);
+            Art(helicopter);
+        }
+
+        // The shop's items, each on a buy button named after it.
+        static void Shop(MenuShop shop) {
+            MenuShop.ItemType[] consumables = { MenuShop.ItemType.SuperBoost, MenuShop.ItemType.Helmet, MenuShop.ItemType.BonusBlast, MenuShop.ItemType.MysteryCard };
+            shop.ConsumableItems = new MenuShop.ShopConsumable[consumables.Length];
+            for (int i = 0; i < consumables.Length; i++)
+                shop.ConsumableItems[i] = new MenuShop.ShopConsumable { itemType = consumables[i], BuyButton = Add<tk2dUIItem>("Buy " + consumables[i], shop.Panel.transform) };
+            MenuShop.ItemType[] powerups = { MenuShop.ItemType.Magnet, MenuShop.ItemType.Double_Jump, MenuShop.ItemType.Score_Doubler, MenuShop.ItemType.Glider };
+            shop.PowerupItems = new MenuShop.ShopPowerup[powerups.Length];
+            for (int i = 0; i < powerups.Length; i++)
+                shop.PowerupItems[i] = new MenuShop.ShopPowerup {
+                    itemType = powerups[i], FullLevels = new tk2dSprite[PlayerData.MagnetPrices.Length],
+                    BuyButton = Add<tk2dUIItem>("Buy " + powerups[i], shop.Panel.transform)
+                };
+            shop.InAppItems = new MenuShop.InAppItem[9];
+            for (int i = 0; i < 9; i++)
+                shop.InAppItems[i] = new MenuShop.InAppItem { inAppArrayPos = i, BuyButton = Add<tk2dUIItem>("Buy " + AVAppConstants.InAppPurchases[i].Display, shop.Panel.transform) };
+        }
+
+        // The shapes the rider meets: ground under every tile, the mega ramp's lip, and the obstacles it can ride on, bounce off, grind or slide under.
+        const int Walkable = 14, Slidable = 15, RampLayer = 17, GrindLayer = 19;
+
+        static void Track(csGranRun.GranRunObstacles obstacles) {
+            foreach (FieldInfo f in typeof(ResourcePaths.EnvPrefabs).GetFields(BindingFlags.Public | BindingFlags.Static))
+                Shape(Prefab((string)f.GetValue(null)), new Vector3(0f, -0.5f, 0f), new Vector3(8f, 1f, 40f), Walkable, "Untagged");
+            Shape(Prefab(ResourcePaths.EnvPrefabs.New_York_MegaRamp1), new Vector3(0f, 1f, -5f), new Vector3(8f, 4f, 30f), Walkable, "MegaRamp");
+            Shape(obstacles.SceneryRamp, new Vector3(0f, 0.25f, 0f), new Vector3(1f, 0.5f, 4f), RampLayer, "Ramp");
+            Shape(obstacles.SpringPlatform, Vector3.zero, Vector3.one, 0, "Spring");
+            Shape(obstacles.GrindSection, new Vector3(0f, 0.25f, 0f), new Vector3(0.3f, 0.5f, 12f), GrindLayer, "Grind");
+            Shape(obstacles.SceneryFenceDuck, new Vector3(0f, 1f, 0f), new Vector3(1f, 1f, 0.3f), Slidable, "Untagged");
+        }
+
+        // Pickups are taken by nearness, and what the rider wears or rides is part of it: nothing in them stops the rider.
+        static GameObject Art(GameObject prefab) {
+            foreach (Collider c in prefab.GetComponentsInChildren<Collider>(true)) UnityEngine.Object.DestroyImmediate(c);
+            return prefab;
+        }
+
+        static void Art(Component owner) {
+            foreach (FieldInfo f in owner.GetType().GetFields()) {
+                if (f.FieldType == typeof(GameObject)) Art((GameObject)f.GetValue(owner));
+                else if (f.FieldType == typeof(GameObject[])) foreach (GameObject go in (GameObject[])f.GetValue(owner)) Art(go);
+            }
+        }
+
+        static void Shape(GameObject prefab, Vector3 center, Vector3 size, int layer, string tag) {
+            BoxCollider box = prefab.GetComponent<BoxCollider>();
+            box.center = center;
+            box.size = size;
+            prefab.layer = layer;
+            prefab.tag = tag;
+        }
+
+        // What the prefabs held beyond their art: the character's helmet and jetpack controllers, a bike's two halves, ground under the track.
+        static void Prefabs() {
+            foreach (FieldInfo f in typeof(BMXBikeCharacterPrefabPaths).GetFields(BindingFlags.Public | BindingFlags.Static)) {
+                string path = (string)f.GetValue(null);
+                GameObject prefab = Art(Prefab(path));
+                if (path.StartsWith("Characters/") && prefab.GetComponent<HelmetController>() == null) {
+                    prefab.AddComponent<HelmetController>();
+                    prefab.AddComponent<JetpackController>().Jetpack = Child(prefab, "Jetpack");
+                } else if (path.StartsWith("Wings/") && prefab.transform.childCount < 2) {
+                    Child(prefab, "Bike");
+                    Child(prefab, "Glider");
+                }
+            }
+        }
+
+        static GameObject Child(GameObject prefab, string name) {
+            GameObject child = Art((GameObject)Blanks.Asset(typeof(GameObject), name));
+            child.transform.parent = prefab.transform;
+            return child;
         }
     }
 }

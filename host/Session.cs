@@ -24,6 +24,7 @@ namespace Host {
 
         public void Start(string scene) {
             PlayerLoop.Reset();
+            Statics.Restore();
             AVMsgBox.Clear();
             if (!PlayerLoop.Scenes.ContainsKey(scene))
                 throw new ArgumentException("Scene '" + scene + "' is not in this build; the scenes are: " + string.Join(", ", PlayerLoop.Scenes.Keys));
@@ -144,13 +145,16 @@ namespace Host {
         public string Screen() {
             StringBuilder s = new StringBuilder();
             s.Append("scene: ").Append(PlayerLoop.LoadedLevel).Append('\n');
-            List<string> roots = new List<string>();
-            foreach (GameObject go in PlayerLoop.Objects())
-                if (go.transform.parent == null && go.activeSelf) roots.Add(go.name);
-            s.Append("objects: ").Append(string.Join(", ", roots)).Append('\n');
             if (PlayerLoop.RequestedLevel != null) s.Append("requested scene: ").Append(PlayerLoop.RequestedLevel).Append('\n');
+            if (NMenuManager.Manager != null && NMenuManager.Manager.MenuStack.Count > 0)
+                s.Append("menu: ").Append(NMenuManager.Manager.MenuStack.Peek().GetType().Name).Append('\n');
+            if (PlayerLoop.LoadedLevel == "main" || PlayerLoop.LoadedLevel == "Demo")
+                s.Append("run: ").Append(GameData.GameState).Append(", score ").Append((int)GameData.ScoreThisRun).Append(", coins ").Append(GameData.CoinsCollectedOnRun)
+                    .Append(", distance ").Append(GameData.DistanceThisRun).Append(" m, rider ").Append(csGranRun.Instance != null ? csGranRun.Instance.m_GamePlayer.currentPlayerState.ToString() : "-").Append('\n');
+            List<string> buttons = new List<string>();
             foreach (GameObject go in PlayerLoop.Objects()) {
                 if (!go.activeInHierarchy) continue;
+                if (go.GetComponent<tk2dUIItem>() != null || go.GetComponent<tk2dUIToggleButton>() != null) buttons.Add(go.name);
                 foreach (Component c in go.m_Components) {
                     if (c is tk2dTextMesh && ((tk2dTextMesh)c).text.Length > 0) s.Append(go.name).Append(": ").Append(((tk2dTextMesh)c).text).Append('\n');
                     else if (c is UILabel && ((UILabel)c).text.Length > 0) s.Append(go.name).Append(": ").Append(((UILabel)c).text).Append('\n');
@@ -159,6 +163,7 @@ namespace Host {
                     else if (c is UISprite) s.Append(go.name).Append(" shown\n");
                 }
             }
+            if (buttons.Count > 0) s.Append("buttons: ").Append(string.Join(", ", buttons)).Append('\n');
             foreach (string text in GUI.LastFrame) s.Append("gui: ").Append(text).Append('\n');
             AVMsgBox.Dialog dialog = AVMsgBox.Current;
             if (dialog != null)

@@ -55,7 +55,11 @@ namespace UnityEngine {
         public static void Log(object message) { Write(LogType.Log, message, ""); }
         public static void LogWarning(object message) { Write(LogType.Warning, message, ""); }
         public static void LogError(object message) { Write(LogType.Error, message, Environment.StackTrace); }
-        public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? ""); }
+        public static void LogException(Exception exception) {
+            string text = exception.GetType().Name + ": " + exception.Message;
+            Console.Error.WriteLine("Exception: " + text + Environment.NewLine + exception.StackTrace);
+            LogCallback(text, exception.StackTrace ?? "", LogType.Exception);
+        }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void Break() { }

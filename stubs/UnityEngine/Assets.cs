@@ -30,6 +30,7 @@ namespace UnityEngine {
     public class Material : Object {
         readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
         public Shader shader;
+        internal Material() { }
         public Material(string contents) { shader = new Shader { name = contents }; }
         public Material(Shader shader) { this.shader = shader; }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
@@ -93,9 +94,11 @@ namespace UnityEngine {
         static Object Make(Type type, string name, Transform parent) {
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
                 if (type != typeof(GameObject) && type != typeof(Transform) && !BlankableComponent(type)) return null;
-                GameObject go = Cube(name, PlayerLoop.CreatingAsset);
+                // A blank object is a cube; a blank component stands alone on an object of its own.
+                GameObject go = type == typeof(GameObject) ? Cube(name, PlayerLoop.CreatingAsset) : new GameObject(name, PlayerLoop.CreatingAsset);
                 if (parent != null) go.transform.parent = parent;
-                if (type == typeof(GameObject)) return go;
+                // A scene's object reference starts hidden, as a prefab or a panel waiting to be shown; a component's is in view.
+                if (type == typeof(GameObject)) { if (parent != null) go.SetActive(false); return go; }
                 return go.GetComponent(type) ?? go.AddComponent(type);
             }
             if (type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
@@ -116,26 +119,34 @@ namespace UnityEngine {
                 && t.GetConstructor(Type.EmptyTypes) != null && !t.IsArray && !typeof(IEnumerable).IsAssignableFrom(t);
         }
 
-        // As Unity's scene loading does: unset engine references become blanks, unset arrays and lists empty, serializable classes new.
-        public static void FillUnsetReferences(MonoBehaviour owner) { Fill(owner, owner.transform, 0); }
+        // Where the blanks of a component's references go; the host may put them elsewhere than on its object.
+        public static Func<MonoBehaviour, Transform> BlankParent = owner => owner.transform;
 
-        static void Fill(object target, Transform parent, int depth) {
+        // As Unity's scene loading does: unset engine references become blanks, unset arrays and lists empty, serializable classes new.
+        public static void FillUnsetReferences(MonoBehaviour owner) { Fill(owner, BlankParent(owner), "", 0); }
+
+        static void Fill(object target, Transform parent, string prefix, int depth) {
             foreach (FieldInfo f in SerializedFields(target.GetType())) {
-                Type t = f.FieldType;
                 object value = f.GetValue(target);
-                if (typeof(Object).IsAssignableFrom(t)) {
-                    if ((Object)value == null) f.SetValue(target, Make(t, f.Name, parent));
-                } else if (value == null) {
-                    if (t == typeof(string)) f.SetValue(target, "");
-                    else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
-                    else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
-                    else if (IsSerializableClass(t) && depth < 4) {
-                        object inner = Activator.CreateInstance(t);
-                        Fill(inner, parent, depth + 1);
-                        f.SetValue(target, inner);
-                    }
-                } else if (IsSerializableClass(t) && depth < 4) Fill(value, parent, depth + 1);
+                object filled = FillValue(f.FieldType, value, parent, prefix + f.Name, depth);
+                if (!ReferenceEquals(filled, value)) f.SetValue(target, filled);
             }
+        }
+
+        static object FillValue(Type t, object value, Transform parent, string name, int depth) {
+            if (typeof(Object).IsAssignableFrom(t)) return (Object)value == null ? Make(t, name, parent) : value;
+            if (t == typeof(string)) return value ?? "";
+            if (t.IsArray) {
+                Array array = (Array)value ?? Array.CreateInstance(t.GetElementType(), 0);
+                for (int i = 0; i < array.Length; i++)
+                    array.SetValue(FillValue(t.GetElementType(), array.GetValue(i), parent, name + "[" + i + "]", depth), i);
+                return array;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return value ?? Activator.CreateInstance(t);
+            if (!IsSerializableClass(t) || depth >= 4) return value;
+            if (value == null) value = Activator.CreateInstance(t);
+            Fill(value, parent, name + ".", depth + 1);
+            return value;
         }
     }
 

@@ -266,9 +266,14 @@ namespace UnityEngine {
     }
 
     public static class Random {
-        static readonly System.Random rng = new System.Random(
-            int.TryParse(Environment.GetEnvironmentVariable("PROGRAM_RANDOM_SEED"), NumberStyles.Integer, CultureInfo.InvariantCulture, out int s)
+        static System.Random rng = Seeded();
+
+        // As a new start of the game: seeded from the setting PROGRAM_RANDOM_SEED, else from the clock.
+        internal static System.Random Seeded() {
+            return new System.Random(int.TryParse(Environment.GetEnvironmentVariable("PROGRAM_RANDOM_SEED"), NumberStyles.Integer, CultureInfo.InvariantCulture, out int s)
                 ? s : (int)DateTime.UtcNow.Ticks);
+        }
+        internal static void Reseed() { rng = Seeded(); }
 
         public static float value => (float)(rng.Next() / (double)(int.MaxValue - 1));
         public static float Range(float min, float max) => min + (max - min) * value;

@@ -12,6 +12,7 @@ namespace UnityEngine {
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Object> s_DestroyQueue = new List<Object>();
         static readonly List<MonoBehaviour> s_Pending = new List<MonoBehaviour>();
+        static readonly List<MonoBehaviour> s_Unfilled = new List<MonoBehaviour>();
         static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
         static int s_Defer;
         static bool s_FillBlanks;
@@ -80,6 +81,7 @@ namespace UnityEngine {
             MonoBehaviour b = c as MonoBehaviour;
             if (b == null || c.gameObject.m_IsAsset) return;
             s_Behaviours.Add(b);
+            if (s_FillBlanks) s_Unfilled.Add(b);
             if (c.gameObject.activeInHierarchy) Wake(b);
         }
 
@@ -103,9 +105,10 @@ namespace UnityEngine {
         public static void FlushPending() {
             int depth = s_Defer;
             s_Defer = 0;
-            MonoBehaviour[] pending = s_Pending.ToArray();
+            MonoBehaviour[] pending = s_Pending.ToArray(), unfilled = s_Unfilled.ToArray();
             s_Pending.Clear();
-            if (s_FillBlanks) foreach (MonoBehaviour b in pending) Blanks.FillUnsetReferences(b);
+            s_Unfilled.Clear();
+            foreach (MonoBehaviour b in unfilled) Blanks.FillUnsetReferences(b);
             foreach (MonoBehaviour b in pending)
                 if (!b.m_Destroyed && b.gameObject.activeInHierarchy) Wake(b);
             s_Defer = depth;
@@ -228,17 +231,18 @@ namespace UnityEngine {
             LoadedLevel = name;
             BeginDefer();
             s_FillBlanks = true;
-            try { build(); FlushPending(); } finally { s_FillBlanks = false; s_Defer--; }
+            try { build(); FlushPending(); } finally { s_FillBlanks = false; s_Defer--; s_Unfilled.Clear(); }
         }
 
         // Leaves nothing behind: every object, the scene and the clock.
         public static void Reset() {
             foreach (GameObject go in s_Objects.ToArray()) DestroyNow(go);
-            s_Objects.Clear(); s_Behaviours.Clear(); s_DestroyQueue.Clear(); s_Pending.Clear();
+            s_Objects.Clear(); s_Behaviours.Clear(); s_DestroyQueue.Clear(); s_Pending.Clear(); s_Unfilled.Clear();
             s_Defer = 0; s_PendingLoad = null;
             LoadedLevel = ""; RequestedLevel = null; QuitRequested = false;
             Exceptions.Clear();
             Time.Reset();
+            Random.Reseed();
             Input.Reset();
             GUI.Reset();
         }

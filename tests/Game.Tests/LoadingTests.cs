@@ -5,17 +5,18 @@ using Xunit;
 namespace Game.Tests {
     public class LoadingTests {
         [Fact]
-        public void LoadingScreenShowsItsBarAndTextAndAsksForTheGame() {
+        public void LoadingScreenShowsItsBarAndTextThenLoadsTheGame() {
             Session session = Play.Start("Loading");
-            session.Wait(3);
+            session.Frames(20);
 
             LoadGame load = Object.FindObjectOfType<LoadGame>();
-            Assert.Equal(0.45f, load.loadingBar.ClipRect.width, 3);
+            Assert.InRange(load.loadingBar.ClipRect.width, 0.2f, 0.45f);
+            Assert.Contains("loadingText: Loading...", session.Screen());
             Assert.Equal("main", PlayerLoop.RequestedLevel);
-            string screen = session.Screen();
-            Assert.Contains("loadingText: Loading...", screen);
-            Assert.Contains("loadingBar: [#########-----------] 45%", screen);
-            Assert.Contains("requested scene: main", screen);
+
+            session.Wait(1);
+            Assert.Equal("main", PlayerLoop.LoadedLevel);
+            Assert.Null(Object.FindObjectOfType<LoadGame>());
         }
 
         [Fact]
@@ -29,11 +30,14 @@ namespace Game.Tests {
             Assert.False(load.loadingRotationSpriteOne.gameObject.activeSelf);
             Assert.Null(PlayerLoop.RequestedLevel);
 
-            session.Wait(3.5f);
+            session.Wait(3.2f);
             Assert.Equal(1f, load.loadingBar.fillAmount);
             Assert.True(load.loadingRotationSpriteOne.gameObject.activeSelf);
             Assert.True(load.loadingRotationSpriteTwo.gameObject.activeSelf);
             Assert.Equal("Demo", PlayerLoop.RequestedLevel);
+
+            session.Wait(1f);
+            Assert.Equal("Demo", PlayerLoop.LoadedLevel);
         }
 
         [Fact]

@@ -20,7 +20,8 @@ public class MenuOptions : IMenu
         SensitivityDown.OnClick += SensitivityDownOnClick;
         SensitivityUp.OnClick += SensitivityUpOnClick;
 
-        // The music starts as it was kept.
+        // The sound and the music start as they were kept.
+        AudioManager.SFXMuted = PlayerData.Sound == 0;
         SetMusicVolume(PlayerData.Music);
     }
 

@@ -8,9 +8,9 @@ public class AudioManager : MonoBehaviour
     private const float MAX_PITCH = 1.5f;
     private const float PITCH_RESET_TIME = 0.8f;
 
-    // Set by the options menu; they start as the kept options.
-    public static bool SFXMuted = PlayerData.Sound == 0;
-    public static bool MusicMuted = PlayerData.Music == 0;
+    // Set by the options menu, from the kept options when the game starts.
+    public static bool SFXMuted;
+    public static bool MusicMuted;
 
     private static AudioManager m_Manager;
 
