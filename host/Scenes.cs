@@ -28,7 +28,11 @@ namespace Host {
         }
 
         static T Add<T>(string name, Transform parent = null) where T : Component {
-            return Object(name, parent).AddComponent<T>();
+            return (T)Add(typeof(T), name, parent);
+        }
+
+        static Component Add(Type type, string name, Transform parent) {
+            return Object(name, parent).AddComponent(type);
         }
 
         static T Manager<T>() where T : Component {
@@ -73,9 +77,14 @@ namespace Host {
             return menu;
         }
 
-        static T[] Tabs<T>(IMenu menu, int count) where T : Component {
-            T[] tabs = new T[count];
-            for (int i = 0; i < count; i++) tabs[i] = Add<T>(typeof(T).Name + (i + 1), menu.Panel.transform);
+        // Three mission tabs, their texts and skip buttons numbered.
+        static MissionTabObject[] Tabs(IMenu menu) {
+            MissionTabObject[] tabs = new MissionTabObject[3];
+            for (int i = 0; i < tabs.Length; i++) {
+                tabs[i] = Add<MissionTabObject>("Mission" + (i + 1), menu.Panel.transform);
+                foreach (FieldInfo f in typeof(MissionTabObject).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                    f.SetValue(tabs[i], Add(f.FieldType, f.Name + (i + 1), tabs[i].transform));
+            }
             return tabs;
         }
 
@@ -111,7 +120,7 @@ namespace Host {
             Menu<MenuDailyTask>().TaskPanels = new MenuDailyTask.TaskPanel[PlayerData.DailyRewards.Length];
             MenuDeath death = Menu<MenuDeath>();
             death.CharacterBikeManager = characters;
-            death.MissionTabs = Tabs<MissionTabObject>(death, 3);
+            death.MissionTabs = Tabs(death);
             Menu<MenuMain>().CharacterBikeManager = characters;
             Menu<MenuMain2>();
             MenuCharacterSelect select = Menu<MenuCharacterSelect>();
@@ -123,7 +132,7 @@ namespace Host {
             select.BikeDataArray = new MenuCharacterSelect.CharacterSelectBikeData[5];
             for (int i = 0; i < 5; i++) select.BikeDataArray[i] = new MenuCharacterSelect.CharacterSelectBikeData { BikeId = (BMXCharacterBikeIds.Bikes)i };
             MenuMissions missions = Menu<MenuMissions>();
-            missions.MissionTabs = Tabs<MissionTabObject>(missions, 3);
+            missions.MissionTabs = Tabs(missions);
             Menu<MenuOptions>();
             Menu<MenuPlay>().PowerupFills = new MenuPlay.PowerupFill[4];
             Shop(Menu<MenuShop>());
@@ -136,7 +145,7 @@ namespace Host {
             Menu<MenuDaredevilPopup>();
             Menu<MenuSantaPopup>();
             MenuMissionsComplete complete = Menu<MenuMissionsComplete>();
-            complete.MissionTabs = Tabs<MissionTabObject>(complete, 3);
+            complete.MissionTabs = Tabs(complete);
             Menu<MenuHighScore>().CharacterBikeManager = characters;
             Menu<MenuMonthlyPopup>();
             Menu<MenuMysteryCard>().Cards = new MenuMysteryCard.MysteryCard[3];
@@ -173,7 +182,13 @@ namespace Host {
         static void Track(csGranRun.GranRunObstacles obstacles) {
             foreach (FieldInfo f in typeof(ResourcePaths.EnvPrefabs).GetFields(BindingFlags.Public | BindingFlags.Static))
                 Shape(Prefab((string)f.GetValue(null)), new Vector3(0f, -0.5f, 0f), new Vector3(8f, 1f, 40f), Walkable, "Untagged");
-            Shape(Prefab(ResourcePaths.EnvPrefabs.New_York_MegaRamp1), new Vector3(0f, 1f, -5f), new Vector3(8f, 4f, 30f), Walkable, "MegaRamp");
+            // The mega ramp climbs in steps a wheel can take, half a metre each, to a lip three metres up.
+            GameObject megaRamp = Prefab(ResourcePaths.EnvPrefabs.New_York_MegaRamp1);
+            for (int step = 1; step <= 6 && megaRamp.transform.childCount == 0; step++) {
+                GameObject stair = Child(megaRamp, "Step" + step);
+                stair.AddComponent<BoxCollider>();
+                Shape(stair, new Vector3(0f, (0.5f * step - 1f) / 2f, -22.5f + 5f * step), new Vector3(8f, 0.5f * step + 1f, 5f), Walkable, "MegaRamp");
+            }
             Shape(obstacles.SceneryRamp, new Vector3(0f, 0.25f, 0f), new Vector3(1f, 0.5f, 4f), RampLayer, "Ramp");
             Shape(obstacles.SpringPlatform, Vector3.zero, Vector3.one, 0, "Spring");
             Shape(obstacles.GrindSection, new Vector3(0f, 0.25f, 0f), new Vector3(0.3f, 0.5f, 12f), GrindLayer, "Grind");

@@ -148,9 +148,12 @@ namespace Host {
             if (PlayerLoop.RequestedLevel != null) s.Append("requested scene: ").Append(PlayerLoop.RequestedLevel).Append('\n');
             if (NMenuManager.Manager != null && NMenuManager.Manager.MenuStack.Count > 0)
                 s.Append("menu: ").Append(NMenuManager.Manager.MenuStack.Peek().GetType().Name).Append('\n');
-            if (PlayerLoop.LoadedLevel == "main" || PlayerLoop.LoadedLevel == "Demo")
+            if ((PlayerLoop.LoadedLevel == "main" || PlayerLoop.LoadedLevel == "Demo") && GameData.GameState != GameState.MainMenu)
                 s.Append("run: ").Append(GameData.GameState).Append(", score ").Append((int)GameData.ScoreThisRun).Append(", coins ").Append(GameData.CoinsCollectedOnRun)
-                    .Append(", distance ").Append(GameData.DistanceThisRun).Append(" m, rider ").Append(csGranRun.Instance != null ? csGranRun.Instance.m_GamePlayer.currentPlayerState.ToString() : "-").Append('\n');
+                    .Append(", distance ").Append(GameData.DistanceThisRun).Append(" m, rider ").Append(csGranRun.Instance != null ? csGranRun.Instance.m_GamePlayer.currentPlayerState.ToString() : "-")
+                    .Append(" at x ").Append(GameData.PlayerPosition.x.ToString("0.0", CultureInfo.InvariantCulture)).Append(" y ").Append(GameData.PlayerPosition.y.ToString("0.0", CultureInfo.InvariantCulture))
+                    .Append(Timer(" magnet", GameData.MagnetTimeRemaining)).Append(Timer(" x2", GameData.ScoreMultiplierTimeRemaining)).Append(Timer(" double jump", GameData.DoubleJumpTimeRemaining))
+                    .Append('\n');
             List<string> buttons = new List<string>();
             foreach (GameObject go in PlayerLoop.Objects()) {
                 if (!go.activeInHierarchy) continue;
@@ -169,6 +172,10 @@ namespace Host {
             if (dialog != null)
                 s.Append("dialog: ").Append(dialog.Title.Trim()).Append(" - ").Append(dialog.Message.Replace('\n', ' ')).Append(dialog.Type == AVMsgBoxType.YES_NO ? " [yes/no]\n" : " [ok]\n");
             return s.ToString();
+        }
+
+        static string Timer(string name, float seconds) {
+            return seconds > 0 ? "," + name + " " + seconds.ToString("0.0", CultureInfo.InvariantCulture) + " s" : "";
         }
 
         static void Bar(StringBuilder s, string name, float fill) {

@@ -11,8 +11,35 @@ namespace Game.Tests {
     public static class Play {
         public static Session Start(string scene) {
             FreshProgress();
+            return Launch(scene);
+        }
+
+        // The game as the player starts it again, with the progress kept so far; one seed, so a run goes the same way each time.
+        public static Session Launch(string scene) {
+            Environment.SetEnvironmentVariable("PROGRAM_RANDOM_SEED", "1");
             Session session = new Session();
             session.Start(scene);
+            return session;
+        }
+
+        // A player who has done the tutorial, on the main menu with its buttons in.
+        public static Session Returning() {
+            FreshProgress();
+            PlayerData.CompletedTutorial = true;
+            Session session = Launch("main");
+            session.Wait(7);
+            return session;
+        }
+
+        // A run on the given tiles of the level data, over and over.
+        public static Session RunOn(params string[] tiles) {
+            Session session = Returning();
+            AGSegmentManager.AGSegment only = new AGSegmentManager.AGSegment { Name = "Test", MaxSpawnDistance = 0f };
+            only.Definitions = System.Array.ConvertAll(tiles, t => AVTileLoader.tileList()[t]);
+            AGSegmentManager.CitySegments = new[] { only };
+            AGSegmentManager.HasSortedLists = false;
+            csGranRun.Instance.RecreateCells();
+            session.Run("click TapToPlay");
             return session;
         }
 
