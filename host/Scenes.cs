@@ -23,7 +23,7 @@ namespace Host {
 
         static GameObject Object(string name, Transform parent = null) {
             GameObject go = new GameObject(name);
-            if (parent != null) go.transform.parent = parent;
+            if (parent != null) { go.transform.parent = parent; go.transform.localPosition = Vector3.zero; }
             return go;
         }
 
@@ -234,6 +234,7 @@ namespace Host {
         static GameObject Child(GameObject prefab, string name) {
             GameObject child = Art((GameObject)Blanks.Asset(typeof(GameObject), name));
             child.transform.parent = prefab.transform;
+            child.transform.localPosition = Vector3.zero;
             return child;
         }
     }

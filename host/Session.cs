@@ -85,6 +85,7 @@ namespace Host {
             Frames(Math.Max(frames, 1));
             Input.Held.Remove(key);
             Input.Held.Remove(KeyCode.LeftShift);
+            Frames(1);
         }
 
         // A finger down at the centre, moved 200 pixels over six frames, then lifted.
@@ -137,6 +138,9 @@ namespace Host {
         public void Quit() {
             if (Ended) return;
             Ended = true;
+            // Leaving the game as a phone does: it loses focus, is paused, then quits.
+            PlayerLoop.SendToAll("OnApplicationFocus", false);
+            PlayerLoop.SendToAll("OnApplicationPause", true);
             PlayerLoop.SendToAll("OnApplicationQuit");
             PlayerPrefs.Save();
         }

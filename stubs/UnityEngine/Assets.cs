@@ -96,9 +96,8 @@ namespace UnityEngine {
                 if (type != typeof(GameObject) && type != typeof(Transform) && !BlankableComponent(type)) return null;
                 // A blank object is a cube; a blank component stands alone on an object of its own.
                 GameObject go = type == typeof(GameObject) ? Cube(name, PlayerLoop.CreatingAsset) : new GameObject(name, PlayerLoop.CreatingAsset);
-                if (parent != null) go.transform.parent = parent;
-                // A scene's object reference starts hidden, as a prefab or a panel waiting to be shown; a component's is in view.
-                if (type == typeof(GameObject)) { if (parent != null) go.SetActive(false); return go; }
+                if (parent != null) { go.transform.parent = parent; go.transform.localPosition = Vector3.zero; }
+                if (type == typeof(GameObject)) return go;
                 return go.GetComponent(type) ?? go.AddComponent(type);
             }
             if (type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)

@@ -25,8 +25,8 @@ namespace UnityEngine {
         // The enabled camera on an active object tagged MainCamera.
         public static Camera main {
             get {
-                foreach (Component c in PlayerLoop.FindComponents(typeof(Camera)))
-                    if (c.gameObject.tag == "MainCamera" && ((Camera)c).enabled) return (Camera)c;
+                foreach (Camera c in PlayerLoop.Cameras)
+                    if (c.gameObject.tag == "MainCamera" && c.enabled && c.gameObject.activeInHierarchy) return c;
                 return null;
             }
         }

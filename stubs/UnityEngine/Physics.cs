@@ -7,19 +7,15 @@ namespace UnityEngine {
         internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
 
-        // The world box around the collider's box as its transform places it.
+        // The world box around the collider's box as its transform places it: the box's half sizes, turned, give the extents.
         public Bounds bounds {
             get {
-                Vector3 half = LocalSize * 0.5f;
-                Bounds b = new Bounds(transform.TransformPoint(LocalCenter), Vector3.zero);
-                Vector3 min = b.center, max = b.center;
-                for (int i = 0; i < 8; i++) {
-                    Vector3 corner = LocalCenter + new Vector3((i & 1) == 0 ? -half.x : half.x, (i & 2) == 0 ? -half.y : half.y, (i & 4) == 0 ? -half.z : half.z);
-                    Vector3 p = transform.TransformPoint(corner);
-                    min = Vector3.Min(min, p);
-                    max = Vector3.Max(max, p);
-                }
-                return new Bounds((min + max) * 0.5f, max - min);
+                Transform t = transform;
+                Vector3 half = Vector3.Scale(t.lossyScale, LocalSize * 0.5f);
+                Quaternion q = t.rotation;
+                Vector3 x = q * new Vector3(half.x, 0f, 0f), y = q * new Vector3(0f, half.y, 0f), z = q * new Vector3(0f, 0f, half.z);
+                Vector3 extents = new Vector3(Mathf.Abs(x.x) + Mathf.Abs(y.x) + Mathf.Abs(z.x), Mathf.Abs(x.y) + Mathf.Abs(y.y) + Mathf.Abs(z.y), Mathf.Abs(x.z) + Mathf.Abs(y.z) + Mathf.Abs(z.z));
+                return new Bounds(t.TransformPoint(LocalCenter), extents * 2f);
             }
         }
     }
@@ -43,7 +39,7 @@ namespace UnityEngine {
         public const int DefaultRaycastLayers = ~(1 << 2);
 
         static bool Usable(Collider c, int layerMask) {
-            return c.enabled && ((1 << c.gameObject.layer) & layerMask) != 0;
+            return c.enabled && ((1 << c.gameObject.layer) & layerMask) != 0 && c.gameObject.activeInHierarchy;
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) {
@@ -55,8 +51,7 @@ namespace UnityEngine {
             hitInfo = new RaycastHit();
             float best = maxDistance;
             bool found = false;
-            foreach (Component c in PlayerLoop.FindComponents(typeof(Collider))) {
-                Collider col = (Collider)c;
+            foreach (Collider col in PlayerLoop.Colliders) {
                 if (!Usable(col, layerMask)) continue;
                 Bounds b = col.bounds;
                 float d;
@@ -78,8 +73,7 @@ namespace UnityEngine {
         }
 
         public static bool CheckSphere(Vector3 position, float radius) {
-            foreach (Component c in PlayerLoop.FindComponents(typeof(Collider))) {
-                Collider col = (Collider)c;
+            foreach (Collider col in PlayerLoop.Colliders) {
                 if (!Usable(col, DefaultRaycastLayers)) continue;
                 Bounds b = col.bounds;
                 Vector3 nearest = Vector3.Max(b.min, Vector3.Min(b.max, position));

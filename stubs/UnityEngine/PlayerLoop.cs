@@ -13,6 +13,9 @@ namespace UnityEngine {
         static readonly List<Object> s_DestroyQueue = new List<Object>();
         static readonly List<MonoBehaviour> s_Pending = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> s_Unfilled = new List<MonoBehaviour>();
+        // The scene's colliders and cameras, kept apart for the queries made every frame.
+        public static readonly List<Collider> Colliders = new List<Collider>();
+        public static readonly List<Camera> Cameras = new List<Camera>();
         static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
         static int s_Defer;
         static bool s_FillBlanks;
@@ -78,6 +81,8 @@ namespace UnityEngine {
 
         // ---- life cycle ----
         public static void ComponentAdded(Component c) {
+            if (!c.gameObject.m_IsAsset && c is Collider) Colliders.Add((Collider)c);
+            if (!c.gameObject.m_IsAsset && c is Camera) Cameras.Add((Camera)c);
             MonoBehaviour b = c as MonoBehaviour;
             if (b == null || c.gameObject.m_IsAsset) return;
             s_Behaviours.Add(b);
@@ -155,6 +160,8 @@ namespace UnityEngine {
                 b.StopAllCoroutines();
                 s_Behaviours.Remove(b);
             }
+            if (comp is Collider) Colliders.Remove((Collider)comp);
+            if (comp is Camera) Cameras.Remove((Camera)comp);
             if (comp != null && comp.gameObject != null) comp.gameObject.m_Components.Remove(comp);
             obj.m_Destroyed = true;
         }
@@ -237,7 +244,7 @@ namespace UnityEngine {
         // Leaves nothing behind: every object, the scene and the clock.
         public static void Reset() {
             foreach (GameObject go in s_Objects.ToArray()) DestroyNow(go);
-            s_Objects.Clear(); s_Behaviours.Clear(); s_DestroyQueue.Clear(); s_Pending.Clear(); s_Unfilled.Clear();
+            s_Objects.Clear(); s_Behaviours.Clear(); s_DestroyQueue.Clear(); s_Pending.Clear(); s_Unfilled.Clear(); Colliders.Clear(); Cameras.Clear();
             s_Defer = 0; s_PendingLoad = null;
             LoadedLevel = ""; RequestedLevel = null; QuitRequested = false;
             Exceptions.Clear();

@@ -31,16 +31,21 @@ namespace Game.Tests {
             return session;
         }
 
-        // A run on the given tiles of the level data, over and over.
+        // A returning player's run on the given tiles of the level data, over and over.
         public static Session RunOn(params string[] tiles) {
             Session session = Returning();
+            Track(tiles);
+            session.Run("click TapToPlay");
+            return session;
+        }
+
+        // The track ahead made of the given tiles only.
+        public static void Track(params string[] tiles) {
             AGSegmentManager.AGSegment only = new AGSegmentManager.AGSegment { Name = "Test", MaxSpawnDistance = 0f };
             only.Definitions = System.Array.ConvertAll(tiles, t => AVTileLoader.tileList()[t]);
             AGSegmentManager.CitySegments = new[] { only };
             AGSegmentManager.HasSortedLists = false;
             csGranRun.Instance.RecreateCells();
-            session.Run("click TapToPlay");
-            return session;
         }
 
         public static void FreshProgress() {

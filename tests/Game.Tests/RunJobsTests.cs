@@ -1,0 +1,121 @@
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+    // The jobs of a run, from the main menu to the results, played with the player's commands.
+    public class RunJobsTests {
+        static IMenu Top { get { return NMenuManager.Manager.MenuStack.Peek(); } }
+
+        static T Rider<T>(string field) {
+            return (T)typeof(GamePlayer).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(csGranRun.Instance.m_GamePlayer);
+        }
+
+        // Runs frames until the rider's cell is the given tile and the rider is that far into it.
+        static void RideTo(Session session, string tile, float timer) {
+            for (int i = 0; i < 3000; i++) {
+                stCell cell = GameData.PlayerCurrentCell;
+                if (cell.TileDefinition != null && cell.TileDefinition.Name == tile && GameData.PlayerTimer >= timer) return;
+                session.Frames(1);
+            }
+            Assert.Fail("never reached " + tile);
+        }
+
+        [Fact]
+        public void ANewPlayerGetsTheFirstRiderAndTheMenuLoadsItsButtons() {
+            Session session = Play.Start("main");
+            session.Frames(60);
+            Assert.IsType<MenuMain2>(Top);
+            Assert.Contains("LoadingBar: [", session.Screen());
+            Assert.True(CharacterData.GetDataForID(0).IsEquipped(0));
+            Assert.True(WingsData.GetDataForID(4).IsEquipped);
+
+            session.Wait(7);
+            Assert.DoesNotContain("LoadingBar", session.Screen());
+            Assert.Contains("TapToPlay", session.Screen());
+        }
+
+        [Fact]
+        public void TapToPlayBuildsTheTrackFromTheLevelDataAndTheRunSpeedsUp() {
+            Session session = Play.RunOn("City Coins", "City Powerups");
+            Assert.IsType<MenuPlay>(Top);
+            Assert.Equal(GameState.Playing, GameData.GameState);
+            Assert.Contains(csGranRun.Instance.m_cells, c => c.TileDefinition != null && AVTileLoader.tileList().ContainsKey(c.TileDefinition.Name));
+
+            session.Wait(10);
+            float speed = GameData.PlayerRunSpeed;
+            int distance = GameData.DistanceThisRun;
+            session.Wait(10);
+            Assert.True(GameData.PlayerRunSpeed > speed && GameData.DistanceThisRun > distance && GameData.ScoreThisRun > 0);
+            Assert.Contains("ScoreText: " + ((int)GameData.ScoreThisRun).ToString("N0"), session.Screen());
+        }
+
+        [Fact]
+        public void SwipesSteerJumpAndSlideAndTheTrackGrindsBouncesAndLaunches() {
+            Session session = Play.RunOn("City Coins");
+            session.Wait(2);
+            session.Run("swipe left");
+            session.Frames(20);
+            Assert.Equal(-1.5f, GameData.PlayerPosition.x, 1);
+            session.Run("swipe up");
+            session.Frames(10);
+            Assert.True(GameData.PlayerPosition.y > 0.5f);
+            session.Wait(2);
+            session.Run("swipe down");
+            Assert.True(Rider<PlayerMovement>("playerMovement").m_PlayerSlide > 0);
+
+            session = Play.RunOn("City Grind");
+            RideTo(session, "City Grind", 0.22f);
+            session.Run("swipe up");
+            session.Wait(1);
+            Assert.Equal(PlayerState.Grinding, csGranRun.Instance.m_GamePlayer.currentPlayerState);
+
+            session = Play.RunOn("City Bus");
+            RideTo(session, "City Bus", 0.5f);
+            session.Run("swipe left");
+            session.Wait(1);
+            Assert.True(GameData.PlayerPosition.y > 2f);
+
+            session = Play.RunOn("Mega Ramp Start", "Mega Ramp");
+            RideTo(session, "Mega Ramp", 0.5f);
+            Assert.Equal(PlayerState.Flying, csGranRun.Instance.m_GamePlayer.currentPlayerState);
+        }
+    
+
+        [Fact]
+        public void CoinsOnTheTrackAndTheArcsAndPowerupsAreCollectedAndShownOnTheHud() {
+            Session session = Play.RunOn("City Bollard");
+            RideTo(session, "City Bollard", 0.05f);
+            int arcCoins = GameData.PlayerCurrentCell.m_Coins.FindAll(c => c.FromCurve).Count;
+            RideTo(session, "City Bollard", 0.4f);
+            session.Run("swipe up");
+            RideTo(session, "City Bollard", 0.8f);
+            Assert.True(GameData.PlayerCurrentCell.m_Coins.FindAll(c => c.FromCurve).Count < arcCoins);
+            Assert.True(GameData.CoinsCollectedOnRun > 0);
+            Assert.Contains("CoinText: " + GameData.CoinsCollectedOnRun, session.Screen());
+
+            session = Play.RunOn("City Powerups");
+            for (int i = 0; i < 120 && MenuPlay.PowerupFill.ActivePowerups.Count == 0; i++) session.Wait(0.5f);
+            Assert.True(GameData.MagnetTimeRemaining > 0 || GameData.ScoreMultiplierTimeRemaining > 0 || GameData.DoubleJumpTimeRemaining > 0);
+            Assert.NotEmpty(MenuPlay.PowerupFill.ActivePowerups);
+        }
+
+        [Fact]
+        public void AnOwnedSuperBoostOrBonusBlastIsUsedInTheFirstMetres() {
+            foreach (bool superBoost in new[] { true, false }) {
+                Session session = Play.Returning();
+                PlayerData.SuperBoost = superBoost ? 1 : 0;
+                PlayerData.DeathRocket = superBoost ? 0 : 1;
+                Play.Track(superBoost ? "City Coins" : "City Barrier");
+                session.Run("click TapToPlay");
+                session.Wait(1);
+                session.Run("click Powerup1.PowerupButton");
+                Assert.Equal(0, GameData.SuperBoostQuantity + GameData.DeathRocketQuantity);
+                // The helicopter comes for the rider; the bonus blast fires when the rider crashes.
+                for (int i = 0; i < 20 && csGranRun.Instance.m_GamePlayer.currentPlayerState == PlayerState.Running; i++) session.Wait(0.5f);
+                Assert.Equal(superBoost ? PlayerState.BoostHelicopter : PlayerState.DeathRocket, csGranRun.Instance.m_GamePlayer.currentPlayerState);
+            }
+        }
+    }
+}
