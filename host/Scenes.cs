@@ -141,7 +141,12 @@ namespace Host {
             MenuNotEnoughGems notEnoughGems = Menu<MenuNotEnoughGems>();
             notEnoughGems.InAppItems = new MenuNotEnoughGems.InAppItem[3];
             for (int i = 0; i < 3; i++) notEnoughGems.InAppItems[i] = new MenuNotEnoughGems.InAppItem { inAppArrayPos = i };
-            Menu<MenuFreeCoinGem>();
+            // The like and tweet buttons sit in the holders that hide once their reward is given.
+            MenuFreeCoinGem freeCoins = Menu<MenuFreeCoinGem>();
+            freeCoins.FacebookHolder = Object("FacebookHolder", freeCoins.Panel.transform);
+            freeCoins.LikeFacebook = Add<tk2dUIItem>("LikeFacebook", freeCoins.FacebookHolder.transform);
+            freeCoins.TwitterHolder = Object("TwitterHolder", freeCoins.Panel.transform);
+            freeCoins.LikeTwitter = Add<tk2dUIItem>("LikeTwitter", freeCoins.TwitterHolder.transform);
             Menu<MenuDaredevilPopup>();
             Menu<MenuSantaPopup>();
             MenuMissionsComplete complete = Menu<MenuMissionsComplete>();

@@ -22,18 +22,33 @@ namespace Game.Tests {
             return session;
         }
 
-        // A player who has done the tutorial, on the main menu with its buttons in.
-        public static Session Returning() {
+        // A player who has done the tutorial, on the main menu with its buttons in; with coins and gems to spend if given.
+        public static Session Returning(int coins = 0, int gems = 0) {
             FreshProgress();
             PlayerData.CompletedTutorial = true;
+            PlayerData.Coins = coins;
+            PlayerData.Gems = gems;
             Session session = Launch("main");
             session.Wait(7);
             return session;
         }
 
+        // The game started again after the player quits: the progress as its file kept it, on the main menu with its buttons in.
+        public static Session Restart(Session session) {
+            session.Run("quit");
+            PlayerPrefs.Reload();
+            Session again = Launch("main");
+            again.Wait(7);
+            return again;
+        }
+
         // A run on the given tiles of the level data, over and over.
         public static Session RunOn(params string[] tiles) {
-            Session session = Returning();
+            return RunOn(Returning(), tiles);
+        }
+
+        // The session's next run, from the main menu, on the given tiles.
+        public static Session RunOn(Session session, params string[] tiles) {
             AGSegmentManager.AGSegment only = new AGSegmentManager.AGSegment { Name = "Test", MaxSpawnDistance = 0f };
             only.Definitions = System.Array.ConvertAll(tiles, t => AVTileLoader.tileList()[t]);
             AGSegmentManager.CitySegments = new[] { only };

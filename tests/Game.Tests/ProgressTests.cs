@@ -1,3 +1,4 @@
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +28,79 @@ namespace Game.Tests {
             Assert.True(CharacterData.GetDataForID(1).IsUnlocked(0));
             Assert.False(CharacterData.GetDataForID(2).IsUnlocked(0));
             Assert.Equal(4, PlayerData.GetIntSecure("AchievementJump"));
+        }
+
+        [Fact]
+        public void WhatWasBoughtSkippedSetAndCollectedSurvivesAQuitAndAStartAgain() {
+            Session session = Play.Returning(coins: 9000, gems: 20);
+            session.Run("click Shop");
+            session.Wait(1);
+            session.Run("click Buy Helmet");
+            session.Run("click Back");
+            session.Wait(1);
+            session.Run("click Characters");
+            session.Wait(1);
+            session.Run("click CharacterDataArray[1].CharacterButton");
+            session.Run("click EquipButton");
+            session.Run("click BackButton");
+            session.Wait(1);
+            session.Run("click Daily");
+            session.Wait(1);
+            session.Run("click SkipMissionButton1");
+            session.Run("yes");
+            session.Wait(1);
+            session.Run("click Back");
+            session.Wait(1);
+            session.Run("click Settings");
+            session.Wait(1);
+            session.Run("click SoundToggle");
+            session.Run("click BackButton");
+            session.Wait(1);
+            // The letter of the day is on the first tile, the bollard that ends the run on the second.
+            Play.RunOn(session, "City Powerups", "City Bollard");
+            session.Wait(11);
+            session.Run("key Escape");
+            Assert.Equal(GameState.Death, GameData.GameState);
+            int coins = PlayerData.Coins, missionA = Mission.CurrentMissionA;
+            string letters = DailyTaskManager.Manager.GetCurrentProgress();
+            Assert.NotEqual("", letters);
+
+            session = Play.Restart(session);
+            Assert.Equal(coins, GameData.CoinsToSpend);
+            Assert.Equal(20, GameData.GemsToSpend);
+            Assert.Equal(1, GameData.HelmetQuantity);
+            Assert.True(CharacterData.GetDataForID(1).IsEquipped(0));
+            Assert.Equal(missionA, Mission.CurrentMissionA);
+            Assert.Equal(1, Mission.StarsInRank);
+            Assert.Equal(1, PlayerData.GetIntSecure("AchievementBuyConsumable"));
+            Assert.Equal(1, PlayerData.GetIntSecure("AchievementCrash"));
+            Assert.Equal(letters, DailyTaskManager.Manager.GetCurrentProgress());
+            Assert.Equal(0f, GameData.OptionSoundVolume);
+            Assert.True(AudioManager.SFXMuted);
+        }
+
+        [Fact]
+        public void CrashesCountTowardsAnAchievementAcrossARestartAndItsButtonAsksASignInThatNeverComes() {
+            Session session = Play.RunOn("City Bollard");
+            session.Wait(10);
+            session.Run("key Escape");
+            Assert.Equal(1, PlayerData.GetIntSecure("AchievementCrash"));
+
+            session = Play.Restart(session);
+            int signIns = AVGooglePlayInterface.SignInRequests, shown = AVGooglePlayInterface.AchievementsRequests;
+            session.Run("click Daily");
+            session.Wait(1);
+            session.Run("click Achievements");
+            session.Wait(1);
+            Assert.Equal(signIns + 1, AVGooglePlayInterface.SignInRequests);
+            Assert.Equal(shown, AVGooglePlayInterface.AchievementsRequests);
+
+            session.Run("click Back");
+            session.Wait(1);
+            Play.RunOn(session, "City Bollard");
+            session.Wait(10);
+            session.Run("key Escape");
+            Assert.Equal(2, PlayerData.GetIntSecure("AchievementCrash"));
         }
     }
 }
