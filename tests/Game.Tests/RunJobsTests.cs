@@ -117,5 +117,153 @@ namespace Game.Tests {
                 Assert.Equal(superBoost ? PlayerState.BoostHelicopter : PlayerState.DeathRocket, csGranRun.Instance.m_GamePlayer.currentPlayerState);
             }
         }
+
+        // Runs until the rider is down, the resurrection offer up.
+        static void Crash(Session session) {
+            for (int i = 0; i < 60 && !(Top is MenuResurrection); i++) session.Wait(0.5f);
+            Assert.IsType<MenuResurrection>(Top);
+            session.Wait(1);
+        }
+
+        [Fact]
+        public void AHelmetTakesACrashAndWithoutOneTheRunEndsInTheTalliedResults() {
+            Play.FreshProgress();
+            Session session = Play.RunOn("City Barrier");
+            GameData.HelmetQuantity = 1;
+            session.Wait(2);
+            session.Run("doubletap");
+            Assert.Equal(0, GameData.HelmetQuantity);
+            RideTo(session, "City Barrier", 0.9f);
+            Assert.Equal(GameState.Playing, GameData.GameState);
+
+            Crash(session);
+            int coins = GameData.CoinsCollectedOnRun, score = (int)GameData.ScoreThisRun;
+            session.Run("key Escape");
+            session.Run("click TapToContinue");
+            session.Wait(3);
+            Assert.IsType<MenuDeath>(Top);
+            string screen = session.Screen();
+            Assert.Contains("ScoreValue: " + score.ToString("N0"), screen);
+            Assert.Contains("CoinsValue: " + coins, screen);
+            Assert.Contains("DistanceValue: " + GameData.DistanceThisRun + "m", screen);
+            Assert.Equal(coins, PlayerData.Coins);
+            Assert.Equal(score, (int)PlayerData.BestScore);
+        }
+
+        [Fact]
+        public void TheFirstReviveIsFreeThenOneGemThenTwoAndWithoutThemTheCountdownEndsTheRun() {
+            Session session = Play.Returning(0, 1);
+            Play.RunOn(session, "City Barrier");
+            Crash(session);
+            session.Run("click ButtonTutorial");
+            session.Wait(1);
+            Assert.Equal(GameState.Playing, GameData.GameState);
+
+            Crash(session);
+            Assert.Contains("GemsCostTextFront: 1", session.Screen());
+            session.Run("click ButtonSaveMe");
+            session.Wait(1);
+            Assert.Equal(GameState.Playing, GameData.GameState);
+            Assert.Equal(0, PlayerData.Gems);
+
+            Crash(session);
+            Assert.Contains("GemsCostTextFront: 2", session.Screen());
+            session.Run("click ButtonSaveMe");
+            session.Wait(4);
+            Assert.IsNotType<MenuResurrection>(Top);
+            Assert.Equal(GameState.Death, GameData.GameState);
+        }
+
+        [Fact]
+        public void PauseStopsTheRunAndResumeCountsDownBackIntoIt() {
+            Session session = Play.RunOn("City Coins");
+            session.Wait(2);
+            session.Run("key P");
+            Assert.IsType<MenuPause>(Top);
+            int distance = GameData.DistanceThisRun;
+            float timer = GameData.PlayerTimer;
+            session.Wait(3);
+            Assert.Equal(GameState.Pause, GameData.GameState);
+            Assert.Equal(timer, GameData.PlayerTimer);
+
+            session.Run("click ResumeButton");
+            Assert.IsType<MenuPlay>(Top);
+            Assert.Contains("ResumeCountdownLabel: 3", session.Screen());
+            session.Wait(3);
+            Assert.Equal(GameState.Playing, GameData.GameState);
+            Assert.True(GameData.PlayerTimer != timer || GameData.DistanceThisRun > distance);
+        }
+
+        [Fact]
+        public void ANewBestShowsTheHighScoreScreenBeforeTheResults() {
+            foreach (bool newBest in new[] { true, false }) {
+                Session session = Play.Returning();
+                PlayerData.BestScore = newBest ? 0 : 1000000;
+                GameData.LoadSavedData();
+                Play.RunOn(session, "City Barrier");
+                Crash(session);
+                session.Run("key Escape");
+                session.Wait(1);
+                if (newBest) {
+                    Assert.IsType<MenuHighScore>(Top);
+                    Assert.Contains("HighScore: " + (int)GameData.ScoreThisRun, session.Screen());
+                    session.Run("click TapToContinue");
+                    session.Wait(1);
+                }
+                Assert.IsType<MenuDeath>(Top);
+            }
+        }
+
+        [Fact]
+        public void TheFirstRunIsTheTutorialWithItsHintsAndFinishingItIsKept() {
+            Session session = Play.Start("main");
+            session.Wait(7);
+            session.Run("click TapToPlay");
+            Assert.Equal(enCellSubTheme.Tutorial, GameData.CurrentSubTheme);
+            string[] moves = { "swipe left", "swipe right", "swipe up", "swipe down" };
+            string[] hints = { "Swipe Left!", "Swipe Right!", "Swipe Up To Jump!", "Swipe Down To Slide!" };
+            for (int i = 0; i < moves.Length; i++) {
+                for (int t = 0; t < 30 && !session.Screen().Contains("tutorialText: " + hints[i]); t++) session.Wait(0.5f);
+                session.Wait(1);
+                Assert.Contains("tutorialText: " + hints[i], session.Screen());
+                session.Run(moves[i]);
+            }
+            Assert.False(PlayerData.CompletedTutorial);
+            for (int t = 0; t < 60 && !PlayerData.CompletedTutorial; t++) session.Wait(0.5f);
+            Assert.True(PlayerData.CompletedTutorial);
+            Play.Restart(session).Run("click TapToPlay");
+            Assert.Equal(enCellSubTheme.Default, GameData.CurrentSubTheme);
+        }
+
+        [Fact]
+        public void LeavingTheGameMidRunPausesItAndSchedulesTheReminders() {
+            Session session = Play.RunOn("City Coins");
+            session.Wait(2);
+            session.Run("quit");
+            Assert.IsType<MenuPause>(Top);
+            Assert.Equal(10, AVAndroidInterface.Notification.Scheduled.FindAll(n => n.Id < 10).Count);
+            Assert.Contains(AVAndroidInterface.Notification.Scheduled, n => n.Id >= 20);
+        }
+
+        [Fact]
+        public void SoundMusicAndSensitivitySetInTheOptionsAreKept() {
+            Session session = Play.Returning();
+            session.Run("click Settings");
+            session.Wait(1);
+            Assert.IsType<MenuOptions>(Top);
+            Assert.Contains("SensitivityText: 100%", session.Screen());
+            session.Run("click SoundToggle");
+            session.Run("click MusicToggle");
+            session.Run("click SensitivityDown");
+            Assert.True(AudioManager.SFXMuted && AudioManager.MusicMuted);
+            Assert.Equal(0.9f, GameData.OptionSensitivity, 3);
+
+            session = Play.Restart(session);
+            Assert.True(AudioManager.SFXMuted && AudioManager.MusicMuted);
+            session.Run("click Settings");
+            session.Wait(1);
+            Assert.Contains("SensitivityText: 90%", session.Screen());
+            Assert.Equal(0f, GameData.OptionSoundVolume + GameData.OptionMusicVolume);
+        }
     }
 }
