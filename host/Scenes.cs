@@ -13,6 +13,7 @@ namespace Host {
             PlayerLoop.Scenes["WebLoading"] = WebLoading;
             PlayerLoop.Scenes["main"] = Game;
             PlayerLoop.Scenes["Demo"] = Game;
+            PlayerLoop.Scenes["Editor"] = Editor;
             Blanks.BlankParent = owner => owner is IMenu && ((IMenu)owner).Panel != null ? ((IMenu)owner).Panel.transform : owner.transform;
         }
 
@@ -67,6 +68,11 @@ namespace Host {
             load.loadingLabel.text = "Loading...";
             load.Box10Button = Add<ButtonEventHandler>("Box10Button", load.transform);
             load.LoaderParent = Object("LoaderParent", load.transform);
+        }
+
+        // The level editor, on the main camera.
+        static void Editor() {
+            MainCamera().gameObject.AddComponent<REMain>();
         }
 
         // A menu on its own object, with its Panel hidden until the menu is shown.

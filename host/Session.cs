@@ -154,7 +154,7 @@ namespace Host {
                 s.Append("menu: ").Append(NMenuManager.Manager.MenuStack.Peek().GetType().Name).Append('\n');
             if ((PlayerLoop.LoadedLevel == "main" || PlayerLoop.LoadedLevel == "Demo") && GameData.GameState != GameState.MainMenu)
                 s.Append("run: ").Append(GameData.GameState).Append(", score ").Append((int)GameData.ScoreThisRun).Append(", coins ").Append(GameData.CoinsCollectedOnRun)
-                    .Append(", distance ").Append(GameData.DistanceThisRun).Append(" m, rider ").Append(csGranRun.Instance != null ? csGranRun.Instance.m_GamePlayer.currentPlayerState.ToString() : "-")
+                    .Append(", distance ").Append(GameData.DistanceThisRun).Append(" m, speed ").Append(GameData.PlayerRunSpeed.ToString("0.00", CultureInfo.InvariantCulture)).Append(", rider ").Append(csGranRun.Instance != null ? csGranRun.Instance.m_GamePlayer.currentPlayerState.ToString() : "-")
                     .Append(" at x ").Append(GameData.PlayerPosition.x.ToString("0.0", CultureInfo.InvariantCulture)).Append(" y ").Append(GameData.PlayerPosition.y.ToString("0.0", CultureInfo.InvariantCulture))
                     .Append(Timer(" magnet", GameData.MagnetTimeRemaining)).Append(Timer(" x2", GameData.ScoreMultiplierTimeRemaining)).Append(Timer(" double jump", GameData.DoubleJumpTimeRemaining))
                     .Append('\n');

@@ -63,9 +63,11 @@ namespace Game.Tests {
             csGranRun.Instance.RecreateCells();
         }
 
+        // Fresh progress, and a level store of its own, in a new folder.
         public static void FreshProgress() {
             string prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("PROGRAM_PREFS_DIR", prefs);
+            Environment.SetEnvironmentVariable("PROGRAM_LEVEL_STORE", Path.Combine(prefs, "levelstore"));
             PlayerPrefs.Reload();
         }
 

@@ -1,0 +1,58 @@
+using System.IO;
+using Host;
+using RunEdit;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+    // The level editor's jobs, from its scene.
+    public class EditorTests {
+        [Fact]
+        public void TheEditorFetchesEveryTileThenEverySegmentAndOffersTheSpeedAndPlay() {
+            Session session = Play.Start("Editor");
+            session.Frames(2);
+            string store = System.Environment.GetEnvironmentVariable("PROGRAM_LEVEL_STORE");
+            Assert.Equal(Directory.GetFiles(Path.Combine(store, "tiles")).Length, REMain.Instance.GetMasterTileList().Count);
+            Assert.Equal(Directory.GetFiles(Path.Combine(store, "segments")).Length, REMain.Instance.GetMasterSegmentList().Count);
+            Assert.Equal(8, REMain.Instance.GetMasterSegmentList().Find(s => s.Name == "Tutorial").m_Tiles.Count);
+            string screen = session.Screen();
+            Assert.Contains("gui: Speed: Incrementing", screen);
+            Assert.Contains("gui: [Play! ", screen);
+        }
+
+        [Fact]
+        public void PlaySavesTheTestFilesAndRunsTheirTestSegmentAtTheChosenSpeedThenShiftPComesBack() {
+            Play.FreshProgress();
+            REDataStore.Instance.Add("Coins Only", "{\"Name\":\"Coins Only\",\"ShouldTest\":\"True\",\"EditorDev\":\"False\",\"MaxPolyCount\":\"0\",\"location\":\"City\",\"Tiles\":[\"City Coins\"],\"MinSpawnDistance\":\"0\",\"MaxSpawnDistance\":\"0\",\"TimeUntilNextAllowed\":\"0\"}", false);
+            Session session = Play.Launch("Editor");
+            session.Run("hold Period 1");
+            session.Run("gui Play");
+            session.Wait(1);
+            Assert.Equal("main", PlayerLoop.LoadedLevel);
+            Assert.True(REMain.IsInTestingMode && File.Exists(Path.Combine(Application.dataPath, "..", "tempeditorfile_tiles.json")));
+            Assert.Equal("Coins Only", Assert.Single(AGSegmentManager.CitySegments).Name);
+
+            session.Wait(7);
+            session.Run("click TapToPlay");
+            session.Wait(8);
+            Assert.Equal("City Coins", GameData.PlayerCurrentCell.TileDefinition.Name);
+            Assert.Equal(REMain.TestingSpeed, GameData.PlayerRunSpeed);
+            Assert.True(REMain.TestingSpeed > 0.5f);
+
+            session.Run("shift+P");
+            session.Wait(1);
+            Assert.Equal("Editor", PlayerLoop.LoadedLevel);
+            Assert.False(REMain.IsInTestingMode);
+        }
+
+        [Fact]
+        public void AnErrorLoggedInTheEditorIsKeptAndOpensTheLogWindow() {
+            Session session = Play.Start("Editor");
+            session.Frames(2);
+            Assert.False(BaseWindow.GetWindow<DebugLogWindow>().IsOpen);
+            Debug.LogError("The store went away");
+            Assert.Contains(REMain.DebugLogs, log => log.LType == LogType.Error && log.Message == "The store went away");
+            Assert.True(BaseWindow.GetWindow<DebugLogWindow>().IsOpen);
+        }
+    }
+}
