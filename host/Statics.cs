@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 
 namespace Host {
     // Each start of the game begins with the game's static state as a new process has it, as a restart of the app would.
-    static class Statics {
+    internal static class Statics {
         static List<KeyValuePair<FieldInfo, object>> s_Snapshot;
 
         // Arrays and generic collections are copied, so what a run adds to them is gone at the next start.

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -9,6 +10,10 @@ using Xunit;
 namespace Game.Tests {
     // Starts the game as the host does, each time with fresh progress in a folder of its own.
     public static class Play {
+        // Before any test runs the game's code: the statics as a new process has them, recorded to be put back at each start.
+        [ModuleInitializer]
+        internal static void RecordStatics() { Statics.Restore(); }
+
         public static Session Start(string scene) {
             FreshProgress();
             return Launch(scene);
@@ -63,8 +68,9 @@ namespace Game.Tests {
             csGranRun.Instance.RecreateCells();
         }
 
-        // Fresh progress, and a level store of its own, in a new folder.
+        // Fresh progress, and a level store of its own, in a new folder; the game's statics as at a start.
         public static void FreshProgress() {
+            Statics.Restore();
             string prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("PROGRAM_PREFS_DIR", prefs);
             Environment.SetEnvironmentVariable("PROGRAM_LEVEL_STORE", Path.Combine(prefs, "levelstore"));
