@@ -7,9 +7,8 @@ public class AVAdMobManager {
 
     internal bool BannerShown { get; private set; }
     internal int InterstitialRequests { get; private set; }
-    internal bool InterstitialsCreated { get; private set; }
 
-    public void CreateAdMobInterstitials() { InterstitialsCreated = true; Debug.Log("AdMob: create interstitials (no ads)"); }
+    public void CreateAdMobInterstitials() { Debug.Log("AdMob: create interstitials (no ads)"); }
     public void ShowBanner() { BannerShown = true; Debug.Log("AdMob: show banner (no ads)"); }
     public void HideBanner() { BannerShown = false; Debug.Log("AdMob: hide banner"); }
     public void ShowAbMobIntersitial() { InterstitialRequests++; Debug.Log("AdMob: show interstitial #" + InterstitialRequests + " (no ads)"); }

@@ -1,4 +1,4 @@
-// Stand-in for the AdMob rewarded-video bridge (AVAdMobVideoManager): plays no videos; a test may raise its events.
+// Stand-in for the AdMob rewarded-video bridge (AVAdMobVideoManager): plays no videos, so its events never come.
 using System;
 
 public class AVAdMobVideoManager {
@@ -8,8 +8,4 @@ public class AVAdMobVideoManager {
     public event Action<string> OnVideoWatched;
     public event Action OnVideoShown;
     public event Action OnVideoDismissed;
-
-    internal void RaiseVideoWatched(string zone) { OnVideoWatched?.Invoke(zone); }
-    internal void RaiseVideoShown() { OnVideoShown?.Invoke(); }
-    internal void RaiseVideoDismissed() { OnVideoDismissed?.Invoke(); }
 }

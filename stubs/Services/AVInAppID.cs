@@ -1,4 +1,4 @@
-// Stand-in for an in-app purchase item (AVInAppID): product id, display text, store price ("" until prices arrive) and its bought event.
+// Stand-in for an in-app purchase item (AVInAppID): product id, display text, store price ("" until prices arrive) and its bought event, which the unpaid store never raises.
 public class AVInAppID {
     public AVInAppID(string productId, string display) { ProductId = productId; Display = display; }
 
@@ -7,6 +7,5 @@ public class AVInAppID {
     public string Price { get; internal set; } = "";
     public event InAppBoughtFunction OnBought;
 
-    internal void Bought() { OnBought?.Invoke(); }
     public override string ToString() { return ProductId; }
 }

@@ -15,7 +15,4 @@ public class AVInAppUnity {
         Debug.Log("Billing: purchase requested: " + (id == null ? "null" : id.ProductId) + " (no store, not bought)");
     }
     public void RestorePurchases() { RestoreRequests++; Debug.Log("Billing: restore requested (nothing to restore)"); }
-
-    // Only a test calls this: the store's answer that the purchase went through.
-    internal void CompletePurchase(AVInAppID id) { id.Bought(); }
 }

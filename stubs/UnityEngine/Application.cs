@@ -15,7 +15,6 @@ namespace UnityEngine {
         public static int targetFrameRate = 60;
         public static ThreadPriority backgroundLoadingPriority = ThreadPriority.Normal;
         public static string absoluteURL { get { return ""; } }
-        public static string loadedLevelName { get { return PlayerLoop.LoadedLevel; } }
         // Unity's project folder is src/: the folder that holds Game.csproj, found above the program or the working directory.
         public static string dataPath { get { return Path.Combine(ProjectFolder, "Assets"); } }
         internal static string ProjectFolder {

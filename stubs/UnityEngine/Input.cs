@@ -52,8 +52,6 @@ namespace UnityEngine {
         // The mouse follows the first finger, as Unity does on a touch screen.
         static bool MouseHeld { get { return s_Touches.Length > 0 && s_Touches[0].phase != TouchPhase.Ended && s_Touches[0].phase != TouchPhase.Canceled; } }
         public static Vector3 mousePosition { get { return s_Touches.Length > 0 ? (Vector3)s_Touches[0].position : Vector3.zero; } }
-        public static bool GetMouseButton(int button) { return button == 0 && MouseHeld; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && MouseHeld && !s_MouseBefore; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && !MouseHeld && s_MouseBefore; }
     }
 }

@@ -211,10 +211,6 @@ namespace UnityEngine {
             return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
         }
 
-        public bool Intersects(Bounds o) {
-            Vector3 lo = min, hi = max, olo = o.min, ohi = o.max;
-            return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
-        }
 
         // Slab test; direction need not be normalised, distance is in world units; 0 when origin is inside.
         public bool IntersectRay(Vector3 origin, Vector3 direction, out float distance) {
@@ -245,7 +241,6 @@ namespace UnityEngine {
     public static class Mathf {
         public const float PI = 3.14159274f;
         public const float Deg2Rad = PI * 2f / 360f;
-        public const float Rad2Deg = 1f / Deg2Rad;
 
         public static float Abs(float f) => Math.Abs(f);
         public static float Min(float a, float b) => a < b ? a : b;

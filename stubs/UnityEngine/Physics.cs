@@ -2,7 +2,6 @@
 namespace UnityEngine {
     public class Collider : Component {
         public bool enabled = true;
-        public bool isTrigger;
 
         internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }

@@ -27,7 +27,6 @@ namespace UnityEngine {
         public static string RequestedLevel;
         public static bool QuitRequested;
         public static bool CreatingAsset;
-        public static readonly List<Exception> Exceptions = new List<Exception>();
 
         public static void Register(GameObject go) { s_Objects.Add(go); }
 
@@ -70,7 +69,6 @@ namespace UnityEngine {
         }
 
         public static void Report(Exception e) {
-            Exceptions.Add(e);
             Debug.LogException(e);
         }
 
@@ -247,7 +245,6 @@ namespace UnityEngine {
             s_Objects.Clear(); s_Behaviours.Clear(); s_DestroyQueue.Clear(); s_Pending.Clear(); s_Unfilled.Clear(); Colliders.Clear(); Cameras.Clear();
             s_Defer = 0; s_PendingLoad = null;
             LoadedLevel = ""; RequestedLevel = null; QuitRequested = false;
-            Exceptions.Clear();
             Time.Reset();
             Random.Reseed();
             Input.Reset();
