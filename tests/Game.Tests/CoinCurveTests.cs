@@ -6,9 +6,8 @@ namespace Game.Tests {
     public class CoinCurveTests {
         [Fact]
         public void EachJumpsCoinsLieOnTheArcTheEditorPreviews() {
-            Play.Objects();
-            GameCoinManager coins = new GameObject("GameCoinManager").AddComponent<GameCoinManager>();
-            coins.CoinPrefab = Play.Prefab("Coin");
+            Play.Start("main").Frames(1);
+            GameCoinManager coins = GameCoinManager.GetInstance();
             Vector3 start = new Vector3(2.5f, 0.5f, 30f);
 
             foreach (CoinCurveGenerator.JumpType type in new[] { CoinCurveGenerator.JumpType.STANDARD, CoinCurveGenerator.JumpType.RAMP, CoinCurveGenerator.JumpType.SPRING }) {

@@ -76,16 +76,5 @@ namespace Game.Tests {
             Environment.SetEnvironmentVariable("PROGRAM_LEVEL_STORE", Path.Combine(prefs, "levelstore"));
             PlayerPrefs.Reload();
         }
-
-        // Until scene "main" is in the build: its pool, clouds and character manager on their own, as the game scene holds them.
-        public static void Objects() {
-            FreshProgress();
-            PlayerLoop.Reset();
-            new GameObject("PoolingManager").AddComponent<PoolingManager>();
-            new GameObject("Clouds").AddComponent<Clouds>().CloudObjects = new[] { Prefab("Cloud") };
-            new GameObject("BMXCharaceBikeManager").AddComponent<BMXCharaceBikeManager>();
-        }
-
-        public static GameObject Prefab(string name) { return (GameObject)Blanks.Asset(typeof(GameObject), name); }
     }
 }

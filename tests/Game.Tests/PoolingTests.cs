@@ -5,8 +5,8 @@ namespace Game.Tests {
     public class PoolingTests {
         [Fact]
         public void RecycledObjectIsHandedOutAgainAndABusyOneIsNot() {
-            Play.Objects();
-            GameObject prefab = Play.Prefab("Cloud");
+            Play.Start("main").Frames(1);
+            GameObject prefab = Clouds.m_Instance.CloudObjects[0];
 
             AVManagedGameObject first = PoolingManager.Create(prefab, new Vector3(1, 2, 3));
             Assert.NotSame(prefab, first.gameObject);
@@ -26,7 +26,7 @@ namespace Game.Tests {
 
         [Fact]
         public void CloudsAreLaidOnAThreeByThreeGridAboveTheirCell() {
-            Play.Objects();
+            Play.Start("main").Frames(1);
             Vector3 cell = new Vector3(100, 0, 200);
 
             Vector3 corner = Clouds.m_Instance.SpawnCloud(cell, Quaternion.identity, 0).transform.position;
