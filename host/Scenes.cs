@@ -227,7 +227,7 @@ namespace Host {
             prefab.tag = tag;
         }
 
-        // What the prefabs held beyond their art: the character's helmet and jetpack controllers, a bike's two halves, ground under the track.
+        // What the rider's prefabs held beyond their art: the character's helmet and jetpack controllers, a bike's two halves.
         static void Prefabs() {
             foreach (FieldInfo f in typeof(BMXBikeCharacterPrefabPaths).GetFields(BindingFlags.Public | BindingFlags.Static)) {
                 string path = (string)f.GetValue(null);

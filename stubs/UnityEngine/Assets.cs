@@ -107,7 +107,8 @@ namespace UnityEngine {
             return blank;
         }
 
-        static IEnumerable<FieldInfo> SerializedFields(Type type) {
+        // The fields Unity serializes: public or [SerializeField], not readonly or [NonSerialized], up to the engine's own types.
+        internal static IEnumerable<FieldInfo> SerializedFields(Type type) {
             for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))) yield return f;
@@ -223,10 +224,7 @@ namespace UnityEngine {
             if (source is Behaviour) ((Behaviour)copy).enabled = ((Behaviour)source).enabled;
             Type t = source.GetType();
             if (t.Assembly == typeof(Object).Assembly) { CopyAllFields(source, copy, t, map); return; }
-            for (; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
-                        f.SetValue(copy, CopyValue(f.GetValue(source), map, 0));
+            foreach (FieldInfo f in Blanks.SerializedFields(t)) f.SetValue(copy, CopyValue(f.GetValue(source), map, 0));
         }
 
         static object CopyValue(object value, Dictionary<Object, Object> map, int depth) {
