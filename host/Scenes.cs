@@ -90,6 +90,8 @@ namespace Host {
                 tabs[i] = Add<MissionTabObject>("Mission" + (i + 1), menu.Panel.transform);
                 foreach (FieldInfo f in typeof(MissionTabObject).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                     f.SetValue(tabs[i], Add(f.FieldType, f.Name + (i + 1), tabs[i].transform));
+                // The skip button hides with its price.
+                tabs[i].SkipPrice.transform.parent = tabs[i].SkipMissionButton.transform;
             }
             return tabs;
         }
@@ -123,12 +125,13 @@ namespace Host {
                 if (f.FieldType == typeof(AudioClip[])) f.SetValue(audio, new AudioClip[1]);
             Manager<NMenuManager>().ResurrectionWhiteBack = Add<tk2dSprite>("ResurrectionWhiteBack").gameObject;
 
-            Menu<MenuDailyTask>().TaskPanels = new MenuDailyTask.TaskPanel[PlayerData.DailyRewards.Length];
+            MenuDailyTask daily = Menu<MenuDailyTask>();
+            daily.TaskPanels = new MenuDailyTask.TaskPanel[PlayerData.DailyRewards.Length];
             MenuDeath death = Menu<MenuDeath>();
             death.CharacterBikeManager = characters;
             death.MissionTabs = Tabs(death);
             Menu<MenuMain>().CharacterBikeManager = characters;
-            Menu<MenuMain2>();
+            MenuMain2 main2 = Menu<MenuMain2>();
             MenuCharacterSelect select = Menu<MenuCharacterSelect>();
             select.CharacterBikeManager = characters;
             select.Outfits = new tk2dUIToggleButton[2];
@@ -140,10 +143,16 @@ namespace Host {
             MenuMissions missions = Menu<MenuMissions>();
             missions.MissionTabs = Tabs(missions);
             Menu<MenuOptions>();
-            Menu<MenuPlay>().PowerupFills = new MenuPlay.PowerupFill[4];
-            Shop(Menu<MenuShop>());
+            MenuPlay play = Menu<MenuPlay>();
+            play.PowerupFills = new MenuPlay.PowerupFill[4];
+            MenuShop shop = Menu<MenuShop>();
+            Shop(shop);
             Menu<MenuPause>();
-            Menu<MenuResurrection>();
+            // The free revive's, the gems' and the video's buttons are the objects the offer shows and hides.
+            MenuResurrection resurrection = Menu<MenuResurrection>();
+            resurrection.GemButton = (resurrection.ButtonSaveMe = Add<tk2dUIItem>("ButtonSaveMe", resurrection.Panel.transform)).gameObject;
+            resurrection.TutorialButton = (resurrection.ButtonTutorial = Add<tk2dUIItem>("ButtonTutorial", resurrection.Panel.transform)).gameObject;
+            resurrection.VideoButton = (resurrection.ButtonVideo = Add<tk2dUIItem>("ButtonVideo", resurrection.Panel.transform)).gameObject;
             MenuNotEnoughGems notEnoughGems = Menu<MenuNotEnoughGems>();
             notEnoughGems.InAppItems = new MenuNotEnoughGems.InAppItem[3];
             for (int i = 0; i < 3; i++) notEnoughGems.InAppItems[i] = new MenuNotEnoughGems.InAppItem { inAppArrayPos = i };
@@ -159,14 +168,40 @@ namespace Host {
             complete.MissionTabs = Tabs(complete);
             Menu<MenuHighScore>().CharacterBikeManager = characters;
             Menu<MenuMonthlyPopup>();
-            Menu<MenuMysteryCard>().Cards = new MenuMysteryCard.MysteryCard[3];
+            MenuMysteryCard mysteryCard = Menu<MenuMysteryCard>();
+            mysteryCard.Cards = new MenuMysteryCard.MysteryCard[3];
             Menu<MenuMysteryCardPopup>();
             Menu<MenuCardCharacterUnlock>().CharacterBikeManager = characters;
 
             PlayerLoop.FlushPending();
+            // What a menu shows or hides through a holder sits under that holder.
+            foreach (MenuPlay.Powerup p in new[] { play.Powerup1, play.Powerup2 }) Nest(p.PowerupButtonObject, p.PowerupButton, p.PowerupAmount);
+            Nest(play.GliderBarObject, play.GliderBarLabel);
+            Nest(play.tutorial, play.tutorialText);
+            foreach (MenuPlay.PowerupFill fill in play.PowerupFills) Nest(fill.Holder, fill.HelmetAmount);
+            Nest(freeCoins.FacebookHolder, freeCoins.FacebookRewardFront, freeCoins.FacebookRewardBack);
+            Nest(freeCoins.TwitterHolder, freeCoins.TwitterRewardFront, freeCoins.TwitterRewardBack);
+            foreach (MenuMysteryCard.MysteryCard card in mysteryCard.Cards) Nest(card.Card, card.amount);
+            Nest(mysteryCard.YouWon, mysteryCard.PrizeText, mysteryCard.PrizeTextBack);
+            Nest(resurrection.GemButton, resurrection.GemsCostTextFront, resurrection.GemsCostTextBack);
+            Nest(resurrection.ScaleParent, resurrection.ButtonSaveMe, resurrection.ButtonTutorial, resurrection.ButtonVideo, resurrection.CurrentGems);
+            Nest(daily.WODHolder, daily.WOD, daily.WODOutline);
+            Nest(select.EquipObject, select.EquipText, select.EquipText2);
+            Nest(select.BuyObject, select.PriceOrEquipped, select.PriceOrEquipped2);
+            foreach (MenuCharacterSelect.CharacterSelectCharacterData c in select.CharacterDataArray) Nest(select.CharacterScroll, c.CharacterButton);
+            foreach (MenuCharacterSelect.CharacterSelectBikeData b in select.BikeDataArray) Nest(select.BikeScroll, b.BikeButton);
+            foreach (MenuShop.InAppItem item in shop.InAppItems) Nest(shop.InAppScroll, item.BuyButton, item.PriceTextFront, item.PriceTextBack, item.DescriptionText);
+            foreach (MenuShop.ShopPowerup item in shop.PowerupItems) Nest(shop.PowerupScroll, item.BuyButton, item.PriceTextFront, item.PriceTextBack, item.LevelText, item.DurationText);
+            Nest(death.houseAd.AdHolder, death.houseAd.AdClick);
+            Nest(death.houseAd.CloseHolder, death.houseAd.Close);
+            Nest(main2.FreeStuff.gameObject, main2.FreeStuffFront, main2.FreeStuffBack);
             Prefabs();
             Art(player);
             Art(helicopter);
+        }
+
+        static void Nest(GameObject holder, params Component[] children) {
+            foreach (Component child in children) child.transform.parent = holder.transform;
         }
 
         // The shop's items, each on a buy button named after it.
@@ -203,7 +238,7 @@ namespace Host {
             Shape(obstacles.SceneryRamp, new Vector3(0f, 0.25f, 0f), new Vector3(1f, 0.5f, 4f), RampLayer, "Ramp");
             Shape(obstacles.SpringPlatform, Vector3.zero, Vector3.one, 0, "Spring");
             Shape(obstacles.GrindSection, new Vector3(0f, 0.25f, 0f), new Vector3(0.3f, 0.5f, 12f), GrindLayer, "Grind");
-            Shape(obstacles.SceneryFenceDuck, new Vector3(0f, 1f, 0f), new Vector3(1f, 1f, 0.3f), Slidable, "Untagged");
+            Shape(obstacles.SceneryFenceDuck, new Vector3(0f, 0.75f, 0f), new Vector3(1f, 1.5f, 0.3f), Slidable, "Untagged");
         }
 
         // Pickups are taken by nearness, and what the rider wears or rides is part of it: nothing in them stops the rider.

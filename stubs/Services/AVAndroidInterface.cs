@@ -1,4 +1,4 @@
-// Stand-in for the Android plugin (AVAndroidInterface): records local notifications and consent checks; plays the device's part in push registration.
+// Stand-in for the Android plugin (AVAndroidInterface): prints and records the local notifications, prints the consent checks; plays the device's part in push registration.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -12,16 +12,15 @@ public static class AVAndroidInterface {
         internal static readonly List<ScheduledNotification> Scheduled = new List<ScheduledNotification>();
 
         public static string GetNotificationString() { return ""; }
-        public static void ClearNotifications() { Scheduled.Clear(); }
+        public static void ClearNotifications() { Scheduled.Clear(); Debug.Log("Android: notifications cleared"); }
         public static void StartNotification(int epochSeconds, string title, string body, int id) {
             Scheduled.Add(new ScheduledNotification(epochSeconds, title, body, id));
+            Debug.Log("Android: notification " + id + " at " + DateTimeOffset.FromUnixTimeSeconds(epochSeconds).ToString("yyyy-MM-dd HH:mm 'UTC'") + ": " + title + " / " + body);
         }
     }
 
     public static class Consent {
-        internal static int Checks;
-
-        public static void CheckConsent() { Checks++; Debug.Log("Android: consent check"); }
+        public static void CheckConsent() { Debug.Log("Android: consent check"); }
     }
 
     public static class PushNotifications {

@@ -1,5 +1,6 @@
 // Stand-in for the level editor's online level store (REDataStore): tiles and segments kept as files in a local folder, first filled from the game's level data.
 using System;
+using System.Collections;
 using System.IO;
 using System.Text.Json;
 using UnityEngine;
@@ -51,14 +52,28 @@ public class REDataStore {
 
     static string NameOf(string file) { return Uri.UnescapeDataString(Path.GetFileNameWithoutExtension(file)); }
 
-    // Every tile, then every segment: segments name tiles that must already be there.
+    // Every tile, then every segment (segments name tiles that must already be there), from a later frame, as the online store answered;
+    // each answer is a callback of its own, so one that throws is logged and the rest still come.
     public void Load() {
         IsDownloadingNewData = true;
-        try {
-            foreach (string file in Items(true)) if (OnTileLoad != null) OnTileLoad(NameOf(file), File.ReadAllText(file));
-            foreach (string file in Items(false)) if (OnSegmentLoad != null) OnSegmentLoad(NameOf(file), File.ReadAllText(file));
-        } finally {
+        new GameObject("REDataStore").AddComponent<Delivery>();
+    }
+
+    class Delivery : MonoBehaviour {
+        IEnumerator Start() {
+            yield return null;
+            foreach (string file in Items(true)) Answer(Instance.OnTileLoad, file);
+            foreach (string file in Items(false)) Answer(Instance.OnSegmentLoad, file);
             IsDownloadingNewData = false;
+            Destroy(gameObject);
+        }
+
+        static void Answer(Action<string, string> callback, string file) {
+            try {
+                if (callback != null) callback(NameOf(file), File.ReadAllText(file));
+            } catch (Exception e) {
+                Debug.LogException(e);
+            }
         }
     }
 

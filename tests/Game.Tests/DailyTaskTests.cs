@@ -25,7 +25,8 @@ namespace Game.Tests {
             session.Wait(1);
             Assert.IsType<MenuDailyTask>(NMenuManager.Manager.MenuStack.Peek());
             string screen = session.Screen();
-            Assert.Contains("WOD: " + word, screen);
+            // The day's word is done: its holder gives way to the day's tick.
+            Assert.DoesNotContain("WOD: ", screen);
             Assert.Contains("Prize: WIN " + PlayerData.DailyRewards[0], screen);
             Assert.Matches("TimeRemainingLabel: [0-2][0-9]:[0-5][0-9]:[0-5][0-9]", screen);
             Assert.True(Object.FindObjectOfType<MenuDailyTask>().TaskPanels[0].CompleteTick.activeSelf);

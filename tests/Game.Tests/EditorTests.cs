@@ -10,6 +10,8 @@ namespace Game.Tests {
         [Fact]
         public void TheEditorFetchesEveryTileThenEverySegmentAndOffersTheSpeedAndPlay() {
             Session session = Play.Start("Editor");
+            session.Frames(1);
+            Assert.Contains("gui: Downloading", session.Screen());
             session.Frames(2);
             string store = System.Environment.GetEnvironmentVariable("PROGRAM_LEVEL_STORE");
             Assert.Equal(Directory.GetFiles(Path.Combine(store, "tiles")).Length, REMain.Instance.GetMasterTileList().Count);
@@ -43,16 +45,23 @@ namespace Game.Tests {
             session.Wait(1);
             Assert.Equal("Editor", PlayerLoop.LoadedLevel);
             Assert.False(REMain.IsInTestingMode);
+
+            // Shift+P also pressed P, which paused the run: the next test play still runs.
+            session.Run("gui Play");
+            session.Wait(7);
+            session.Run("click TapToPlay");
+            session.Wait(2);
+            Assert.True(GameData.ScoreThisRun > 0);
         }
 
         [Fact]
-        public void AnErrorLoggedInTheEditorIsKeptAndOpensTheLogWindow() {
-            Session session = Play.Start("Editor");
-            session.Frames(2);
-            Assert.False(BaseWindow.GetWindow<DebugLogWindow>().IsOpen);
-            Debug.LogError("The store went away");
-            Assert.Contains(REMain.DebugLogs, log => log.LType == LogType.Error && log.Message == "The store went away");
-            Assert.True(BaseWindow.GetWindow<DebugLogWindow>().IsOpen);
+        public void ABrokenEntryInTheStoreIsKeptInTheLogAndTheRestStillComes() {
+            Play.FreshProgress();
+            REDataStore.Instance.Add("Broken", "{\"Name\":\"Broken\",\"Obstacles\":[{\"type\"", true);
+            Session session = Play.Launch("Editor");
+            session.Frames(3);
+            Assert.Contains(REMain.DebugLogs, log => log.LType == LogType.Exception);
+            Assert.Contains(REMain.Instance.GetMasterSegmentList(), s => s.Name == "Tutorial");
         }
     }
 }

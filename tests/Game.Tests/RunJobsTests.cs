@@ -1,4 +1,3 @@
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -7,10 +6,6 @@ namespace Game.Tests {
     // The jobs of a run, from the main menu to the results, played with the player's commands.
     public class RunJobsTests {
         static IMenu Top { get { return NMenuManager.Manager.MenuStack.Peek(); } }
-
-        static T Rider<T>(string field) {
-            return (T)typeof(GamePlayer).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(csGranRun.Instance.m_GamePlayer);
-        }
 
         // Runs frames until the rider's cell is the given tile and the rider is that far into it.
         static void RideTo(Session session, string tile, float timer) {
@@ -61,9 +56,17 @@ namespace Game.Tests {
             session.Run("swipe up");
             session.Frames(10);
             Assert.True(GameData.PlayerPosition.y > 0.5f);
-            session.Wait(2);
-            session.Run("swipe down");
-            Assert.True(Rider<PlayerMovement>("playerMovement").m_PlayerSlide > 0);
+
+            // The fence in City Barrier's left lane: a slide passes under it, upright the rider crashes.
+            foreach (bool slide in new[] { true, false }) {
+                session = Play.RunOn("City Barrier");
+                session.Wait(1);
+                session.Run("swipe left");
+                RideTo(session, "City Barrier", 0.42f);
+                if (slide) session.Run("swipe down");
+                session.Wait(1);
+                Assert.Equal(slide ? PlayerState.Running : PlayerState.Dead, csGranRun.Instance.m_GamePlayer.currentPlayerState);
+            }
 
             session = Play.RunOn("City Grind");
             RideTo(session, "City Grind", 0.22f);
@@ -116,6 +119,14 @@ namespace Game.Tests {
                 for (int i = 0; i < 20 && csGranRun.Instance.m_GamePlayer.currentPlayerState == PlayerState.Running; i++) session.Wait(0.5f);
                 Assert.Equal(superBoost ? PlayerState.BoostHelicopter : PlayerState.DeathRocket, csGranRun.Instance.m_GamePlayer.currentPlayerState);
             }
+
+            // Past the first metres the buttons are gone with their holder.
+            Session late = Play.Returning();
+            PlayerData.SuperBoost = 1;
+            Play.RunOn(late, "City Coins");
+            late.Wait(8);
+            Assert.StartsWith("no active object", late.Run("click Powerup1.PowerupButton"));
+            Assert.Equal(1, GameData.SuperBoostQuantity);
         }
 
         // Runs until the rider is down, the resurrection offer up.
@@ -155,6 +166,7 @@ namespace Game.Tests {
             Session session = Play.Returning(0, 1);
             Play.RunOn(session, "City Barrier");
             Crash(session);
+            Assert.StartsWith("no active object", session.Run("click ButtonSaveMe"));
             session.Run("click ButtonTutorial");
             session.Wait(1);
             Assert.Equal(GameState.Playing, GameData.GameState);

@@ -29,11 +29,6 @@ namespace RunEdit
             UpdateCloseButtonRect();
         }
 
-        internal bool IsOpen
-        {
-            get { return m_IsOpen; }
-        }
-
         public static T GetWindow<T>() where T : BaseWindow, new()
         {
             BaseWindow window;

@@ -25,6 +25,12 @@ public class MenuPause : IMenu
     {
         ResumeButtonOnClick();
     }
+
+    // A pause ends with its scene: the next scene's run does not start paused.
+    void OnDestroy()
+    {
+        GameData.IsPaused = false;
+    }
     #endregion
 
     void ResumeButtonOnClick()
