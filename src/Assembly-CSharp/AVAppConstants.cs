@@ -1,6 +1,7 @@
 using UnityEngine;
 
-public static class AVAppConstants {
+public static class AVAppConstants
+{
     // Ad zones of the rewarded videos.
     public const string AdMobMainMenuGem = "MainMenuGem";
     public const string AdMobMysteryCard = "MysteryCard";

@@ -108,7 +108,7 @@ public static class REUtility
 
 		public static Vector3 JSONToVec3(string text)
 		{
-			string[] parts = text.Trim('"', '(', ')', ' ').Split(',');
+			string[] parts = text.Trim('"', ' ').Split(',');
 			return new Vector3(
 				float.Parse(parts[0], CultureInfo.InvariantCulture),
 				float.Parse(parts[1], CultureInfo.InvariantCulture),

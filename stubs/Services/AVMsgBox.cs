@@ -13,7 +13,6 @@ public static class AVMsgBox {
     static readonly List<Dialog> s_Queue = new List<Dialog>();
 
     internal static Dialog Current { get { return s_Queue.Count > 0 ? s_Queue[0] : null; } }
-    internal static IReadOnlyList<Dialog> Queue { get { return s_Queue.ToArray(); } }
 
     public static bool IsShowingDialog() { return s_Queue.Count > 0; }
     public static void Show(string title, string msg) { Show(title, msg, AVMsgBoxType.OK, null); }

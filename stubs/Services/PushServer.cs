@@ -12,7 +12,6 @@ using System.Web;
 internal sealed class PushServer {
     readonly HttpListener m_Listener = new HttpListener();
     readonly List<string> m_Tokens = new List<string>();
-    readonly Thread m_Thread;
 
     internal string Address { get; private set; }
 
@@ -20,8 +19,7 @@ internal sealed class PushServer {
         Address = address.EndsWith("/") ? address : address + "/";
         m_Listener.Prefixes.Add(Address);
         m_Listener.Start();
-        m_Thread = new Thread(Serve) { IsBackground = true, Name = "PushServer" };
-        m_Thread.Start();
+        new Thread(Serve) { IsBackground = true, Name = "PushServer" }.Start();
     }
 
     internal static PushServer Start(string address) { return new PushServer(address); }
@@ -35,11 +33,6 @@ internal sealed class PushServer {
     }
 
     internal IList<string> Tokens { get { lock (m_Tokens) return m_Tokens.ToArray(); } }
-
-    internal void Stop() {
-        try { m_Listener.Stop(); m_Listener.Close(); } catch (ObjectDisposedException) { }
-        m_Thread.Join(TimeSpan.FromSeconds(5));
-    }
 
     void Serve() {
         while (true) {

@@ -1,4 +1,4 @@
-// Stand-in for SimpleJSON (JSONNode, JSON.Parse): a read-only node tree, parsing handed on to System.Text.Json
+// Stand-in for SimpleJSON (JSONNode): a read-only node tree, parsing handed on to System.Text.Json
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -7,10 +7,6 @@ using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace SimpleJSON {
-    public static class JSON {
-        public static JSONNode Parse(string aJSON) { return JSONNode.Parse(aJSON); }
-    }
-
     public class JSONNode {
         enum Kind { Missing, Null, Object, Array, String, Number, Bool }
         static readonly JsonDocumentOptions Options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };

@@ -10,7 +10,6 @@ namespace UnityEngine {
     public static class Application {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         internal static LogCallback s_LogCallback;
-        internal static readonly List<string> OpenedURLs = new List<string>();
 
         public static int targetFrameRate = 60;
         public static ThreadPriority backgroundLoadingPriority = ThreadPriority.Normal;
@@ -29,7 +28,7 @@ namespace UnityEngine {
         public static void LoadLevel(string name) { PlayerLoop.RequestLevel(name, false); }
         public static AsyncOperation LoadLevelAsync(string name) { return PlayerLoop.RequestLevel(name, true); }
         public static void Quit() { PlayerLoop.QuitRequested = true; }
-        public static void OpenURL(string url) { OpenedURLs.Add(url); Debug.Log("OpenURL " + url); }
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
         public static void RegisterLogCallback(LogCallback handler) { s_LogCallback = handler; }
     }
 

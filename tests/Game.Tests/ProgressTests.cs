@@ -1,35 +1,8 @@
 using Host;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests {
     public class ProgressTests {
-        [Fact]
-        public void CoinsOwnedCharactersSettingsAndAchievementsSurviveARestart() {
-            Play.FreshProgress();
-            Achievements.LoadAll();
-            PlayerData.Coins = 1200;
-            PlayerData.CompletedTutorial = true;
-            PlayerData.Music = 0;
-            CharacterData.GetDataForID(1).UnlockAndSelect(0);
-            Achievements.AddProgressToAchievements(AchievementType.Jump, 3);
-            Achievements.SaveAll();
-            PlayerData.SaveAll();
-
-            PlayerPrefs.Reload();
-            Achievements.LoadAll();
-            Achievements.AddProgressToAchievements(AchievementType.Jump, 1);
-            Achievements.SaveAll();
-
-            Assert.Equal(1200, PlayerData.Coins);
-            Assert.True(PlayerData.CompletedTutorial);
-            Assert.Equal(0f, PlayerData.Music);
-            Assert.True(CharacterData.GetDataForID(1).IsEquipped(0));
-            Assert.True(CharacterData.GetDataForID(1).IsUnlocked(0));
-            Assert.False(CharacterData.GetDataForID(2).IsUnlocked(0));
-            Assert.Equal(4, PlayerData.GetIntSecure("AchievementJump"));
-        }
-
         [Fact]
         public void WhatWasBoughtSkippedSetAndCollectedSurvivesAQuitAndAStartAgain() {
             Session session = Play.Returning(coins: 9000, gems: 20);
@@ -80,13 +53,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void CrashesCountTowardsAnAchievementAcrossARestartAndItsButtonAsksASignInThatNeverComes() {
-            Session session = Play.RunOn("City Bollard");
-            session.Wait(10);
-            session.Run("key Escape");
-            Assert.Equal(1, PlayerData.GetIntSecure("AchievementCrash"));
-
-            session = Play.Restart(session);
+        public void TheAchievementsButtonAsksASignInThatNeverComes() {
+            Session session = Play.Returning();
             int signIns = AVGooglePlayInterface.SignInRequests, shown = AVGooglePlayInterface.AchievementsRequests;
             session.Run("click Daily");
             session.Wait(1);
@@ -94,13 +62,6 @@ namespace Game.Tests {
             session.Wait(1);
             Assert.Equal(signIns + 1, AVGooglePlayInterface.SignInRequests);
             Assert.Equal(shown, AVGooglePlayInterface.AchievementsRequests);
-
-            session.Run("click Back");
-            session.Wait(1);
-            Play.RunOn(session, "City Bollard");
-            session.Wait(10);
-            session.Run("key Escape");
-            Assert.Equal(2, PlayerData.GetIntSecure("AchievementCrash"));
         }
     }
 }

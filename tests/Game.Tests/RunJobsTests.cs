@@ -33,15 +33,18 @@ namespace Game.Tests {
 
         [Fact]
         public void TapToPlayBuildsTheTrackFromTheLevelDataAndTheRunSpeedsUp() {
-            Session session = Play.RunOn("City Coins", "City Powerups");
+            Session session = Play.Returning();
+            session.Run("click TapToPlay");
             Assert.IsType<MenuPlay>(Top);
             Assert.Equal(GameState.Playing, GameData.GameState);
-            Assert.Contains(csGranRun.Instance.m_cells, c => c.TileDefinition != null && AVTileLoader.tileList().ContainsKey(c.TileDefinition.Name));
+            session.Wait(1);
+            // A cell of the track is built from a tile that the level data's City segments name.
+            Assert.Contains(csGranRun.Instance.m_cells, c => c.TileDefinition != null
+                && System.Array.Exists(AGSegmentManager.CitySegments, s => System.Array.Exists(s.Definitions, d => d.Name == c.TileDefinition.Name)));
 
-            session.Wait(10);
             float speed = GameData.PlayerRunSpeed;
             int distance = GameData.DistanceThisRun;
-            session.Wait(10);
+            session.Wait(5);
             Assert.True(GameData.PlayerRunSpeed > speed && GameData.DistanceThisRun > distance && GameData.ScoreThisRun > 0);
             Assert.Contains("ScoreText: " + ((int)GameData.ScoreThisRun).ToString("N0"), session.Screen());
         }
@@ -138,9 +141,13 @@ namespace Game.Tests {
 
         [Fact]
         public void AHelmetTakesACrashAndWithoutOneTheRunEndsInTheTalliedResults() {
-            Play.FreshProgress();
-            Session session = Play.RunOn("City Barrier");
-            GameData.HelmetQuantity = 1;
+            Session session = Play.Returning(coins: PlayerData.HelmetPrice);
+            session.Run("click Shop");
+            session.Wait(1);
+            session.Run("click Buy Helmet");
+            session.Run("key Escape");
+            session.Wait(1);
+            Play.RunOn(session, "City Barrier");
             session.Wait(2);
             session.Run("doubletap");
             Assert.Equal(0, GameData.HelmetQuantity);

@@ -5,11 +5,8 @@ public class JetpackController : MonoBehaviour
 {
     public GameObject Jetpack;
 
-    private Transform m_Player;
-
     public void Setup(Transform player)
     {
-        m_Player = player;
         Jetpack.SetActive(false);
     }
 

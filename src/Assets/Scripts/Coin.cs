@@ -11,7 +11,6 @@ public class Coin : MonoBehaviour
     private Vector3 m_Position;
     private Vector3 m_LocalPosition;
     private GameObject m_Parent;
-    private int m_Index;
 
     public bool IsActive
     {
@@ -38,7 +37,6 @@ public class Coin : MonoBehaviour
     // With a parent, the position is the coin's place on that moving object.
     public void Activate(Vector3 pos, GameObject parentOrNull, int index)
     {
-        m_Index = index;
         m_Parent = parentOrNull;
         m_LocalPosition = pos;
         m_Position = parentOrNull != null ? parentOrNull.transform.position + pos : pos;

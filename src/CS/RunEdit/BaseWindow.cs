@@ -7,8 +7,8 @@ namespace RunEdit
     // A floating editor window: one of each kind, drawn by DrawAllWindows while open, dragged by its title strip, closed by its X.
     public class BaseWindow
     {
-        private static Dictionary<Type, BaseWindow> s_Windows = new Dictionary<Type, BaseWindow>();
-        private static int s_NextWindowId = 1000;
+        private static Dictionary<Type, BaseWindow> m_Windows = new Dictionary<Type, BaseWindow>();
+        private static int m_NextWindowId = 1000;
 
         protected string m_WindowName = String.Empty;
         protected Rect m_WindowRect = new Rect(200.0f, 200.0f, 300.0f, 200.0f);
@@ -25,24 +25,24 @@ namespace RunEdit
         public BaseWindow()
         {
             m_MainInstance = REMain.Instance;
-            m_WindowId = s_NextWindowId++;
+            m_WindowId = m_NextWindowId++;
             UpdateCloseButtonRect();
         }
 
         public static T GetWindow<T>() where T : BaseWindow, new()
         {
             BaseWindow window;
-            if (!s_Windows.TryGetValue(typeof(T), out window))
+            if (!m_Windows.TryGetValue(typeof(T), out window))
             {
                 window = new T();
-                s_Windows[typeof(T)] = window;
+                m_Windows[typeof(T)] = window;
             }
             return (T)window;
         }
 
         public static void ReportRefreshRequired()
         {
-            foreach (BaseWindow window in s_Windows.Values)
+            foreach (BaseWindow window in m_Windows.Values)
             {
                 window.OnRequiresRefresh();
             }
@@ -51,7 +51,7 @@ namespace RunEdit
         // Keeps every window on the screen after its size changed.
         public static void ReportResolutionChange()
         {
-            foreach (BaseWindow window in s_Windows.Values)
+            foreach (BaseWindow window in m_Windows.Values)
             {
                 window.m_WindowRect.x = Mathf.Max(0.0f, Mathf.Min(window.m_WindowRect.x, Screen.width - window.m_WindowRect.width));
                 window.m_WindowRect.y = Mathf.Max(0.0f, Mathf.Min(window.m_WindowRect.y, Screen.height - window.m_WindowRect.height));
@@ -60,7 +60,7 @@ namespace RunEdit
 
         public static void DrawAllWindows()
         {
-            foreach (BaseWindow window in new List<BaseWindow>(s_Windows.Values))
+            foreach (BaseWindow window in new List<BaseWindow>(m_Windows.Values))
             {
                 if (window.m_IsOpen)
                 {
@@ -71,7 +71,7 @@ namespace RunEdit
 
         public static void DestroyAllWindows()
         {
-            s_Windows.Clear();
+            m_Windows.Clear();
         }
 
         protected void UpdateCloseButtonRect()

@@ -58,7 +58,7 @@ public class BMXEnvironmentManager
     public GameObject GetPrefab(string path)
     {
         GameObject prefab;
-        if (!m_Prefabs.TryGetValue(path, out prefab) || prefab == null)
+        if (!m_Prefabs.TryGetValue(path, out prefab))
         {
             prefab = (GameObject)Resources.Load(path, typeof(GameObject));
             m_Prefabs[path] = prefab;

@@ -1,10 +1,8 @@
 using UnityEngine;
 
-// The badge shown for each mission rank (levels 1-100).
+// The badge shown for each mission rank.
 public class MissionBadges
 {
-    private const int MAX_LEVEL = 100;
-
     private static MissionBadges m_Instance;
 
     public static MissionBadges Instance
@@ -21,6 +19,6 @@ public class MissionBadges
 
     public GameObject GetBadgeAtLevel(int level)
     {
-        return (GameObject)Resources.Load("Missions/Badges/Badge " + Mathf.Clamp(level, 1, MAX_LEVEL));
+        return (GameObject)Resources.Load("Missions/Badges/Badge " + level);
     }
 }

@@ -11,6 +11,12 @@ public class DailyTaskManager
 
     private PowerUpObject m_Letter;
 
+    // Made on first use, with today's word.
+    private DailyTaskManager()
+    {
+        CheckForWordReset();
+    }
+
     public static DailyTaskManager Manager
     {
         get
@@ -19,7 +25,6 @@ public class DailyTaskManager
             {
                 m_Manager = new DailyTaskManager();
             }
-            m_Manager.CheckForWordReset();
             return m_Manager;
         }
     }

@@ -1,14 +1,20 @@
 using UnityEngine;
 
-public static class AVDebug {
-    public static void Log(string message) {
+public static class AVDebug
+{
+    public static void Log(string message)
+    {
         Debug.Log(message);
     }
 
-    public static void LogNetworkAction(string message, bool isError = false) {
-        if (isError) {
+    public static void LogNetworkAction(string message, bool isError = false)
+    {
+        if (isError)
+        {
             Debug.LogError(message);
-        } else {
+        }
+        else
+        {
             Debug.Log(message);
         }
     }

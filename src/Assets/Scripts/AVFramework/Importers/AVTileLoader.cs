@@ -39,16 +39,9 @@ public static class AVTileLoader
         AVDebug.Log("Tiles loaded: " + tiles.Count);
     }
 
-    static T ParseEnum<T>(string name, T def)
+    static T ParseEnum<T>(string name)
     {
-        try
-        {
-            return (T)Enum.Parse(typeof(T), name);
-        }
-        catch (Exception)
-        {
-            return def;
-        }
+        return (T)Enum.Parse(typeof(T), name);
     }
 
     static Vector3[] ReadVectors(JSONNode list)
@@ -65,7 +58,7 @@ public static class AVTileLoader
     {
         AVTile tile = new AVTile();
         tile.Name = t["Name"].Value;
-        tile.Type = ParseEnum(t["Type"].Value, enCellType.Run);
+        tile.Type = ParseEnum<enCellType>(t["Type"].Value);
         tile.CameraEffect = t["CameraEffect"].Value;
         tile.CoinLocations = ReadVectors(t["CoinLocations"]);
 
@@ -74,7 +67,7 @@ public static class AVTileLoader
         {
             JSONNode c = t["CoinCurveData"][i];
             tile.CoinCurves[i] = new AVCoinCurveDefinition();
-            tile.CoinCurves[i].JumpType = ParseEnum(c["JumpType"].Value, CoinCurveGenerator.JumpType.STANDARD);
+            tile.CoinCurves[i].JumpType = ParseEnum<CoinCurveGenerator.JumpType>(c["JumpType"].Value);
             tile.CoinCurves[i].Position = REUtility.JSONParsing.SafeParse(c, "Position", Vector3.zero);
             tile.CoinCurves[i].MinCoins = REUtility.JSONParsing.SafeParse(c, "MinCoins", 0);
             tile.CoinCurves[i].MaxCoins = REUtility.JSONParsing.SafeParse(c, "MaxCoins", 0);
@@ -86,7 +79,7 @@ public static class AVTileLoader
         {
             JSONNode p = t["Powerups"][i];
             tile.Powerups[i] = new AVPowerupDefinition();
-            tile.Powerups[i].Type = ParseEnum(p["type"].Value, PowerUpType.Random);
+            tile.Powerups[i].Type = ParseEnum<PowerUpType>(p["type"].Value);
             tile.Powerups[i].Position = REUtility.JSONParsing.SafeParse(p, "location", Vector3.zero);
             tile.Powerups[i].Chance = p["chance"].Value.FloatForeignCharacterParse();
             tile.Powerups[i].UseGlobalChance = REUtility.JSONParsing.SafeParse(p, "UseGlobalChance", true);
@@ -97,18 +90,18 @@ public static class AVTileLoader
         {
             JSONNode o = t["Obstacles"][i];
             AGObstacleDefinition obstacle = new AGObstacleDefinition();
-            obstacle.Type = ParseEnum(o["type"].Value, default(AGObstacleType));
+            obstacle.Type = ParseEnum<AGObstacleType>(o["type"].Value);
             obstacle.PositionNodes = ReadVectors(o["locationNodes"]);
             obstacle.RotationNodes = ReadVectors(o["rotationNodes"]);
-            obstacle.NodeWrapMode = o["wrapMode"].Value == string.Empty ? WrapMode.Once : ParseEnum(o["wrapMode"].Value, WrapMode.Once);
+            obstacle.NodeWrapMode = o["wrapMode"].Value == string.Empty ? WrapMode.Once : ParseEnum<WrapMode>(o["wrapMode"].Value);
             obstacle.MovementSpeed = o["speed"].Value.FloatForeignCharacterParse();
             obstacle.RotationSpeed = o["rotationSpeed"].Value.FloatForeignCharacterParse();
             obstacle.MovementActivationDistance = o["activationDistance"].Value.FloatForeignCharacterParse();
             obstacle.RotationActivationDistance = o["rotationActivationDistance"].Value.FloatForeignCharacterParse();
             obstacle.CoinLocations = ReadVectors(o["CoinLocations"]);
-            obstacle.animationToPlay = ParseEnum(o["animation"].Value, AGObstacleDefinition.AnimationType.DEFAULT);
-            obstacle.hitSoundToPlay = ParseEnum(o["hitSound"].Value, AGObstacleDefinition.HitSound.DEFAULT);
-            obstacle.idleSoundToPlay = ParseEnum(o["idleSound"].Value, AGObstacleDefinition.IdleSound.DEFAULT);
+            obstacle.animationToPlay = ParseEnum<AGObstacleDefinition.AnimationType>(o["animation"].Value);
+            obstacle.hitSoundToPlay = ParseEnum<AGObstacleDefinition.HitSound>(o["hitSound"].Value);
+            obstacle.idleSoundToPlay = ParseEnum<AGObstacleDefinition.IdleSound>(o["idleSound"].Value);
             tile.Obstacles[i] = obstacle;
         }
         return tile;

@@ -9,12 +9,6 @@ public static class Achievements
 	// What this run alone has added to each one-run achievement.
 	private static readonly Dictionary<AchievementType, float> m_RunProgress = new Dictionary<AchievementType, float>();
 
-	// Loaded on first use, so that nothing saves over the kept progress before it has been read.
-	static Achievements()
-	{
-		LoadAll();
-	}
-
 	public static void AddProgressToAchievements(AchievementType type, float progress)
 	{
 		m_Progress[type] = GetProgress(type) + progress;
