@@ -91,7 +91,7 @@ namespace Host {
                 foreach (FieldInfo f in typeof(MissionTabObject).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                     f.SetValue(tabs[i], Add(f.FieldType, f.Name + (i + 1), tabs[i].transform));
                 // The skip button hides with its price.
-                tabs[i].SkipPrice.transform.parent = tabs[i].SkipMissionButton.transform;
+                Nest(tabs[i].SkipMissionButton.gameObject, tabs[i].SkipPrice);
             }
             return tabs;
         }

@@ -1,6 +1,5 @@
 using System.IO;
 using Host;
-using RunEdit;
 using UnityEngine;
 using Xunit;
 
