@@ -39,11 +39,6 @@ public static class AVTileLoader
         AVDebug.Log("Tiles loaded: " + tiles.Count);
     }
 
-    static T ParseEnum<T>(string name)
-    {
-        return (T)Enum.Parse(typeof(T), name);
-    }
-
     static Vector3[] ReadVectors(JSONNode list)
     {
         Vector3[] vectors = new Vector3[list.Count];
@@ -58,7 +53,7 @@ public static class AVTileLoader
     {
         AVTile tile = new AVTile();
         tile.Name = t["Name"].Value;
-        tile.Type = ParseEnum<enCellType>(t["Type"].Value);
+        tile.Type = Enum.Parse<enCellType>(t["Type"].Value);
         tile.CameraEffect = t["CameraEffect"].Value;
         tile.CoinLocations = ReadVectors(t["CoinLocations"]);
 
@@ -67,7 +62,7 @@ public static class AVTileLoader
         {
             JSONNode c = t["CoinCurveData"][i];
             tile.CoinCurves[i] = new AVCoinCurveDefinition();
-            tile.CoinCurves[i].JumpType = ParseEnum<CoinCurveGenerator.JumpType>(c["JumpType"].Value);
+            tile.CoinCurves[i].JumpType = Enum.Parse<CoinCurveGenerator.JumpType>(c["JumpType"].Value);
             tile.CoinCurves[i].Position = REUtility.JSONParsing.SafeParse(c, "Position", Vector3.zero);
             tile.CoinCurves[i].MinCoins = REUtility.JSONParsing.SafeParse(c, "MinCoins", 0);
             tile.CoinCurves[i].MaxCoins = REUtility.JSONParsing.SafeParse(c, "MaxCoins", 0);
@@ -79,7 +74,7 @@ public static class AVTileLoader
         {
             JSONNode p = t["Powerups"][i];
             tile.Powerups[i] = new AVPowerupDefinition();
-            tile.Powerups[i].Type = ParseEnum<PowerUpType>(p["type"].Value);
+            tile.Powerups[i].Type = Enum.Parse<PowerUpType>(p["type"].Value);
             tile.Powerups[i].Position = REUtility.JSONParsing.SafeParse(p, "location", Vector3.zero);
             tile.Powerups[i].Chance = p["chance"].Value.FloatForeignCharacterParse();
             tile.Powerups[i].UseGlobalChance = REUtility.JSONParsing.SafeParse(p, "UseGlobalChance", true);
@@ -90,18 +85,18 @@ public static class AVTileLoader
         {
             JSONNode o = t["Obstacles"][i];
             AGObstacleDefinition obstacle = new AGObstacleDefinition();
-            obstacle.Type = ParseEnum<AGObstacleType>(o["type"].Value);
+            obstacle.Type = Enum.Parse<AGObstacleType>(o["type"].Value);
             obstacle.PositionNodes = ReadVectors(o["locationNodes"]);
             obstacle.RotationNodes = ReadVectors(o["rotationNodes"]);
-            obstacle.NodeWrapMode = o["wrapMode"].Value == string.Empty ? WrapMode.Once : ParseEnum<WrapMode>(o["wrapMode"].Value);
+            obstacle.NodeWrapMode = o["wrapMode"].Value == string.Empty ? WrapMode.Once : Enum.Parse<WrapMode>(o["wrapMode"].Value);
             obstacle.MovementSpeed = o["speed"].Value.FloatForeignCharacterParse();
             obstacle.RotationSpeed = o["rotationSpeed"].Value.FloatForeignCharacterParse();
             obstacle.MovementActivationDistance = o["activationDistance"].Value.FloatForeignCharacterParse();
             obstacle.RotationActivationDistance = o["rotationActivationDistance"].Value.FloatForeignCharacterParse();
             obstacle.CoinLocations = ReadVectors(o["CoinLocations"]);
-            obstacle.animationToPlay = ParseEnum<AGObstacleDefinition.AnimationType>(o["animation"].Value);
-            obstacle.hitSoundToPlay = ParseEnum<AGObstacleDefinition.HitSound>(o["hitSound"].Value);
-            obstacle.idleSoundToPlay = ParseEnum<AGObstacleDefinition.IdleSound>(o["idleSound"].Value);
+            obstacle.animationToPlay = Enum.Parse<AGObstacleDefinition.AnimationType>(o["animation"].Value);
+            obstacle.hitSoundToPlay = Enum.Parse<AGObstacleDefinition.HitSound>(o["hitSound"].Value);
+            obstacle.idleSoundToPlay = Enum.Parse<AGObstacleDefinition.IdleSound>(o["idleSound"].Value);
             tile.Obstacles[i] = obstacle;
         }
         return tile;
