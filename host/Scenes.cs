@@ -2,13 +2,16 @@ using System;
 using System.Reflection;
 using UnityEngine;
 
-namespace Host {
+namespace Host
+{
     // The build's scenes: which objects each has, with which game components, and the least the scripts need beyond blanks.
-    public static class Scenes {
+    public static class Scenes
+    {
         // Where the managers and menus stand: off the track, so their blanks' colliders are never in the rider's way.
         static readonly Vector3 OffStage = new Vector3(0f, -1000f, 0f);
 
-        public static void Register() {
+        public static void Register()
+        {
             PlayerLoop.Scenes["Loading"] = Loading;
             PlayerLoop.Scenes["WebLoading"] = WebLoading;
             PlayerLoop.Scenes["main"] = Game;
@@ -18,25 +21,30 @@ namespace Host {
         }
 
         // The kits' components get blanks like the engine's; the game's own never do.
-        public static bool IsKitComponent(Type type) {
+        public static bool IsKitComponent(Type type)
+        {
             return type.Namespace == null && (type.Name.StartsWith("tk2d") || type.Name.StartsWith("UI") || type.Name.StartsWith("Tween"));
         }
 
-        static GameObject Object(string name, Transform parent = null) {
+        static GameObject Object(string name, Transform parent = null)
+        {
             GameObject go = new GameObject(name);
             if (parent != null) { go.transform.parent = parent; go.transform.localPosition = Vector3.zero; }
             return go;
         }
 
-        static T Add<T>(string name, Transform parent = null) where T : Component {
+        static T Add<T>(string name, Transform parent = null) where T : Component
+        {
             return (T)Add(typeof(T), name, parent);
         }
 
-        static Component Add(Type type, string name, Transform parent) {
+        static Component Add(Type type, string name, Transform parent)
+        {
             return Object(name, parent).AddComponent(type);
         }
 
-        static T Manager<T>() where T : Component {
+        static T Manager<T>() where T : Component
+        {
             T manager = Add<T>(typeof(T).Name);
             manager.transform.position = OffStage;
             return manager;
@@ -44,7 +52,8 @@ namespace Host {
 
         static GameObject Prefab(string path) { return (GameObject)Resources.Load(path, typeof(GameObject)); }
 
-        static Camera MainCamera() {
+        static Camera MainCamera()
+        {
             GameObject camera = Object("Main Camera");
             camera.tag = "MainCamera";
             camera.AddComponent<AudioSource>();
@@ -52,7 +61,8 @@ namespace Host {
         }
 
         // The loading screen of the apps: a bar and a line of text; it loads "main".
-        static void Loading() {
+        static void Loading()
+        {
             MainCamera();
             LoadGame load = Add<LoadGame>("LoadGame");
             load.loadingBar = Add<tk2dClippedSprite>("loadingBar", load.transform);
@@ -61,7 +71,8 @@ namespace Host {
         }
 
         // The web build's loading screen: a bar that fills, then spinners; it loads "Demo".
-        static void WebLoading() {
+        static void WebLoading()
+        {
             MainCamera();
             LoadWebGame load = Add<LoadWebGame>("LoadWebGame");
             load.loadingLabel = Add<UILabel>("loadingLabel", load.transform);
@@ -71,12 +82,14 @@ namespace Host {
         }
 
         // The level editor, on the main camera.
-        static void Editor() {
+        static void Editor()
+        {
             MainCamera().gameObject.AddComponent<REMain>();
         }
 
         // A menu on its own object, with its Panel hidden until the menu is shown.
-        static T Menu<T>() where T : IMenu {
+        static T Menu<T>() where T : IMenu
+        {
             T menu = Manager<T>();
             menu.Panel = Object("Panel", menu.transform);
             menu.Panel.SetActive(false);
@@ -84,9 +97,11 @@ namespace Host {
         }
 
         // Three mission tabs, their texts and skip buttons numbered.
-        static MissionTabObject[] Tabs(IMenu menu) {
+        static MissionTabObject[] Tabs(IMenu menu)
+        {
             MissionTabObject[] tabs = new MissionTabObject[3];
-            for (int i = 0; i < tabs.Length; i++) {
+            for (int i = 0; i < tabs.Length; i++)
+            {
                 tabs[i] = Add<MissionTabObject>("Mission" + (i + 1), menu.Panel.transform);
                 foreach (FieldInfo f in typeof(MissionTabObject).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                     f.SetValue(tabs[i], Add(f.FieldType, f.Name + (i + 1), tabs[i].transform));
@@ -97,7 +112,8 @@ namespace Host {
         }
 
         // The game: the track and its rider, the HUD and every menu.
-        static void Game() {
+        static void Game()
+        {
             MainCamera().gameObject.AddComponent<csSmoothFollow>();
             // MenuDailyTask's field initialisers read csGranRun.Instance: its Awake runs first.
             csGranRun run = Manager<csGranRun>();
@@ -200,12 +216,14 @@ namespace Host {
             Art(helicopter);
         }
 
-        static void Nest(GameObject holder, params Component[] children) {
+        static void Nest(GameObject holder, params Component[] children)
+        {
             foreach (Component child in children) child.transform.parent = holder.transform;
         }
 
         // The shop's items, each on a buy button named after it.
-        static void Shop(MenuShop shop) {
+        static void Shop(MenuShop shop)
+        {
             MenuShop.ItemType[] consumables = { MenuShop.ItemType.SuperBoost, MenuShop.ItemType.Helmet, MenuShop.ItemType.BonusBlast, MenuShop.ItemType.MysteryCard };
             shop.ConsumableItems = new MenuShop.ShopConsumable[consumables.Length];
             for (int i = 0; i < consumables.Length; i++)
@@ -213,8 +231,10 @@ namespace Host {
             MenuShop.ItemType[] powerups = { MenuShop.ItemType.Magnet, MenuShop.ItemType.Double_Jump, MenuShop.ItemType.Score_Doubler, MenuShop.ItemType.Glider };
             shop.PowerupItems = new MenuShop.ShopPowerup[powerups.Length];
             for (int i = 0; i < powerups.Length; i++)
-                shop.PowerupItems[i] = new MenuShop.ShopPowerup {
-                    itemType = powerups[i], FullLevels = new tk2dSprite[PlayerData.MagnetPrices.Length],
+                shop.PowerupItems[i] = new MenuShop.ShopPowerup
+                {
+                    itemType = powerups[i],
+                    FullLevels = new tk2dSprite[PlayerData.MagnetPrices.Length],
                     BuyButton = Add<tk2dUIItem>("Buy " + powerups[i], shop.Panel.transform)
                 };
             shop.InAppItems = new MenuShop.InAppItem[9];
@@ -225,12 +245,14 @@ namespace Host {
         // The shapes the rider meets: ground under every tile, the mega ramp's lip, and the obstacles it can ride on, bounce off, grind or slide under.
         const int Walkable = 14, Slidable = 15, RampLayer = 17, GrindLayer = 19;
 
-        static void Track(csGranRun.GranRunObstacles obstacles) {
+        static void Track(csGranRun.GranRunObstacles obstacles)
+        {
             foreach (FieldInfo f in typeof(ResourcePaths.EnvPrefabs).GetFields(BindingFlags.Public | BindingFlags.Static))
                 Shape(Prefab((string)f.GetValue(null)), new Vector3(0f, -0.5f, 0f), new Vector3(8f, 1f, 40f), Walkable, "Untagged");
             // The mega ramp climbs in steps a wheel can take, half a metre each, to a lip three metres up.
             GameObject megaRamp = Prefab(ResourcePaths.EnvPrefabs.New_York_MegaRamp1);
-            for (int step = 1; step <= 6 && megaRamp.transform.childCount == 0; step++) {
+            for (int step = 1; step <= 6 && megaRamp.transform.childCount == 0; step++)
+            {
                 GameObject stair = Child(megaRamp, "Step" + step);
                 stair.AddComponent<BoxCollider>();
                 Shape(stair, new Vector3(0f, (0.5f * step - 1f) / 2f, -22.5f + 5f * step), new Vector3(8f, 0.5f * step + 1f, 5f), Walkable, "MegaRamp");
@@ -242,19 +264,23 @@ namespace Host {
         }
 
         // Pickups are taken by nearness, and what the rider wears or rides is part of it: nothing in them stops the rider.
-        static GameObject Art(GameObject prefab) {
+        static GameObject Art(GameObject prefab)
+        {
             foreach (Collider c in prefab.GetComponentsInChildren<Collider>(true)) UnityEngine.Object.DestroyImmediate(c);
             return prefab;
         }
 
-        static void Art(Component owner) {
-            foreach (FieldInfo f in owner.GetType().GetFields()) {
+        static void Art(Component owner)
+        {
+            foreach (FieldInfo f in owner.GetType().GetFields())
+            {
                 if (f.FieldType == typeof(GameObject)) Art((GameObject)f.GetValue(owner));
                 else if (f.FieldType == typeof(GameObject[])) foreach (GameObject go in (GameObject[])f.GetValue(owner)) Art(go);
             }
         }
 
-        static void Shape(GameObject prefab, Vector3 center, Vector3 size, int layer, string tag) {
+        static void Shape(GameObject prefab, Vector3 center, Vector3 size, int layer, string tag)
+        {
             BoxCollider box = prefab.GetComponent<BoxCollider>();
             box.center = center;
             box.size = size;
@@ -263,21 +289,27 @@ namespace Host {
         }
 
         // What the rider's prefabs held beyond their art: the character's helmet and jetpack controllers, a bike's two halves.
-        static void Prefabs() {
-            foreach (FieldInfo f in typeof(BMXBikeCharacterPrefabPaths).GetFields(BindingFlags.Public | BindingFlags.Static)) {
+        static void Prefabs()
+        {
+            foreach (FieldInfo f in typeof(BMXBikeCharacterPrefabPaths).GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
                 string path = (string)f.GetValue(null);
                 GameObject prefab = Art(Prefab(path));
-                if (path.StartsWith("Characters/") && prefab.GetComponent<HelmetController>() == null) {
+                if (path.StartsWith("Characters/") && prefab.GetComponent<HelmetController>() == null)
+                {
                     prefab.AddComponent<HelmetController>();
                     prefab.AddComponent<JetpackController>().Jetpack = Child(prefab, "Jetpack");
-                } else if (path.StartsWith("Wings/") && prefab.transform.childCount < 2) {
+                }
+                else if (path.StartsWith("Wings/") && prefab.transform.childCount < 2)
+                {
                     Child(prefab, "Bike");
                     Child(prefab, "Glider");
                 }
             }
         }
 
-        static GameObject Child(GameObject prefab, string name) {
+        static GameObject Child(GameObject prefab, string name)
+        {
             GameObject child = Art((GameObject)Blanks.Asset(typeof(GameObject), name));
             child.transform.parent = prefab.transform;
             child.transform.localPosition = Vector3.zero;

@@ -1,7 +1,8 @@
 // Stand-in for the AdMob bridge (AVAdMobManager): shows no ads; records what it is asked.
 using UnityEngine;
 
-public class AVAdMobManager {
+public class AVAdMobManager
+{
     static AVAdMobManager s_Instance;
     public static AVAdMobManager Instance { get { return s_Instance ?? (s_Instance = new AVAdMobManager()); } }
 

@@ -1,7 +1,8 @@
 // Stand-in for the AdMob rewarded-video bridge (AVAdMobVideoManager): plays no videos, so its events never come.
 using System;
 
-public class AVAdMobVideoManager {
+public class AVAdMobVideoManager
+{
     static AVAdMobVideoManager s_Instance;
     public static AVAdMobVideoManager Instance { get { return s_Instance ?? (s_Instance = new AVAdMobVideoManager()); } }
 

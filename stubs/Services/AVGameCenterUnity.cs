@@ -1,7 +1,8 @@
 // Stand-in for the Game Center bridge (AVGameCenterUnity): never signed in; records sign-in requests.
 using UnityEngine;
 
-public static class AVGameCenterUnity {
+public static class AVGameCenterUnity
+{
     internal static int SignInRequests;
 
     public static bool IsSignedIn() { return false; }

@@ -1,7 +1,8 @@
 // Stand-in for the Google Play Games bridge (AVGooglePlayInterface): never signed in; records sign-in and achievements requests.
 using UnityEngine;
 
-public static class AVGooglePlayInterface {
+public static class AVGooglePlayInterface
+{
     internal static int SignInRequests;
     internal static int AchievementsRequests;
 

@@ -1,5 +1,6 @@
 // Stand-in for the house-ad service (AVHouseAdManager): fetches nothing; every slot is empty.
-public class AVHouseAdManager {
+public class AVHouseAdManager
+{
     static AVHouseAdManager s_Instance;
     public static AVHouseAdManager Instance { get { return s_Instance ?? (s_Instance = new AVHouseAdManager()); } }
 

@@ -2,7 +2,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class AVInAppUnity {
+public class AVInAppUnity
+{
     static AVInAppUnity s_Instance;
     public static AVInAppUnity Instance { get { return s_Instance ?? (s_Instance = new AVInAppUnity()); } }
 
@@ -10,7 +11,8 @@ public class AVInAppUnity {
     internal int RestoreRequests { get; private set; }
 
     public void RequestPurchasePrices() { Debug.Log("Billing: price request (no store, prices stay empty)"); }
-    public void RequestPurchase(AVInAppID id) {
+    public void RequestPurchase(AVInAppID id)
+    {
         RequestedPurchases.Add(id);
         Debug.Log("Billing: purchase requested: " + (id == null ? "null" : id.ProductId) + " (no store, not bought)");
     }

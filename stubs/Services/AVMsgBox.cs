@@ -2,8 +2,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class AVMsgBox {
-    internal sealed class Dialog {
+public static class AVMsgBox
+{
+    internal sealed class Dialog
+    {
         internal readonly string Title, Message;
         internal readonly AVMsgBoxType Type;
         internal readonly AVMsgBoxHandler Handler;
@@ -16,13 +18,15 @@ public static class AVMsgBox {
 
     public static bool IsShowingDialog() { return s_Queue.Count > 0; }
     public static void Show(string title, string msg) { Show(title, msg, AVMsgBoxType.OK, null); }
-    public static void Show(string title, string msg, AVMsgBoxType type, AVMsgBoxHandler handler) {
+    public static void Show(string title, string msg, AVMsgBoxType type, AVMsgBoxHandler handler)
+    {
         s_Queue.Add(new Dialog(title, msg, type, handler));
         Debug.Log("MsgBox " + type + ": " + title + " / " + msg);
     }
 
     // The host's answer to the shown dialog: it goes away, then its handler hears the response.
-    internal static void Answer(AVMsgBoxResponse response) {
+    internal static void Answer(AVMsgBoxResponse response)
+    {
         Dialog shown = Current;
         if (shown == null) { Debug.LogWarning("MsgBox: answer " + response + " with no dialog shown"); return; }
         s_Queue.RemoveAt(0);

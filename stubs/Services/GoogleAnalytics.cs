@@ -2,7 +2,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class GoogleAnalytics {
+public class GoogleAnalytics
+{
     internal sealed record AnalyticsEvent(string Category, string Action, string Label, long Value);
 
     static GoogleAnalytics s_Instance;
@@ -10,7 +11,8 @@ public class GoogleAnalytics {
 
     internal readonly List<AnalyticsEvent> Events = new List<AnalyticsEvent>();
 
-    public void LogEvent(string category, string action, string label, long value) {
+    public void LogEvent(string category, string action, string label, long value)
+    {
         Events.Add(new AnalyticsEvent(category, action, label, value));
         Debug.Log("Analytics: " + category + " / " + action + " / " + label + " / " + value);
     }

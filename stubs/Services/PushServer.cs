@@ -9,13 +9,15 @@ using System.Text;
 using System.Threading;
 using System.Web;
 
-internal sealed class PushServer {
+internal sealed class PushServer
+{
     readonly HttpListener m_Listener = new HttpListener();
     readonly List<string> m_Tokens = new List<string>();
 
     internal string Address { get; private set; }
 
-    PushServer(string address) {
+    PushServer(string address)
+    {
         Address = address.EndsWith("/") ? address : address + "/";
         m_Listener.Prefixes.Add(Address);
         m_Listener.Start();
@@ -24,7 +26,8 @@ internal sealed class PushServer {
 
     internal static PushServer Start(string address) { return new PushServer(address); }
 
-    internal static string FreeLoopbackAddress() {
+    internal static string FreeLoopbackAddress()
+    {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -34,8 +37,10 @@ internal sealed class PushServer {
 
     internal IList<string> Tokens { get { lock (m_Tokens) return m_Tokens.ToArray(); } }
 
-    void Serve() {
-        while (true) {
+    void Serve()
+    {
+        while (true)
+        {
             HttpListenerContext context;
             try { context = m_Listener.GetContext(); }
             catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException) { return; }
@@ -43,7 +48,8 @@ internal sealed class PushServer {
         }
     }
 
-    void Handle(HttpListenerContext context) {
+    void Handle(HttpListenerContext context)
+    {
         HttpListenerRequest request = context.Request;
         string data;
         if (request.HasEntityBody) { using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8)) data = reader.ReadToEnd(); }
@@ -51,8 +57,10 @@ internal sealed class PushServer {
         NameValueCollection fields = HttpUtility.ParseQueryString(data);
         string function = fields["_f"], token = fields["t"];
         bool understood = !string.IsNullOrEmpty(token) && (function == "user/pushToken" || function == "user/removePushToken");
-        if (understood) {
-            lock (m_Tokens) {
+        if (understood)
+        {
+            lock (m_Tokens)
+            {
                 if (function == "user/pushToken") { if (!m_Tokens.Contains(token)) m_Tokens.Add(token); }
                 else m_Tokens.RemoveAll(t => t == token);
             }
@@ -60,7 +68,8 @@ internal sealed class PushServer {
         Reply(context.Response, understood ? 200 : 400, understood ? "OK" : "Bad request");
     }
 
-    static void Reply(HttpListenerResponse response, int status, string body) {
+    static void Reply(HttpListenerResponse response, int status, string body)
+    {
         byte[] bytes = Encoding.UTF8.GetBytes(body);
         response.StatusCode = status;
         response.ContentType = "text/plain; charset=utf-8";

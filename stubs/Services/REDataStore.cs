@@ -5,7 +5,8 @@ using System.IO;
 using System.Text.Json;
 using UnityEngine;
 
-public class REDataStore {
+public class REDataStore
+{
     static REDataStore s_Instance;
     public static REDataStore Instance { get { return s_Instance ?? (s_Instance = new REDataStore()); } }
     public static int RequestsInProgress;
@@ -17,16 +18,20 @@ public class REDataStore {
     public Action<string, bool> OnDeleteResponse;
 
     // The folder comes from the setting PROGRAM_LEVEL_STORE, else .levelstore in the working directory.
-    internal static string Folder {
-        get {
+    internal static string Folder
+    {
+        get
+        {
             string dir = Environment.GetEnvironmentVariable("PROGRAM_LEVEL_STORE");
             return string.IsNullOrEmpty(dir) ? Path.Combine(Directory.GetCurrentDirectory(), ".levelstore") : dir;
         }
     }
 
-    static string KindFolder(bool isTile) {
+    static string KindFolder(bool isTile)
+    {
         string dir = Path.Combine(Folder, isTile ? "tiles" : "segments");
-        if (!Directory.Exists(dir)) {
+        if (!Directory.Exists(dir))
+        {
             Directory.CreateDirectory(dir);
             Seed(dir, isTile);
         }
@@ -34,7 +39,8 @@ public class REDataStore {
     }
 
     // A new store holds what the game ships: each tile and segment of the level data.
-    static void Seed(string dir, bool isTile) {
+    static void Seed(string dir, bool isTile)
+    {
         string file = Path.Combine(Application.dataPath, "Resources", "JSON", "LevelData", isTile ? "ServerData_tiles.json" : "ServerData_segments.json");
         if (!File.Exists(file)) return;
         using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
@@ -44,7 +50,8 @@ public class REDataStore {
 
     static string ItemPath(string dir, string name) { return Path.Combine(dir, Uri.EscapeDataString(name) + ".json"); }
 
-    static string[] Items(bool isTile) {
+    static string[] Items(bool isTile)
+    {
         string[] files = Directory.GetFiles(KindFolder(isTile), "*.json");
         Array.Sort(files, StringComparer.Ordinal);
         return files;
@@ -54,13 +61,16 @@ public class REDataStore {
 
     // Every tile, then every segment (segments name tiles that must already be there), from a later frame, as the online store answered;
     // each answer is a callback of its own, so one that throws is logged and the rest still come.
-    public void Load() {
+    public void Load()
+    {
         IsDownloadingNewData = true;
         new GameObject("REDataStore").AddComponent<Delivery>();
     }
 
-    class Delivery : MonoBehaviour {
-        IEnumerator Start() {
+    class Delivery : MonoBehaviour
+    {
+        IEnumerator Start()
+        {
             yield return null;
             foreach (string file in Items(true)) Answer(Instance.OnTileLoad, file);
             foreach (string file in Items(false)) Answer(Instance.OnSegmentLoad, file);
@@ -68,27 +78,35 @@ public class REDataStore {
             Destroy(gameObject);
         }
 
-        static void Answer(Action<string, string> callback, string file) {
-            try {
+        static void Answer(Action<string, string> callback, string file)
+        {
+            try
+            {
                 if (callback != null) callback(NameOf(file), File.ReadAllText(file));
-            } catch (Exception e) {
+            }
+            catch (Exception e)
+            {
                 Debug.LogException(e);
             }
         }
     }
 
-    public void Add(string name, string json, bool isTile) {
+    public void Add(string name, string json, bool isTile)
+    {
         File.WriteAllText(ItemPath(KindFolder(isTile), name), json);
     }
 
-    public void Delete(string name, bool isTile) {
+    public void Delete(string name, bool isTile)
+    {
         File.Delete(ItemPath(KindFolder(isTile), name));
         if (OnDeleteResponse != null) OnDeleteResponse(name, isTile);
     }
 
-    public void Rename(string src, string dest, bool isTile) {
+    public void Rename(string src, string dest, bool isTile)
+    {
         string dir = KindFolder(isTile);
-        if (!File.Exists(ItemPath(dir, src)) || File.Exists(ItemPath(dir, dest))) {
+        if (!File.Exists(ItemPath(dir, src)) || File.Exists(ItemPath(dir, dest)))
+        {
             Debug.LogError("Level store: can't rename '" + src + "' to '" + dest + "'");
             return;
         }

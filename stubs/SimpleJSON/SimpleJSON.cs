@@ -6,8 +6,10 @@ using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 
-namespace SimpleJSON {
-    public class JSONNode {
+namespace SimpleJSON
+{
+    public class JSONNode
+    {
         enum Kind { Missing, Null, Object, Array, String, Number, Bool }
         static readonly JsonDocumentOptions Options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
 
@@ -17,23 +19,28 @@ namespace SimpleJSON {
         readonly List<string> keys;
         readonly Dictionary<string, JSONNode> members;
 
-        JSONNode(Kind kind, string text = "") {
+        JSONNode(Kind kind, string text = "")
+        {
             this.kind = kind;
             this.text = text;
             if (kind == Kind.Array) items = new List<JSONNode>();
             if (kind == Kind.Object) { keys = new List<string>(); members = new Dictionary<string, JSONNode>(); }
         }
 
-        public static JSONNode Parse(string aJSON) {
+        public static JSONNode Parse(string aJSON)
+        {
             if (string.IsNullOrWhiteSpace(aJSON)) return new JSONNode(Kind.Missing);
             using (JsonDocument doc = JsonDocument.Parse(aJSON, Options)) return From(doc.RootElement);
         }
 
-        static JSONNode From(JsonElement e) {
-            switch (e.ValueKind) {
+        static JSONNode From(JsonElement e)
+        {
+            switch (e.ValueKind)
+            {
                 case JsonValueKind.Object:
                     JSONNode obj = new JSONNode(Kind.Object);
-                    foreach (JsonProperty p in e.EnumerateObject()) {
+                    foreach (JsonProperty p in e.EnumerateObject())
+                    {
                         if (!obj.members.ContainsKey(p.Name)) obj.keys.Add(p.Name);
                         obj.members[p.Name] = From(p.Value);
                     }
@@ -50,16 +57,20 @@ namespace SimpleJSON {
             }
         }
 
-        public JSONNode this[string aKey] {
-            get {
+        public JSONNode this[string aKey]
+        {
+            get
+            {
                 JSONNode n;
                 if (kind == Kind.Object && aKey != null && members.TryGetValue(aKey, out n)) return n;
                 return new JSONNode(Kind.Missing);
             }
         }
 
-        public JSONNode this[int aIndex] {
-            get {
+        public JSONNode this[int aIndex]
+        {
+            get
+            {
                 if (kind == Kind.Array && aIndex >= 0 && aIndex < items.Count) return items[aIndex];
                 if (kind == Kind.Object && aIndex >= 0 && aIndex < keys.Count) return members[keys[aIndex]];
                 return new JSONNode(Kind.Missing);
@@ -70,19 +81,23 @@ namespace SimpleJSON {
 
         public int Count { get { return kind == Kind.Array ? items.Count : kind == Kind.Object ? keys.Count : 0; } }
 
-        public int AsInt {
+        public int AsInt
+        {
             get { int v; return int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : 0; }
         }
 
-        public float AsFloat {
+        public float AsFloat
+        {
             get { float v; return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0f; }
         }
 
-        public bool AsBool {
+        public bool AsBool
+        {
             get { bool v; return bool.TryParse(Value, out v) && v; }
         }
 
-        static bool IsNull(object o) {
+        static bool IsNull(object o)
+        {
             return o is null || (o is JSONNode n && (n.kind == Kind.Missing || n.kind == Kind.Null));
         }
 
@@ -91,15 +106,18 @@ namespace SimpleJSON {
         public override bool Equals(object obj) { return this == obj; }
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public override string ToString() {
+        public override string ToString()
+        {
             if (kind == Kind.Missing) return "";
             MemoryStream ms = new MemoryStream();
             using (Utf8JsonWriter w = new Utf8JsonWriter(ms, new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping })) Write(w);
             return Encoding.UTF8.GetString(ms.ToArray());
         }
 
-        void Write(Utf8JsonWriter w) {
-            switch (kind) {
+        void Write(Utf8JsonWriter w)
+        {
+            switch (kind)
+            {
                 case Kind.Object:
                     w.WriteStartObject();
                     foreach (string k in keys) { w.WritePropertyName(k); members[k].Write(w); }

@@ -1,10 +1,12 @@
 // Stand-in for Unity's built-in components and render state (UnityEngine: Renderer, Camera, legacy Animation, AudioSource, ParticleSystem, GL, Gizmos...): plain objects that keep what is set on them; nothing is drawn or heard.
 using System.Collections.Generic;
 
-namespace UnityEngine {
+namespace UnityEngine
+{
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
 
-    public class Renderer : Component {
+    public class Renderer : Component
+    {
         public bool enabled = true;
         public Material material;
     }
@@ -17,14 +19,17 @@ namespace UnityEngine {
 
     public class AudioLowPassFilter : Behaviour { }
 
-    public class Camera : Behaviour {
+    public class Camera : Behaviour
+    {
         public bool isOrthoGraphic;
         public float fieldOfView = 60f;
         public float orthographicSize = 5f;
 
         // The enabled camera on an active object tagged MainCamera.
-        public static Camera main {
-            get {
+        public static Camera main
+        {
+            get
+            {
                 foreach (Camera c in PlayerLoop.Cameras)
                     if (c.gameObject.tag == "MainCamera" && c.enabled && c.gameObject.activeInHierarchy) return c;
                 return null;
@@ -35,22 +40,27 @@ namespace UnityEngine {
     }
 
     // Legacy animation: any clip name plays for a fixed short length (divided by its speed), then stops; Loop and PingPong go on.
-    public class Animation : Behaviour {
+    public class Animation : Behaviour
+    {
         public const float ClipLength = 0.5f;
         readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
         readonly List<string> m_Queue = new List<string>();
         AnimationState m_Current;
 
-        public AnimationState this[string name] {
-            get {
+        public AnimationState this[string name]
+        {
+            get
+            {
                 AnimationState state;
                 if (!m_States.TryGetValue(name, out state)) m_States[name] = state = new AnimationState(name);
                 return state;
             }
         }
 
-        void Refresh() {
-            while (m_Current != null && m_Current.Finished) {
+        void Refresh()
+        {
+            while (m_Current != null && m_Current.Finished)
+            {
                 float over = m_Current.time - m_Current.length;
                 m_Current.m_Playing = false;
                 m_Current = null;
@@ -66,7 +76,8 @@ namespace UnityEngine {
         public bool IsPlaying(string name) { Refresh(); return m_Current != null && m_Current.name == name; }
 
         public bool Play() { return m_Current != null || Play(ClipName); }
-        public bool Play(string name) {
+        public bool Play(string name)
+        {
             Refresh();
             m_Queue.Clear();
             AnimationState state = this[name];
@@ -77,12 +88,14 @@ namespace UnityEngine {
             return true;
         }
         public void CrossFade(string name) { Play(name); }
-        public AnimationState PlayQueued(string name) {
+        public AnimationState PlayQueued(string name)
+        {
             Refresh();
             if (m_Current == null) Play(name); else m_Queue.Add(name);
             return this[name];
         }
-        public void Stop() {
+        public void Stop()
+        {
             if (m_Current != null) m_Current.m_Playing = false;
             m_Current = null;
             m_Queue.Clear();
@@ -92,7 +105,8 @@ namespace UnityEngine {
         string ClipName { get { return name; } }
     }
 
-    public class AnimationState {
+    public class AnimationState
+    {
         readonly string m_Name;
         float m_Speed = 1f, m_StartTime, m_TimeAtStart;
         internal bool m_Playing;
@@ -101,11 +115,13 @@ namespace UnityEngine {
         internal AnimationState(string name) { m_Name = name; }
         public string name { get { return m_Name; } }
         public float length { get { return Animation.ClipLength; } }
-        public float speed {
+        public float speed
+        {
             get { return m_Speed; }
             set { float t = time; m_Speed = value; time = t; }
         }
-        public float time {
+        public float time
+        {
             get { return m_Playing ? m_TimeAtStart + (Time.time - m_StartTime) * m_Speed : m_TimeAtStart; }
             set { m_TimeAtStart = value; m_StartTime = Time.time; }
         }
@@ -113,7 +129,8 @@ namespace UnityEngine {
         internal void Start() { m_Playing = true; time = 0f; }
     }
 
-    public class AudioSource : Behaviour {
+    public class AudioSource : Behaviour
+    {
         public const float ClipLength = 1f;
         bool m_Playing;
         float m_StartTime;
@@ -127,7 +144,8 @@ namespace UnityEngine {
         public bool isPlaying { get { return m_Playing && clip != null && (loop || Time.time - m_StartTime < ClipLength); } }
     }
 
-    public class ParticleSystem : Component {
+    public class ParticleSystem : Component
+    {
         bool m_Playing;
         public void Play() { m_Playing = true; }
         public void Stop() { m_Playing = false; }
@@ -135,15 +153,18 @@ namespace UnityEngine {
         public bool isPlaying { get { return m_Playing; } }
     }
 
-    public static class RenderSettings {
+    public static class RenderSettings
+    {
         public static Material skybox;
     }
 
-    public static class QualitySettings {
+    public static class QualitySettings
+    {
         public static int GetQualityLevel() { return 0; }
     }
 
-    public static class GL {
+    public static class GL
+    {
         public const int LINES = 1;
         public static void Begin(int mode) { }
         public static void End() { }
@@ -152,7 +173,8 @@ namespace UnityEngine {
         public static void Vertex3(float x, float y, float z) { }
     }
 
-    public static class Gizmos {
+    public static class Gizmos
+    {
         public static Color color;
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }

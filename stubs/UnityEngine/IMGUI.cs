@@ -1,11 +1,13 @@
 // Stand-in for Unity's immediate-mode GUI (UnityEngine: GUI, GUILayout, GUIUtility, GUILayoutUtility, Event, GUIStyle, GUIContent, GUISkin): nothing is drawn; each pass records the texts of its labels and controls, and a control answers the click or typing the host queued for its text.
 using System.Collections.Generic;
 
-namespace UnityEngine {
+namespace UnityEngine
+{
     public enum FocusType { Passive = 2 }
     public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, Repaint = 7, Layout = 8 }
 
-    public sealed class Event {
+    public sealed class Event
+    {
         static readonly Event s_Current = new Event();
         public static Event current { get { return s_Current; } }
         public Vector2 mousePosition = new Vector2(-1f, -1f);
@@ -14,39 +16,47 @@ namespace UnityEngine {
         public EventType GetTypeForControl(int controlID) { return type; }
     }
 
-    public class GUIStyleState {
+    public class GUIStyleState
+    {
         public Color textColor = Color.white;
     }
 
-    public class GUIStyle {
+    public class GUIStyle
+    {
         public GUIStyleState normal = new GUIStyleState();
         public Font font;
         public GUIStyle() { }
         public GUIStyle(GUIStyle other) { normal.textColor = other.normal.textColor; font = other.font; }
     }
 
-    public class GUIContent {
+    public class GUIContent
+    {
         public string text;
         public GUIContent(string text) { this.text = text; }
     }
 
-    public class GUISkin : Object {
+    public class GUISkin : Object
+    {
         public GUIStyle box = new GUIStyle(), button = new GUIStyle(), label = new GUIStyle();
     }
 
-    public sealed class GUILayoutOption {
+    public sealed class GUILayoutOption
+    {
         internal GUILayoutOption() { }
     }
 
-    public static class GUIUtility {
+    public static class GUIUtility
+    {
         public static int GetControlID(FocusType focus) { return 0; }
     }
 
-    public static class GUILayoutUtility {
+    public static class GUILayoutUtility
+    {
         public static Rect GetLastRect() { return new Rect(0, 0, 1, 1); }
     }
 
-    public static class GUI {
+    public static class GUI
+    {
         public delegate void WindowFunction(int id);
 
         // What the host has queued: clicks on the control drawn with a text, and text typed into the focused field.
@@ -59,7 +69,8 @@ namespace UnityEngine {
 
         public static Color color = Color.white;
         public static bool changed;
-        public static GUISkin skin {
+        public static GUISkin skin
+        {
             get { return s_Skin ?? (s_Skin = new GUISkin()); }
             set { s_Skin = value; }
         }
@@ -71,7 +82,8 @@ namespace UnityEngine {
         internal static void Record(string shown) { s_Pass.Add(shown); }
 
         // A click queued for this text (or, failing an exact match, for its start) lands on the first control drawn with it.
-        internal static bool Clicked(string text) {
+        internal static bool Clicked(string text)
+        {
             text = text ?? "";
             int at = PendingClicks.IndexOf(text);
             if (at < 0) at = PendingClicks.FindIndex(c => c.Length > 0 && text.StartsWith(c));
@@ -81,7 +93,8 @@ namespace UnityEngine {
             return true;
         }
 
-        internal static string Field(string text) {
+        internal static string Field(string text)
+        {
             string id = s_NextName != "" ? s_NextName : text;
             s_NextName = "";
             if (Clicked(text)) { s_FocusedField = id; s_Focused = id; }
@@ -105,7 +118,8 @@ namespace UnityEngine {
         public static void FocusControl(string name) { s_Focused = name ?? ""; s_FocusedField = name; }
     }
 
-    public static class GUILayout {
+    public static class GUILayout
+    {
         public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
         public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
         public static void BeginArea(Rect screenRect) { }
@@ -123,13 +137,16 @@ namespace UnityEngine {
         public static bool Button(string text, params GUILayoutOption[] options) { GUI.Record("[" + text + "]"); return GUI.Clicked(text); }
         public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return Button(text, options); }
         public static string TextArea(string text, params GUILayoutOption[] options) { return GUI.Field(text); }
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) {
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options)
+        {
             GUI.Record((value ? "[x] " : "[ ] ") + text);
             return GUI.Clicked(text) ? !value : value;
         }
         public static bool Button(GUIContent content, params GUILayoutOption[] options) { return Button(content.text, options); }
-        public static int SelectionGrid(int selected, GUIContent[] contents, int xCount, GUIStyle style) {
-            for (int i = 0; i < contents.Length; i++) {
+        public static int SelectionGrid(int selected, GUIContent[] contents, int xCount, GUIStyle style)
+        {
+            for (int i = 0; i < contents.Length; i++)
+            {
                 GUI.Record("[" + contents[i].text + "]");
                 if (GUI.Clicked(contents[i].text)) selected = i;
             }

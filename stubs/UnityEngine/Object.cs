@@ -3,18 +3,21 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-namespace UnityEngine {
+namespace UnityEngine
+{
     public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute {
+    public class RequireComponent : Attribute
+    {
         public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
     }
 
-    public class Object {
+    public class Object
+    {
         internal bool m_Destroyed;
         internal bool m_DestroyQueued;
         string m_Name = "";
@@ -27,7 +30,8 @@ namespace UnityEngine {
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
-        public static bool operator ==(Object a, Object b) {
+        public static bool operator ==(Object a, Object b)
+        {
             if (IsNull(a) || IsNull(b)) return IsNull(a) && IsNull(b);
             return ReferenceEquals(a, b);
         }
@@ -37,7 +41,8 @@ namespace UnityEngine {
         public static void Destroy(Object obj) { PlayerLoop.QueueDestroy(obj); }
         public static void Destroy(Object obj, float t) { PlayerLoop.QueueDestroy(obj); }
         public static void DestroyImmediate(Object obj) { PlayerLoop.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target) {
+        public static void DontDestroyOnLoad(Object target)
+        {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.m_KeepOnLoad = true;
         }
@@ -45,12 +50,14 @@ namespace UnityEngine {
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation); }
 
-        public static Object FindObjectOfType(Type type) {
+        public static Object FindObjectOfType(Type type)
+        {
             foreach (Component c in PlayerLoop.FindComponents(type)) return c;
             return null;
         }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object[] FindObjectsOfType(Type type) {
+        public static Object[] FindObjectsOfType(Type type)
+        {
             List<Component> found = new List<Component>(PlayerLoop.FindComponents(type));
             Array result = Array.CreateInstance(type, found.Count);
             for (int i = 0; i < found.Count; i++) result.SetValue(found[i], i);
@@ -58,7 +65,8 @@ namespace UnityEngine {
         }
     }
 
-    public sealed class GameObject : Object {
+    public sealed class GameObject : Object
+    {
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf = true;
         internal bool m_KeepOnLoad;
@@ -70,7 +78,8 @@ namespace UnityEngine {
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, PlayerLoop.CreatingAsset) { }
-        internal GameObject(string name, bool asset) {
+        internal GameObject(string name, bool asset)
+        {
             this.name = name;
             m_IsAsset = asset;
             m_Transform = new Transform();
@@ -81,24 +90,28 @@ namespace UnityEngine {
         public Transform transform { get { return m_Transform; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_ActiveSelf; } }
-        public bool activeInHierarchy {
+        public bool activeInHierarchy
+        {
             get { return m_ActiveSelf && !m_IsAsset && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); }
         }
 
-        public void SetActive(bool value) {
+        public void SetActive(bool value)
+        {
             if (value == m_ActiveSelf) return;
             bool was = activeInHierarchy;
             m_ActiveSelf = value;
             if (was != activeInHierarchy) PlayerLoop.HierarchyActivationChanged(this, !was);
         }
 
-        void Attach(Component c) {
+        void Attach(Component c)
+        {
             c.m_GameObject = this;
             m_Components.Add(c);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(Type type) {
+        public Component AddComponent(Type type)
+        {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
@@ -107,32 +120,37 @@ namespace UnityEngine {
             return c;
         }
 
-        public Component GetComponent(Type type) {
+        public Component GetComponent(Type type)
+        {
             foreach (Component c in m_Components)
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-        public Component GetComponent(string type) {
+        public Component GetComponent(string type)
+        {
             foreach (Component c in m_Components)
                 if (!c.m_Destroyed && c.GetType().Name == type) return c;
             return null;
         }
 
-        internal void CollectComponents(Type type, bool includeInactive, List<Component> into) {
+        internal void CollectComponents(Type type, bool includeInactive, List<Component> into)
+        {
             if (!includeInactive && !activeInHierarchy) return;
             foreach (Component c in m_Components)
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) into.Add(c);
             foreach (Transform child in m_Transform) child.gameObject.CollectComponents(type, includeInactive, into);
         }
-        public Component GetComponentInChildren(Type type) {
+        public Component GetComponentInChildren(Type type)
+        {
             List<Component> found = new List<Component>();
             CollectComponents(type, false, found);
             return found.Count > 0 ? found[0] : null;
         }
         public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
         public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component {
+        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+        {
             List<Component> found = new List<Component>();
             CollectComponents(typeof(T), includeInactive, found);
             return found.ConvertAll(c => (T)c).ToArray();
@@ -144,12 +162,14 @@ namespace UnityEngine {
         public Collider collider { get { return GetComponent<Collider>(); } }
     }
 
-    public class Component : Object {
+    public class Component : Object
+    {
         internal GameObject m_GameObject;
 
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject != null ? m_GameObject.transform : null; } }
-        public override string name {
+        public override string name
+        {
             get { return m_GameObject != null ? m_GameObject.name : base.name; }
             set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; }
         }
@@ -168,11 +188,14 @@ namespace UnityEngine {
         public Collider collider { get { return m_GameObject.collider; } }
     }
 
-    public class Behaviour : Component {
+    public class Behaviour : Component
+    {
         bool m_Enabled = true;
-        public bool enabled {
+        public bool enabled
+        {
             get { return m_Enabled; }
-            set {
+            set
+            {
                 if (value == m_Enabled) return;
                 m_Enabled = value;
                 PlayerLoop.EnabledChanged(this);
@@ -181,7 +204,8 @@ namespace UnityEngine {
         public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
     }
 
-    public class MonoBehaviour : Behaviour {
+    public class MonoBehaviour : Behaviour
+    {
         internal bool m_Awoken, m_Started, m_OnEnableCalled;
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
@@ -189,7 +213,8 @@ namespace UnityEngine {
         public void StopAllCoroutines() { foreach (Coroutine c in m_Coroutines.ToArray()) c.Stop(); }
     }
 
-    public class Transform : Component, IEnumerable {
+    public class Transform : Component, IEnumerable
+    {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
         Vector3 m_LocalPosition;
@@ -202,11 +227,13 @@ namespace UnityEngine {
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
-        public Vector3 position {
+        public Vector3 position
+        {
             get { return m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition); }
             set { m_LocalPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value); }
         }
-        public Quaternion rotation {
+        public Quaternion rotation
+        {
             get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
             set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
@@ -216,9 +243,11 @@ namespace UnityEngine {
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
-        public Transform parent {
+        public Transform parent
+        {
             get { return m_Parent; }
-            set {
+            set
+            {
                 if (value == m_Parent) return;
                 bool was = gameObject.activeInHierarchy;
                 Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
@@ -237,11 +266,13 @@ namespace UnityEngine {
         public Transform GetChild(int index) { return m_Children[index]; }
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
-        public Vector3 TransformPoint(Vector3 p) {
+        public Vector3 TransformPoint(Vector3 p)
+        {
             Vector3 local = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
             return m_Parent == null ? local : m_Parent.TransformPoint(local);
         }
-        public Vector3 InverseTransformPoint(Vector3 p) {
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
             Vector3 q = (m_Parent == null ? p : m_Parent.InverseTransformPoint(p)) - m_LocalPosition;
             q = Quaternion.Inverse(m_LocalRotation) * q;
             return new Vector3(Div(q.x, m_LocalScale.x), Div(q.y, m_LocalScale.y), Div(q.z, m_LocalScale.z));
@@ -252,7 +283,8 @@ namespace UnityEngine {
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
         public void LookAt(Transform target) { LookAt(target.position); }
-        public void LookAt(Vector3 worldPosition) {
+        public void LookAt(Vector3 worldPosition)
+        {
             Vector3 dir = worldPosition - position;
             if (dir.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(dir);
         }

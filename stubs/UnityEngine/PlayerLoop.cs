@@ -4,8 +4,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
-namespace UnityEngine {
-    internal static class PlayerLoop {
+namespace UnityEngine
+{
+    internal static class PlayerLoop
+    {
         public const float FrameTime = 1f / 60f;
 
         static readonly List<GameObject> s_Objects = new List<GameObject>();
@@ -30,21 +32,25 @@ namespace UnityEngine {
 
         public static void Register(GameObject go) { s_Objects.Add(go); }
 
-        public static IEnumerable<Component> FindComponents(Type type) {
-            foreach (GameObject go in s_Objects.ToArray()) {
+        public static IEnumerable<Component> FindComponents(Type type)
+        {
+            foreach (GameObject go in s_Objects.ToArray())
+            {
                 if (go.m_Destroyed || !go.activeInHierarchy) continue;
                 foreach (Component c in go.m_Components.ToArray())
                     if (!c.m_Destroyed && type.IsInstanceOfType(c)) yield return c;
             }
         }
 
-        public static IEnumerable<GameObject> Objects() {
+        public static IEnumerable<GameObject> Objects()
+        {
             foreach (GameObject go in s_Objects.ToArray())
                 if (!go.m_Destroyed) yield return go;
         }
 
         // ---- messages ----
-        static MethodInfo Find(Type type, string message) {
+        static MethodInfo Find(Type type, string message)
+        {
             string key = type.FullName + ":" + message;
             MethodInfo found;
             if (s_Methods.TryGetValue(key, out found)) return found;
@@ -57,28 +63,35 @@ namespace UnityEngine {
 
         public static bool Has(MonoBehaviour b, string message) { return Find(b.GetType(), message) != null; }
 
-        public static void Send(MonoBehaviour b, string message, object arg = null) {
+        public static void Send(MonoBehaviour b, string message, object arg = null)
+        {
             MethodInfo m = Find(b.GetType(), message);
             if (m == null) return;
-            try {
+            try
+            {
                 object result = m.Invoke(b, m.GetParameters().Length == 1 ? new[] { arg } : null);
                 if (result is IEnumerator && b.gameObject != null) StartCoroutine(b, (IEnumerator)result);
-            } catch (TargetInvocationException e) {
+            }
+            catch (TargetInvocationException e)
+            {
                 Report(e.InnerException);
             }
         }
 
-        public static void Report(Exception e) {
+        public static void Report(Exception e)
+        {
             Debug.LogException(e);
         }
 
-        public static void SendToAll(string message, object arg = null) {
+        public static void SendToAll(string message, object arg = null)
+        {
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
                 if (!b.m_Destroyed && b.isActiveAndEnabled) Send(b, message, arg);
         }
 
         // ---- life cycle ----
-        public static void ComponentAdded(Component c) {
+        public static void ComponentAdded(Component c)
+        {
             if (!c.gameObject.m_IsAsset && c is Collider) Colliders.Add((Collider)c);
             if (!c.gameObject.m_IsAsset && c is Camera) Cameras.Add((Camera)c);
             MonoBehaviour b = c as MonoBehaviour;
@@ -88,16 +101,19 @@ namespace UnityEngine {
             if (c.gameObject.activeInHierarchy) Wake(b);
         }
 
-        static void Wake(MonoBehaviour b) {
+        static void Wake(MonoBehaviour b)
+        {
             if (s_Defer > 0) { if (!s_Pending.Contains(b)) s_Pending.Add(b); return; }
             if (!b.m_Awoken) { b.m_Awoken = true; Send(b, "Awake"); }
-            if (b.enabled && !b.m_OnEnableCalled && !b.m_Destroyed && b.gameObject.activeInHierarchy) {
+            if (b.enabled && !b.m_OnEnableCalled && !b.m_Destroyed && b.gameObject.activeInHierarchy)
+            {
                 b.m_OnEnableCalled = true;
                 Send(b, "OnEnable");
             }
         }
 
-        static void Sleep(MonoBehaviour b) {
+        static void Sleep(MonoBehaviour b)
+        {
             if (b.m_OnEnableCalled) { b.m_OnEnableCalled = false; Send(b, "OnDisable"); }
         }
 
@@ -105,7 +121,8 @@ namespace UnityEngine {
         public static void EndDefer() { if (--s_Defer == 0) FlushPending(); }
 
         // Runs the Awake and OnEnable messages held back while a scene or a copy was built.
-        public static void FlushPending() {
+        public static void FlushPending()
+        {
             int depth = s_Defer;
             s_Defer = 0;
             MonoBehaviour[] pending = s_Pending.ToArray(), unfilled = s_Unfilled.ToArray();
@@ -117,10 +134,12 @@ namespace UnityEngine {
             s_Defer = depth;
         }
 
-        public static void HierarchyActivationChanged(GameObject go, bool nowActive) {
+        public static void HierarchyActivationChanged(GameObject go, bool nowActive)
+        {
             List<Component> all = new List<Component>();
             go.CollectComponents(typeof(MonoBehaviour), true, all);
-            foreach (Component c in all) {
+            foreach (Component c in all)
+            {
                 MonoBehaviour b = (MonoBehaviour)c;
                 if (b.gameObject.activeInHierarchy != nowActive) continue;
                 if (nowActive) Wake(b);
@@ -128,30 +147,36 @@ namespace UnityEngine {
             }
         }
 
-        public static void EnabledChanged(Behaviour behaviour) {
+        public static void EnabledChanged(Behaviour behaviour)
+        {
             MonoBehaviour b = behaviour as MonoBehaviour;
             if (b == null || !b.gameObject.activeInHierarchy || b.gameObject.m_IsAsset) return;
             if (b.enabled) Wake(b); else Sleep(b);
         }
 
-        public static void QueueDestroy(Object obj) {
+        public static void QueueDestroy(Object obj)
+        {
             if (ReferenceEquals(obj, null) || obj.m_Destroyed || obj.m_DestroyQueued) return;
             obj.m_DestroyQueued = true;
             s_DestroyQueue.Add(obj);
         }
 
-        public static void DestroyNow(Object obj) {
+        public static void DestroyNow(Object obj)
+        {
             if (ReferenceEquals(obj, null) || obj.m_Destroyed) return;
             GameObject go = obj as GameObject;
             Component comp = obj as Component;
-            if (go != null) {
+            if (go != null)
+            {
                 foreach (Transform child in go.transform) DestroyNow(child.gameObject);
                 foreach (Component c in go.m_Components.ToArray()) if (!(c is Transform)) DestroyNow(c);
                 if (go.transform.m_Parent != null) go.transform.m_Parent.m_Children.Remove(go.transform);
                 go.transform.m_Parent = null;
                 go.transform.m_Destroyed = true;
                 s_Objects.Remove(go);
-            } else if (comp is MonoBehaviour) {
+            }
+            else if (comp is MonoBehaviour)
+            {
                 MonoBehaviour b = (MonoBehaviour)comp;
                 Sleep(b);
                 if (b.m_Awoken) Send(b, "OnDestroy");
@@ -165,9 +190,11 @@ namespace UnityEngine {
         }
 
         // ---- coroutines ----
-        public static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
+        public static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
             Coroutine co = new Coroutine(owner, routine);
-            if (owner.gameObject == null || !owner.gameObject.activeInHierarchy) {
+            if (owner.gameObject == null || !owner.gameObject.activeInHierarchy)
+            {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 co.m_Done = true;
                 return co;
@@ -177,8 +204,10 @@ namespace UnityEngine {
             return co;
         }
 
-        static void ResumeCoroutines(bool endOfFrame) {
-            foreach (MonoBehaviour b in s_Behaviours.ToArray()) {
+        static void ResumeCoroutines(bool endOfFrame)
+        {
+            foreach (MonoBehaviour b in s_Behaviours.ToArray())
+            {
                 if (b.m_Destroyed) continue;
                 foreach (Coroutine co in b.m_Coroutines.ToArray())
                     if (!co.m_Done && co.IsReady(endOfFrame)) co.Step();
@@ -186,7 +215,8 @@ namespace UnityEngine {
         }
 
         // ---- the frame ----
-        public static void Frame() {
+        public static void Frame()
+        {
             Time.Advance();
             Input.BeginFrame();
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
@@ -207,27 +237,31 @@ namespace UnityEngine {
             if (RequestedLevel != null && s_PendingLoad == null && Scenes.ContainsKey(RequestedLevel)) LoadLevelNow(RequestedLevel);
         }
 
-        static void Each(string message) {
+        static void Each(string message)
+        {
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
                 if (b.m_Started && !b.m_Destroyed && b.isActiveAndEnabled) Send(b, message);
         }
 
         // ---- scenes ----
-        public static AsyncOperation RequestLevel(string name, bool async) {
+        public static AsyncOperation RequestLevel(string name, bool async)
+        {
             RequestedLevel = name;
             if (!async) return null;
             s_PendingLoad = new AsyncOperation(name);
             return s_PendingLoad;
         }
 
-        internal static void AsyncLoadReady(AsyncOperation op) {
+        internal static void AsyncLoadReady(AsyncOperation op)
+        {
             if (!Scenes.ContainsKey(op.m_Level)) return;
             s_PendingLoad = null;
             LoadLevelNow(op.m_Level);
             op.Finish();
         }
 
-        public static void LoadLevelNow(string name) {
+        public static void LoadLevelNow(string name)
+        {
             Action build;
             if (!Scenes.TryGetValue(name, out build)) throw new ArgumentException("Scene '" + name + "' is not in the host's scene list");
             RequestedLevel = null;
@@ -240,7 +274,8 @@ namespace UnityEngine {
         }
 
         // Leaves nothing behind: every object, the scene and the clock.
-        public static void Reset() {
+        public static void Reset()
+        {
             foreach (GameObject go in s_Objects.ToArray()) DestroyNow(go);
             s_Objects.Clear(); s_Behaviours.Clear(); s_DestroyQueue.Clear(); s_Pending.Clear(); s_Unfilled.Clear(); Colliders.Clear(); Cameras.Clear();
             s_Defer = 0; s_PendingLoad = null;
@@ -254,14 +289,16 @@ namespace UnityEngine {
 
     public class YieldInstruction { }
 
-    public sealed class WaitForSeconds : YieldInstruction {
+    public sealed class WaitForSeconds : YieldInstruction
+    {
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class Coroutine : YieldInstruction {
+    public sealed class Coroutine : YieldInstruction
+    {
         readonly MonoBehaviour m_Owner;
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         object m_Wait;
@@ -272,7 +309,8 @@ namespace UnityEngine {
 
         internal void Stop() { m_Done = true; m_Owner.m_Coroutines.Remove(this); }
 
-        internal bool IsReady(bool endOfFrame) {
+        internal bool IsReady(bool endOfFrame)
+        {
             if (m_Wait is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
             if (m_Wait is WaitForSeconds) return Time.time >= m_WaitUntil;
@@ -282,13 +320,16 @@ namespace UnityEngine {
             return true;
         }
 
-        internal void Step() {
-            while (!m_Done) {
+        internal void Step()
+        {
+            while (!m_Done)
+            {
                 IEnumerator top = m_Stack.Peek();
                 bool moved;
                 try { moved = top.MoveNext(); } catch (Exception e) { Stop(); PlayerLoop.Report(e); return; }
                 if (m_Done) return;
-                if (!moved) {
+                if (!moved)
+                {
                     m_Stack.Pop();
                     if (m_Stack.Count == 0) { Stop(); return; }
                     continue;
@@ -305,7 +346,8 @@ namespace UnityEngine {
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
     // Loads over half a second of game time, then reaches 1 once the scene is in the host's list.
-    public sealed class AsyncOperation : YieldInstruction {
+    public sealed class AsyncOperation : YieldInstruction
+    {
         internal readonly string m_Level;
         int m_Frames;
         bool m_Done;
@@ -316,7 +358,8 @@ namespace UnityEngine {
         internal void Finish() { m_Done = true; }
     }
 
-    public static class Time {
+    public static class Time
+    {
         static float s_Time;
         static int s_Frames;
         public static float deltaTime { get { return PlayerLoop.FrameTime; } }

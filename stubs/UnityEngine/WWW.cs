@@ -3,13 +3,16 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 
-namespace UnityEngine {
-    public class WWWForm {
+namespace UnityEngine
+{
+    public class WWWForm
+    {
         internal readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
     }
 
-    public class WWW {
+    public class WWW
+    {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         // Where a server's address goes instead: set from the settings by the stand-in of that server.
         internal static readonly Dictionary<string, string> Redirects = new Dictionary<string, string>();
@@ -17,8 +20,10 @@ namespace UnityEngine {
         readonly string m_Text = "", m_Error;
 
         public WWW(string url) : this(url, null) { }
-        public WWW(string url, WWWForm form) {
-            try {
+        public WWW(string url, WWWForm form)
+        {
+            try
+            {
                 Uri uri = new Uri(url);
                 string target;
                 if (Redirects.TryGetValue(uri.Host, out target)) uri = new Uri(target.TrimEnd('/') + uri.PathAndQuery);
@@ -27,7 +32,9 @@ namespace UnityEngine {
                     : s_Client.PostAsync(uri, new FormUrlEncodedContent(form.m_Fields)).GetAwaiter().GetResult();
                 m_Text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                 if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
-            } catch (Exception e) {
+            }
+            catch (Exception e)
+            {
                 m_Error = e.Message;
             }
         }

@@ -2,7 +2,8 @@
 using System;
 using UnityEngine;
 
-public abstract class tk2dBaseSprite : MonoBehaviour {
+public abstract class tk2dBaseSprite : MonoBehaviour
+{
     [SerializeField] Color _color = Color.white;
     [SerializeField] Vector3 _scale = Vector3.one;
 
@@ -17,13 +18,15 @@ public class tk2dSprite : tk2dBaseSprite { }
 
 public class tk2dSlicedSprite : tk2dBaseSprite { }
 
-public class tk2dClippedSprite : tk2dBaseSprite {
+public class tk2dClippedSprite : tk2dBaseSprite
+{
     [SerializeField] Rect _clipRect = new Rect(0f, 0f, 1f, 1f);
 
     public Rect ClipRect { get { return _clipRect; } set { _clipRect = value; } }
 }
 
-public class tk2dTextMesh : MonoBehaviour {
+public class tk2dTextMesh : MonoBehaviour
+{
     const float GlyphWidth = 0.5f, LineHeight = 1f;
 
     [SerializeField] string _text = "";
@@ -35,9 +38,11 @@ public class tk2dTextMesh : MonoBehaviour {
     public Vector3 scale { get { return _scale; } set { _scale = value; } }
 
     // Every glyph has the same width; anchored at the lower left as tk2d's default.
-    public Bounds GetEstimatedMeshBoundsForString(string str) {
+    public Bounds GetEstimatedMeshBoundsForString(string str)
+    {
         int longest = 0, lines = 1, run = 0;
-        foreach (char c in str ?? "") {
+        foreach (char c in str ?? "")
+        {
             if (c == '\n') { lines++; run = 0; } else if (++run > longest) longest = run;
         }
         Vector3 size = new Vector3(longest * GlyphWidth * Mathf.Abs(_scale.x), lines * LineHeight * Mathf.Abs(_scale.y), 0f);
@@ -49,10 +54,12 @@ public class tk2dTextMesh : MonoBehaviour {
 public class tk2dSpriteAnimationFrame { }
 
 [Serializable]
-public class tk2dSpriteAnimationClip {
+public class tk2dSpriteAnimationClip
+{
     public tk2dSpriteAnimationFrame[] frames = NewFrames(30);
 
-    static tk2dSpriteAnimationFrame[] NewFrames(int count) {
+    static tk2dSpriteAnimationFrame[] NewFrames(int count)
+    {
         tk2dSpriteAnimationFrame[] f = new tk2dSpriteAnimationFrame[count];
         for (int i = 0; i < count; i++) f[i] = new tk2dSpriteAnimationFrame();
         return f;
@@ -60,7 +67,8 @@ public class tk2dSpriteAnimationClip {
 }
 
 // Plays its one clip once: after frames.Length frames at ClipFps (counted in unpaused game time) it stops and raises AnimationCompleted.
-public class tk2dSpriteAnimator : MonoBehaviour {
+public class tk2dSpriteAnimator : MonoBehaviour
+{
     const float DefaultFps = 30f;
 
     readonly tk2dSpriteAnimationClip clip = new tk2dSpriteAnimationClip();
@@ -80,7 +88,8 @@ public class tk2dSpriteAnimator : MonoBehaviour {
     public void Resume() { paused = false; }
     public void StopAndResetFrame() { playing = false; clipTime = 0; }
 
-    void Update() {
+    void Update()
+    {
         if (!playing || paused) return;
         clipTime += (double)Time.deltaTime * clipFps;
         if (clipTime < clip.frames.Length - 1e-4) return;

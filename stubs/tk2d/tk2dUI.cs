@@ -2,21 +2,25 @@
 using System;
 using UnityEngine;
 
-public class tk2dUIItem : MonoBehaviour {
+public class tk2dUIItem : MonoBehaviour
+{
     public event Action OnClick;
 
     internal void Click() { if (OnClick != null) OnClick(); }
 }
 
-public class tk2dUIToggleButton : MonoBehaviour {
+public class tk2dUIToggleButton : MonoBehaviour
+{
     [SerializeField] bool isOn;
 
     public event Action<tk2dUIToggleButton> OnToggle;
 
     // As in tk2d, a change through IsOn raises OnToggle; SetOn never does.
-    public bool IsOn {
+    public bool IsOn
+    {
         get { return isOn; }
-        set {
+        set
+        {
             if (value == isOn) return;
             isOn = value;
             if (OnToggle != null) OnToggle(this);
@@ -27,7 +31,8 @@ public class tk2dUIToggleButton : MonoBehaviour {
     internal void Click() { IsOn = !isOn; }
 }
 
-public class tk2dUIScrollableArea : MonoBehaviour {
+public class tk2dUIScrollableArea : MonoBehaviour
+{
     [SerializeField] float contentLength = 2f;
     [SerializeField] float visibleAreaLength = 1f;
     float percent;
@@ -38,9 +43,11 @@ public class tk2dUIScrollableArea : MonoBehaviour {
     public float VisibleAreaLength { get { return visibleAreaLength; } }
 
     // As in tk2d, OnScroll is raised when the value changes.
-    public float Value {
+    public float Value
+    {
         get { return percent; }
-        set {
+        set
+        {
             value = Mathf.Clamp01(value);
             if (value == percent) return;
             percent = value;

@@ -2,10 +2,13 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests {
-    public class CharacterUnlockTests {
+namespace Game.Tests
+{
+    public class CharacterUnlockTests
+    {
         [Fact]
-        public void TheHundredthPresentUnlocksSantaAndTheRunEndsOnTheUnlockScreen() {
+        public void TheHundredthPresentUnlocksSantaAndTheRunEndsOnTheUnlockScreen()
+        {
             Session session = Play.RunOn("City Grind", "City Bollard");
             SantaToken.Instance.CurrentTokens = SantaToken.Instance.MaxTokens - 1;
             session.Run("swipe left");

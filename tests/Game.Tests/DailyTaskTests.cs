@@ -2,10 +2,13 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests {
-    public class DailyTaskTests {
+namespace Game.Tests
+{
+    public class DailyTaskTests
+    {
         [Fact]
-        public void TheLastLetterPickedUpInARunPaysTheDaysPrizeAndTheMenuShowsTheWordAndTheCountdown() {
+        public void TheLastLetterPickedUpInARunPaysTheDaysPrizeAndTheMenuShowsTheWordAndTheCountdown()
+        {
             Session session = Play.RunOn("City Powerups");
             DailyTaskManager daily = DailyTaskManager.Manager;
             string word = daily.GetCurrentWord();

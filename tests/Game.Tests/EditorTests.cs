@@ -3,11 +3,14 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests {
+namespace Game.Tests
+{
     // The level editor's jobs, from its scene.
-    public class EditorTests {
+    public class EditorTests
+    {
         [Fact]
-        public void TheEditorFetchesEveryTileThenEverySegmentAndOffersTheSpeedAndPlay() {
+        public void TheEditorFetchesEveryTileThenEverySegmentAndOffersTheSpeedAndPlay()
+        {
             Session session = Play.Start("Editor");
             session.Frames(1);
             Assert.Contains("gui: Downloading", session.Screen());
@@ -22,7 +25,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void PlaySavesTheTestFilesAndRunsTheirTestSegmentAtTheChosenSpeedThenShiftPComesBack() {
+        public void PlaySavesTheTestFilesAndRunsTheirTestSegmentAtTheChosenSpeedThenShiftPComesBack()
+        {
             Play.FreshProgress();
             REDataStore.Instance.Add("Coins Only", "{\"Name\":\"Coins Only\",\"ShouldTest\":\"True\",\"EditorDev\":\"False\",\"MaxPolyCount\":\"0\",\"location\":\"City\",\"Tiles\":[\"City Coins\"],\"MinSpawnDistance\":\"0\",\"MaxSpawnDistance\":\"0\",\"TimeUntilNextAllowed\":\"0\"}", false);
             Session session = Play.Launch("Editor");
@@ -54,7 +58,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void ABrokenEntryInTheStoreIsKeptInTheLogAndTheRestStillComes() {
+        public void ABrokenEntryInTheStoreIsKeptInTheLogAndTheRestStillComes()
+        {
             Play.FreshProgress();
             REDataStore.Instance.Add("Broken", "{\"Name\":\"Broken\",\"Obstacles\":[{\"type\"", true);
             Session session = Play.Launch("Editor");

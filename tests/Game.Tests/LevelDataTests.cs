@@ -5,10 +5,13 @@ using TorriRo.IO;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests {
-    public class LevelDataTests {
+namespace Game.Tests
+{
+    public class LevelDataTests
+    {
         // The tiles AGSegmentManager queues for so many segments, with the run in that state.
-        static List<AVTile> Queue(enCellSubTheme theme, float speed, bool gliding, int segments) {
+        static List<AVTile> Queue(enCellSubTheme theme, float speed, bool gliding, int segments)
+        {
             GameData.CurrentSubTheme = theme;
             GameData.PlayerSpawnSpeed = speed;
             GameData.SpawnFlightTiles = gliding;
@@ -18,13 +21,16 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void TheShippedLevelDataGivesEachRunStateItsOwnTiles() {
+        public void TheShippedLevelDataGivesEachRunStateItsOwnTiles()
+        {
             PlayerLoop.Reset();
             new GameObject("AVSegmentLoader").AddComponent<AVSegmentLoader>();
             AVTileLoader.Load("ServerData_tiles");
             AVSegmentLoader.Load("ServerData_segments");
-            try {
-                Assert.All(AVTileLoader.tileList().Values, tile => {
+            try
+            {
+                Assert.All(AVTileLoader.tileList().Values, tile =>
+                {
                     Assert.NotNull(tile.CoinLocations);
                     Assert.NotNull(tile.CoinCurves);
                     Assert.NotNull(tile.Powerups);
@@ -40,13 +46,16 @@ namespace Game.Tests {
                 Assert.Equal(new[] { "City Easy", "City Hard" }, fast.OrderBy(s => s));
 
                 Assert.All(Queue(enCellSubTheme.City, 0.45f, true, 3), tile => Assert.Equal("Glider Coins", tile.Name));
-            } finally {
+            }
+            finally
+            {
                 Queue(enCellSubTheme.City, GameConstants.MinSpeed, false, 0); // back to a fresh run's state
             }
         }
 
         [Fact]
-        public void ATileTheEditorSavesForATestPlayLoadsWithItsObstacleCoinsAndPowerup() {
+        public void ATileTheEditorSavesForATestPlayLoadsWithItsObstacleCoinsAndPowerup()
+        {
             RETileData data = new RETileData { Name = "Round Trip", Type = enCellType.Run };
             data.CreateNewObstacle();
             data.CreateNewCoinSet();
@@ -60,7 +69,8 @@ namespace Game.Tests {
             data.Powerups[0].SpawnChance = 0.35f;
             AVFile.WriteAllText("tempeditorfile_tiles.json", "{\"Version\":1,\"Tiles\":[" + data.ConstructJSONString() + "]}");
             REMain.IsInTestingMode = true;
-            try {
+            try
+            {
                 AVTileLoader.Load("ServerData_tiles");
                 AVTile tile = AVTileLoader.tileList()["Round Trip"];
 
@@ -71,7 +81,9 @@ namespace Game.Tests {
                 Assert.Equal(PowerUpType.Magnet, powerup.Type);
                 Assert.Equal(data.Powerups[0].Position, powerup.Position);
                 Assert.Equal(0.35f, powerup.Chance);
-            } finally {
+            }
+            finally
+            {
                 REMain.IsInTestingMode = false;
                 File.Delete(Path.Combine(Path.GetDirectoryName(Application.dataPath), "tempeditorfile_tiles.json"));
             }

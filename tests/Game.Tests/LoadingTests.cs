@@ -2,10 +2,13 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests {
-    public class LoadingTests {
+namespace Game.Tests
+{
+    public class LoadingTests
+    {
         [Fact]
-        public void LoadingScreenShowsItsBarAndTextThenLoadsTheGame() {
+        public void LoadingScreenShowsItsBarAndTextThenLoadsTheGame()
+        {
             Session session = Play.Start("Loading");
             session.Frames(20);
 
@@ -20,7 +23,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void WebLoadingFillsItsBarOverSixSecondsThenShowsSpinnersAndAsksForDemo() {
+        public void WebLoadingFillsItsBarOverSixSecondsThenShowsSpinnersAndAsksForDemo()
+        {
             Session session = Play.Start("WebLoading");
             LoadWebGame load = Object.FindObjectOfType<LoadWebGame>();
 
@@ -41,7 +45,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void LoadingScreenRegistersTheDeviceTokenWithThePushServerAndKeepsIt() {
+        public void LoadingScreenRegistersTheDeviceTokenWithThePushServerAndKeepsIt()
+        {
             Session session = Play.Start("Loading");
             session.Frames(10);
 

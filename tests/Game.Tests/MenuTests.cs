@@ -1,12 +1,15 @@
 using Host;
 using Xunit;
 
-namespace Game.Tests {
-    public class MenuTests {
+namespace Game.Tests
+{
+    public class MenuTests
+    {
         static System.Type Shown() { return NMenuManager.Manager.MenuStack.Peek().GetType(); }
 
         [Fact]
-        public void WhatsNewShowsTheVersionAndClosesBackToTheMainMenu() {
+        public void WhatsNewShowsTheVersionAndClosesBackToTheMainMenu()
+        {
             Session session = Play.Returning();
             session.Run("click WhatsNewButton");
             session.Wait(1);
@@ -20,7 +23,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void EscapeGoesBackThroughTheMenusAndOnTheMainMenuQuitsAfterAYes() {
+        public void EscapeGoesBackThroughTheMenusAndOnTheMainMenuQuitsAfterAYes()
+        {
             Session session = Play.Returning();
             session.Run("click Shop");
             session.Wait(1);
@@ -45,9 +49,11 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void TheResultsScreenAndCharacterSelectAskForBannersAndEveryFourthRunForAnInterstitial() {
+        public void TheResultsScreenAndCharacterSelectAskForBannersAndEveryFourthRunForAnInterstitial()
+        {
             Session session = Play.RunOn("City Bollard");
-            for (int run = 1; run <= 4; run++) {
+            for (int run = 1; run <= 4; run++)
+            {
                 session.Wait(10);
                 Assert.Equal(typeof(MenuResurrection), Shown());
                 session.Run("key Escape");

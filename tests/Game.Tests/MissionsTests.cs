@@ -2,10 +2,13 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests {
-    public class MissionsTests {
+namespace Game.Tests
+{
+    public class MissionsTests
+    {
         [Fact]
-        public void AMissionDoneInARunRanksUpOnTheMissionCompleteScreenAndASkipShortOfCoinsGoesToTheShop() {
+        public void AMissionDoneInARunRanksUpOnTheMissionCompleteScreenAndASkipShortOfCoinsGoesToTheShop()
+        {
             Play.FreshProgress();
             PlayerData.CompletedTutorial = true;
             // The second tab holds "Jump 50 times" one jump short, and the rank is one star short.

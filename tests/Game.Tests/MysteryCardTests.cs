@@ -2,10 +2,13 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests {
-    public class MysteryCardTests {
+namespace Game.Tests
+{
+    public class MysteryCardTests
+    {
         [Fact]
-        public void AMysteryCardBoughtInTheShopAddsTheRewardOfTheCardPicked() {
+        public void AMysteryCardBoughtInTheShopAddsTheRewardOfTheCardPicked()
+        {
             Play.FreshProgress();
             PlayerData.CompletedTutorial = true;
             PlayerData.Coins = PlayerData.MysteryCardPrice;

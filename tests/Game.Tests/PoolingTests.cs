@@ -1,10 +1,13 @@
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests {
-    public class PoolingTests {
+namespace Game.Tests
+{
+    public class PoolingTests
+    {
         [Fact]
-        public void RecycledObjectIsHandedOutAgainAndABusyOneIsNot() {
+        public void RecycledObjectIsHandedOutAgainAndABusyOneIsNot()
+        {
             Play.Start("main").Frames(1);
             GameObject prefab = Clouds.m_Instance.CloudObjects[0];
 
@@ -25,7 +28,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void CloudsAreLaidOnAThreeByThreeGridAboveTheirCell() {
+        public void CloudsAreLaidOnAThreeByThreeGridAboveTheirCell()
+        {
             Play.Start("main").Frames(1);
             Vector3 cell = new Vector3(100, 0, 200);
 

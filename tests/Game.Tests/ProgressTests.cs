@@ -1,10 +1,13 @@
 using Host;
 using Xunit;
 
-namespace Game.Tests {
-    public class ProgressTests {
+namespace Game.Tests
+{
+    public class ProgressTests
+    {
         [Fact]
-        public void WhatWasBoughtSkippedSetAndCollectedSurvivesAQuitAndAStartAgain() {
+        public void WhatWasBoughtSkippedSetAndCollectedSurvivesAQuitAndAStartAgain()
+        {
             Session session = Play.Returning(coins: 9000, gems: 20);
             session.Run("click Shop");
             session.Wait(1);
@@ -53,7 +56,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void TheAchievementsButtonAsksASignInThatNeverComes() {
+        public void TheAchievementsButtonAsksASignInThatNeverComes()
+        {
             Session session = Play.Returning();
             int signIns = AVGooglePlayInterface.SignInRequests, shown = AVGooglePlayInterface.AchievementsRequests;
             session.Run("click Daily");

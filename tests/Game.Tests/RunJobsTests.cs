@@ -2,14 +2,18 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests {
+namespace Game.Tests
+{
     // The jobs of a run, from the main menu to the results, played with the player's commands.
-    public class RunJobsTests {
+    public class RunJobsTests
+    {
         static IMenu Top { get { return NMenuManager.Manager.MenuStack.Peek(); } }
 
         // Runs frames until the rider's cell is the given tile and the rider is that far into it.
-        static void RideTo(Session session, string tile, float timer) {
-            for (int i = 0; i < 3000; i++) {
+        static void RideTo(Session session, string tile, float timer)
+        {
+            for (int i = 0; i < 3000; i++)
+            {
                 stCell cell = GameData.PlayerCurrentCell;
                 if (cell.TileDefinition != null && cell.TileDefinition.Name == tile && GameData.PlayerTimer >= timer) return;
                 session.Frames(1);
@@ -18,7 +22,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void ANewPlayerGetsTheFirstRiderAndTheMenuLoadsItsButtons() {
+        public void ANewPlayerGetsTheFirstRiderAndTheMenuLoadsItsButtons()
+        {
             Session session = Play.Start("main");
             session.Frames(60);
             Assert.IsType<MenuMain2>(Top);
@@ -32,7 +37,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void TapToPlayBuildsTheTrackFromTheLevelDataAndTheRunSpeedsUp() {
+        public void TapToPlayBuildsTheTrackFromTheLevelDataAndTheRunSpeedsUp()
+        {
             Session session = Play.Returning();
             session.Run("click TapToPlay");
             Assert.IsType<MenuPlay>(Top);
@@ -50,7 +56,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void SwipesSteerJumpAndSlideAndTheTrackGrindsBouncesAndLaunches() {
+        public void SwipesSteerJumpAndSlideAndTheTrackGrindsBouncesAndLaunches()
+        {
             Session session = Play.RunOn("City Coins");
             session.Wait(2);
             session.Run("swipe left");
@@ -61,7 +68,8 @@ namespace Game.Tests {
             Assert.True(GameData.PlayerPosition.y > 0.5f);
 
             // The fence in City Barrier's left lane: a slide passes under it, upright the rider crashes.
-            foreach (bool slide in new[] { true, false }) {
+            foreach (bool slide in new[] { true, false })
+            {
                 session = Play.RunOn("City Barrier");
                 session.Wait(1);
                 session.Run("swipe left");
@@ -87,10 +95,11 @@ namespace Game.Tests {
             RideTo(session, "Mega Ramp", 0.5f);
             Assert.Equal(PlayerState.Flying, csGranRun.Instance.m_GamePlayer.currentPlayerState);
         }
-    
+
 
         [Fact]
-        public void CoinsOnTheTrackAndTheArcsAndPowerupsAreCollectedAndShownOnTheHud() {
+        public void CoinsOnTheTrackAndTheArcsAndPowerupsAreCollectedAndShownOnTheHud()
+        {
             Session session = Play.RunOn("City Bollard");
             RideTo(session, "City Bollard", 0.05f);
             int arcCoins = GameData.PlayerCurrentCell.m_Coins.FindAll(c => c.FromCurve).Count;
@@ -108,8 +117,10 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void AnOwnedSuperBoostOrBonusBlastIsUsedInTheFirstMetres() {
-            foreach (bool superBoost in new[] { true, false }) {
+        public void AnOwnedSuperBoostOrBonusBlastIsUsedInTheFirstMetres()
+        {
+            foreach (bool superBoost in new[] { true, false })
+            {
                 Session session = Play.Returning();
                 PlayerData.SuperBoost = superBoost ? 1 : 0;
                 PlayerData.DeathRocket = superBoost ? 0 : 1;
@@ -133,14 +144,16 @@ namespace Game.Tests {
         }
 
         // Runs until the rider is down, the resurrection offer up.
-        static void Crash(Session session) {
+        static void Crash(Session session)
+        {
             for (int i = 0; i < 60 && !(Top is MenuResurrection); i++) session.Wait(0.5f);
             Assert.IsType<MenuResurrection>(Top);
             session.Wait(1);
         }
 
         [Fact]
-        public void AHelmetTakesACrashAndWithoutOneTheRunEndsInTheTalliedResults() {
+        public void AHelmetTakesACrashAndWithoutOneTheRunEndsInTheTalliedResults()
+        {
             Session session = Play.Returning(coins: PlayerData.HelmetPrice);
             session.Run("click Shop");
             session.Wait(1);
@@ -169,7 +182,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void TheFirstReviveIsFreeThenOneGemThenTwoAndWithoutThemTheCountdownEndsTheRun() {
+        public void TheFirstReviveIsFreeThenOneGemThenTwoAndWithoutThemTheCountdownEndsTheRun()
+        {
             Session session = Play.Returning(0, 1);
             Play.RunOn(session, "City Barrier");
             Crash(session);
@@ -194,7 +208,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void PauseStopsTheRunAndResumeCountsDownBackIntoIt() {
+        public void PauseStopsTheRunAndResumeCountsDownBackIntoIt()
+        {
             Session session = Play.RunOn("City Coins");
             session.Wait(2);
             session.Run("key P");
@@ -214,8 +229,10 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void ANewBestShowsTheHighScoreScreenBeforeTheResults() {
-            foreach (bool newBest in new[] { true, false }) {
+        public void ANewBestShowsTheHighScoreScreenBeforeTheResults()
+        {
+            foreach (bool newBest in new[] { true, false })
+            {
                 Session session = Play.Returning();
                 PlayerData.BestScore = newBest ? 0 : 1000000;
                 GameData.LoadSavedData();
@@ -223,7 +240,8 @@ namespace Game.Tests {
                 Crash(session);
                 session.Run("key Escape");
                 session.Wait(1);
-                if (newBest) {
+                if (newBest)
+                {
                     Assert.IsType<MenuHighScore>(Top);
                     Assert.Contains("HighScore: " + (int)GameData.ScoreThisRun, session.Screen());
                     session.Run("click TapToContinue");
@@ -234,14 +252,16 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void TheFirstRunIsTheTutorialWithItsHintsAndFinishingItIsKept() {
+        public void TheFirstRunIsTheTutorialWithItsHintsAndFinishingItIsKept()
+        {
             Session session = Play.Start("main");
             session.Wait(7);
             session.Run("click TapToPlay");
             Assert.Equal(enCellSubTheme.Tutorial, GameData.CurrentSubTheme);
             string[] moves = { "swipe left", "swipe right", "swipe up", "swipe down" };
             string[] hints = { "Swipe Left!", "Swipe Right!", "Swipe Up To Jump!", "Swipe Down To Slide!" };
-            for (int i = 0; i < moves.Length; i++) {
+            for (int i = 0; i < moves.Length; i++)
+            {
                 for (int t = 0; t < 30 && !session.Screen().Contains("tutorialText: " + hints[i]); t++) session.Wait(0.5f);
                 session.Wait(1);
                 Assert.Contains("tutorialText: " + hints[i], session.Screen());
@@ -255,7 +275,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void LeavingTheGameMidRunPausesItAndSchedulesTheReminders() {
+        public void LeavingTheGameMidRunPausesItAndSchedulesTheReminders()
+        {
             Session session = Play.RunOn("City Coins");
             session.Wait(2);
             session.Run("quit");
@@ -265,7 +286,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void SoundMusicAndSensitivitySetInTheOptionsAreKept() {
+        public void SoundMusicAndSensitivitySetInTheOptionsAreKept()
+        {
             Session session = Play.Returning();
             session.Run("click Settings");
             session.Wait(1);

@@ -1,12 +1,15 @@
 using Host;
 using Xunit;
 
-namespace Game.Tests {
-    public class ShopTests {
+namespace Game.Tests
+{
+    public class ShopTests
+    {
         static System.Type Shown() { return NMenuManager.Manager.MenuStack.Peek().GetType(); }
 
         [Fact]
-        public void CoinsBuyConsumablesAndUpgradesShortCoinsBuyNothingAndTheStoreLeavesPacksUnpaid() {
+        public void CoinsBuyConsumablesAndUpgradesShortCoinsBuyNothingAndTheStoreLeavesPacksUnpaid()
+        {
             Session session = Play.Returning(coins: 3100);
             int purchases = AVInAppUnity.Instance.RequestedPurchases.Count, restores = AVInAppUnity.Instance.RestoreRequests;
             session.Run("click Shop");
@@ -30,7 +33,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void CharactersAndBikesAreBoughtWithCoinsOrGemsEquippedOrSendToTheShopThenPlayed() {
+        public void CharactersAndBikesAreBoughtWithCoinsOrGemsEquippedOrSendToTheShopThenPlayed()
+        {
             Session session = Play.Returning(coins: 6000, gems: 20);
             session.Run("click Characters");
             session.Wait(1);
@@ -62,7 +66,8 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void TheFacebookLikeAndTheTweetEachGive750CoinsOnce() {
+        public void TheFacebookLikeAndTheTweetEachGive750CoinsOnce()
+        {
             Session session = Play.Returning();
             session.Run("click Shop");
             session.Wait(1);
