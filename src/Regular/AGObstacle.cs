@@ -207,6 +207,10 @@ public class AGObstacle
                         case WrapMode.Once:
                             UpdateRotationOnce();
                             break;
+                        case WrapMode.Loop:
+                        case WrapMode.PingPong:
+                            // UpdateLoop and UpdatePingPong turn the obstacle with its movement nodes
+                            break;
                         default:
                             throw new System.Exception("Wrap mode not set correctly for obstacle (" + ObjectMesh.name + ")");
                     }

@@ -343,9 +343,9 @@ public class AGSegmentManager
                 {
                     NMenuManager.Manager.StartCoroutine(segment.LockSegmentForTime(segment.TimeUntilNextAllowed));
                 }
-
-                --numSegments;
             }
+
+            --numSegments;
         }
     }
 }

@@ -53,6 +53,15 @@ namespace Game.Tests
             session.Wait(5);
             Assert.True(GameData.PlayerRunSpeed > speed && GameData.DistanceThisRun > distance && GameData.ScoreThisRun > 0);
             Assert.Contains("ScoreText: " + ((int)GameData.ScoreThisRun).ToString("N0"), session.Screen());
+
+            // A segment locked by its timer after use is asked for again while locked: the run goes on and takes it once it unlocks.
+            session = Play.Returning();
+            Play.Track("City Coins");
+            AGSegmentManager.CitySegments[0].TimeUntilNextAllowed = 2f;
+            session.Run("click TapToPlay");
+            session.Wait(20);
+            Assert.Equal(PlayerState.Running, csGranRun.Instance.m_GamePlayer.currentPlayerState);
+            Assert.True(GameData.DistanceThisRun > 150);
         }
 
         [Fact]
@@ -94,6 +103,19 @@ namespace Game.Tests
             session = Play.RunOn("Mega Ramp Start", "Mega Ramp");
             RideTo(session, "Mega Ramp", 0.5f);
             Assert.Equal(PlayerState.Flying, csGranRun.Instance.m_GamePlayer.currentPlayerState);
+
+            // A bollard set to loop along its nodes in the left lane moves and turns with them as the rider comes.
+            session = Play.Returning();
+            AGObstacleDefinition bollard = AVTileLoader.tileList()["City Bollard"].Obstacles[0];
+            bollard.NodeWrapMode = WrapMode.Loop;
+            bollard.PositionNodes = new[] { new Vector3(-1.5f, 0f, 4f), new Vector3(-1.5f, 0f, 20f) };
+            bollard.RotationNodes = new[] { Vector3.zero, new Vector3(0f, 90f, 0f) };
+            bollard.MovementSpeed = bollard.RotationSpeed = 2f;
+            bollard.MovementActivationDistance = bollard.RotationActivationDistance = 1000f;
+            Play.RunOn(session, "City Bollard");
+            RideTo(session, "City Bollard", 0.2f);
+            Assert.True(GameData.PlayerCurrentCell.m_ObstacleList[0].m_CachedTransform.rotation.eulerAngles.y > 1f);
+            Assert.Equal(PlayerState.Running, csGranRun.Instance.m_GamePlayer.currentPlayerState);
         }
 
 

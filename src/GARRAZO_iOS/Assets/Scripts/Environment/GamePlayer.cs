@@ -1250,7 +1250,7 @@ public class GamePlayer : MonoBehaviour
     {
         Vector3 currentPositionForCoinCalc = PlayerTransform.position;
         float frameTimeFactor = 1.0f / AVUtility.RoundFloatToInt((Time.deltaTime / 0.016f));
-        for (float time = 0; time < 1.0f; time += frameTimeFactor)
+        for (float time = 0; time < 1.0f && currentPlayerState != PlayerState.Dead; time += frameTimeFactor)
         {
             Vector3 checkingPosition = Vector3.Lerp(m_PreviousPositionForCoinCalc, currentPositionForCoinCalc, time);
             UpdateCoins(checkingPosition);
