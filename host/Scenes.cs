@@ -251,7 +251,7 @@ namespace Host
                 Shape(Prefab((string)f.GetValue(null)), new Vector3(0f, -0.5f, 0f), new Vector3(8f, 1f, 40f), Walkable, "Untagged");
             // The mega ramp climbs in steps a wheel can take, half a metre each, to a lip three metres up.
             GameObject megaRamp = Prefab(ResourcePaths.EnvPrefabs.New_York_MegaRamp1);
-            for (int step = 1; step <= 6 && megaRamp.transform.childCount == 0; step++)
+            for (int step = megaRamp.transform.childCount + 1; step <= 6; step++)
             {
                 GameObject stair = Child(megaRamp, "Step" + step);
                 stair.AddComponent<BoxCollider>();

@@ -112,6 +112,13 @@ public static AVManagedGameObject Create(GameObject prefab){
                 int count = pool.Objects.Count;
                 for (int i = 0; i < count; i++) {
                     DestroyManagedGameObject(pool.Objects[i]);
+                }
+                return;
+            }
+            foreach (ManagedObjectPool pool in m_ManagedObjectPools.Values) {
+                AVManagedGameObject managed = pool.Objects.Find(o => o.gameObject == obj);
+                if (managed != null) {
+                    DestroyManagedGameObject(managed);
                     return;
                 }
             }

@@ -24,7 +24,15 @@ namespace Game.Tests
             AVManagedGameObject again = PoolingManager.Create(prefab);
             Assert.Same(first.gameObject, again.gameObject);
             Assert.Equal(Vector3.zero, again.transform.position);
-            Assert.NotSame(again.gameObject, PoolingManager.Create(prefab).gameObject);
+            AVManagedGameObject busy = PoolingManager.Create(prefab);
+            Assert.NotSame(again.gameObject, busy.gameObject);
+
+            // Recycled by its GameObject, an instance goes back to its pool; the prefab itself recycles every instance.
+            PoolingManager.Recycle(busy.gameObject);
+            Assert.True(busy.gameObject != null && !busy.gameObject.activeSelf);
+            Assert.Same(busy.gameObject, PoolingManager.Create(prefab).gameObject);
+            PoolingManager.Recycle(prefab);
+            Assert.False(again.gameObject.activeSelf || busy.gameObject.activeSelf);
         }
 
         [Fact]

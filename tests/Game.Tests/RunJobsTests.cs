@@ -100,8 +100,11 @@ namespace Game.Tests
             session.Wait(1);
             Assert.True(GameData.PlayerPosition.y > 2f);
 
+            // The mega ramp's steps take the rider up to its lip, where it takes off.
             session = Play.RunOn("Mega Ramp Start", "Mega Ramp");
             RideTo(session, "Mega Ramp", 0.5f);
+            Assert.True(GameData.PlayerPosition.y >= 1.5f && csGranRun.Instance.m_GamePlayer.currentPlayerState == PlayerState.MegaRamp);
+            RideTo(session, "Mega Ramp", 0.9f);
             Assert.Equal(PlayerState.Flying, csGranRun.Instance.m_GamePlayer.currentPlayerState);
 
             // A bollard set to loop along its nodes in the left lane moves and turns with them as the rider comes.
@@ -245,6 +248,9 @@ namespace Game.Tests
             session.Run("click ResumeButton");
             Assert.IsType<MenuPlay>(Top);
             Assert.Contains("ResumeCountdownLabel: 3", session.Screen());
+            AudioSource[] sounds = AudioManager.Manager.GetComponentsInChildren<AudioSource>();
+            Assert.Contains(sounds, s => s.clip == GameAudioController.Instance.Countdown && s.isPlaying);
+            Assert.DoesNotContain(sounds, s => s.clip == GameAudioController.Instance.CountdownGo);
             session.Wait(3);
             Assert.Equal(GameState.Playing, GameData.GameState);
             Assert.True(GameData.PlayerTimer != timer || GameData.DistanceThisRun > distance);

@@ -49,10 +49,10 @@ public class BMXEnvironmentManager
         {
             if (m_Prefabs.ContainsKey(path))
             {
-                Resources.UnloadAsset(m_Prefabs[path]);
                 m_Prefabs.Remove(path);
             }
         }
+        Resources.UnloadUnusedAssets();
     }
 
     public GameObject GetPrefab(string path)

@@ -326,12 +326,12 @@ public class GameAudioController : MonoBehaviour
 
     public static void PlayCountdown()
     {
-        AudioManager.Manager.PlaySound(Instance.CountdownGo);
+        AudioManager.Manager.PlaySound(Instance.Countdown);
     }
 
     public static void PlayCountdownGo()
     {
-        AudioManager.Manager.PlaySound(Instance.Countdown);
+        AudioManager.Manager.PlaySound(Instance.CountdownGo);
     }
 
 
