@@ -163,7 +163,7 @@ public class BoostHelicopter : MonoBehaviour {
             {
                 helicopterAnim.Play("Chopper_Idle");
             }
-            HelicopterTransform.position = playerPos;
+            HelicopterTransform.position = playerPos + HelicopterOffset;
             HelicopterOffset = Vector3.Lerp(HelicopterOffset, endPoint, dt * 6);
             if (!startedAnim)
             {

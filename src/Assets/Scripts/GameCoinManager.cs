@@ -84,10 +84,9 @@ public class GameCoinManager : MonoBehaviour {
 
     public Coin SpawnCoin(Vector3 pos)
     {
-        CoinsSpawnedThisRun++;
-
         if (InactiveCoins.Count > 0)
         {
+            CoinsSpawnedThisRun++;
             Coin c = InactiveCoins[0];
             InactiveCoins.Remove(c);
             return ActivateCoin(c, pos);

@@ -529,7 +529,7 @@ public class PlayerAnimation
 	{
 		if(left)
 		{
-			m_playerAnimationState = PlayerAnimation.AnimationState.STUMBLE_RIGHT;
+			m_playerAnimationState = PlayerAnimation.AnimationState.STUMBLE_LEFT;
 			PlayPlayerAnimation(STUMBLE_LEFT, true);
 		}
 		else

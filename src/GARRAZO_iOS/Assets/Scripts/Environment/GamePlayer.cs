@@ -199,7 +199,7 @@ public class GamePlayer : MonoBehaviour
         //If we are paused and touch stuff then clear the buffer so when unpaused it doesn't rush through lol
         if (GameData.GameState != GameState.Playing)
         {
-            for (int i = 0; i < m_InputManager.SwipeDataAvailable(); i++)
+            for (int i = m_InputManager.SwipeDataAvailable(); i > 0; i--)
             {
                 m_InputManager.GetSwipeData();
             }
@@ -833,7 +833,6 @@ public class GamePlayer : MonoBehaviour
 
         #region Double Jump
         {
-            GameAudioController.PlayJump();
             if (!NoJumpZone.IsInNoJumpZone(PlayerTransform.position))
             {
                 if (IsOnGround())
