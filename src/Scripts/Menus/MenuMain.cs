@@ -103,6 +103,11 @@ public class MenuMain : IMenu
 	private void TapToPlayOnClick (bool isGirl)
 	{
 		selectedChar = true;
+		if (createdCharacter == false)
+		{
+			CreateCharacterModels();
+			createdCharacter = true;
+		}
 		if (isGirl == false)
 		{
 			PlayerData.CharacterSelected = 0;
