@@ -15,8 +15,13 @@ namespace Game.Tests
             Mission.LoadAll();
             Mission jumps = Mission.OneStarMissions[22];
             jumps.Progress = jumps.Goal - 1;
+            // The third tab holds the one-run slides at their third tier.
+            Mission slides = Mission.OneStarMissions[24];
+            slides.TimesCompleted = 2;
+            slides.Progress = 0;
             Mission.SaveAll();
             PlayerData.SetIntSecure("CurrentMissionB", 22);
+            PlayerData.SetIntSecure("CurrentMissionC", 24);
             PlayerData.SetIntSecure("StarsInRank", Mission.Ranks[0].StarsInLevel - 1);
             Session session = Play.Launch("main");
             session.Wait(7);
@@ -38,6 +43,7 @@ namespace Game.Tests
             int coins = Mission.Ranks[0].CoinReward + GameData.CoinsCollectedOnRun;
             Assert.Equal(coins, PlayerData.Coins);
             Assert.Contains("CurrentMultiplier: x2 multiplier", session.Screen());
+            Assert.Contains("Progress3: 0/75\n", session.Screen());
 
             session.Run("click SkipMissionButton1");
             session.Run("yes");

@@ -214,7 +214,7 @@ public class Mission
 		else if (pos == 1)
 		{
 			Mission.CurrentMissionB = PlayerData.GetIntSecure("CurrentMissionB");
-			if (Mission.CurrentMissionB == 0)
+			if (Mission.CurrentMissionA == 0 && Mission.CurrentMissionB == 0)
 			{
 				Mission.CurrentMissionB = 1;
 			}
@@ -223,7 +223,7 @@ public class Mission
 		else
 		{
 			Mission.CurrentMissionC = PlayerData.GetIntSecure("CurrentMissionC");
-			if (Mission.CurrentMissionC == 0)
+			if (Mission.CurrentMissionA == 0 && Mission.CurrentMissionC == 0)
 			{
 				Mission.CurrentMissionC = 2;
 			}
@@ -1225,7 +1225,7 @@ public class Mission
 				},
 				{
 					3,
-					750
+					75
 				},
 				{
 					4,
