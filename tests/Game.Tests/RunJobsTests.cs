@@ -226,6 +226,19 @@ namespace Game.Tests
             session.Wait(3);
             Assert.Equal(GameState.Playing, GameData.GameState);
             Assert.True(GameData.PlayerTimer != timer || GameData.DistanceThisRun > distance);
+
+            // The tutorial hides an owned boost's button, and a pause in its first metres doesn't bring it back.
+            Play.FreshProgress();
+            PlayerData.SuperBoost = 1;
+            Session tutorial = Play.Launch("main");
+            tutorial.Wait(7);
+            tutorial.Run("click TapToPlay");
+            tutorial.Wait(0.5f);
+            tutorial.Run("key P");
+            tutorial.Run("click ResumeButton");
+            tutorial.Wait(2.5f);
+            Assert.Equal(GameState.Playing, GameData.GameState);
+            Assert.StartsWith("no active object", tutorial.Run("click Powerup1.PowerupButton"));
         }
 
         [Fact]

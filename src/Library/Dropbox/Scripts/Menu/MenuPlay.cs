@@ -199,7 +199,7 @@ public class MenuPlay : IMenu
 		{
 			ShowPause();
 		}
-		else if(!PlayerData.CompletedTutorial)
+		else if(PlayerData.CompletedTutorial)
 		{
 			ShowPowerups();
 		}
