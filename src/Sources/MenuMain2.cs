@@ -437,6 +437,7 @@ public class MenuMain2 : IMenu
     IEnumerator AnimatedShow()
     { 
         ResetTransformsForAnimation();
+        TweenAlpha.Begin(TapToPlayObject, .4f, 1);
         AVUtility.TweenPositionEaseInOut(this.SettingsObject, .4f, this.origSettingePos);
         AVUtility.TweenPositionEaseInOut(this.TapToPlayObject, .4f, this.origTapToPlayPos);
         AVUtility.TweenPositionEaseInOut(this.PaintSplatObject, .4f, this.origPaintSplatPos);

@@ -26,6 +26,8 @@ namespace Game.Tests
         public void EscapeGoesBackThroughTheMenusAndOnTheMainMenuQuitsAfterAYes()
         {
             Session session = Play.Returning();
+            // Tap To Play's sprite, which the main menu fades out as it leaves.
+            tk2dSprite tapToPlay = ((MenuMain2)UnityEngine.Object.FindObjectOfType(typeof(MenuMain2))).TapToPlayObject.AddComponent<tk2dSprite>();
             session.Run("click Shop");
             session.Wait(1);
             session.Run("click FreeCoinGems");
@@ -36,6 +38,7 @@ namespace Game.Tests
             session.Run("key Escape");
             session.Wait(1);
             Assert.Equal(typeof(MenuMain2), Shown());
+            Assert.Equal(1f, tapToPlay.color.a);
 
             session.Run("key Escape");
             Assert.Equal("Are You Sure?", AVMsgBox.Current.Title);
