@@ -21,6 +21,8 @@ namespace Game.Tests
             session.Run("key Escape");
             session.Wait(1);
             Assert.IsType<MenuCardCharacterUnlock>(NMenuManager.Manager.MenuStack.Peek());
+            // The screen shows Santa himself.
+            Assert.Equal("FordGT2(Clone)", ((MenuCardCharacterUnlock)NMenuManager.Manager.MenuStack.Peek()).CharacterHolder.transform.GetChild(0).name);
 
             session.Run("click TapToContinue");
             Assert.False(GameData.UnlockedSanta);

@@ -110,16 +110,20 @@ public class MenuCardCharacterUnlock : IMenu
 	
 	public void SetCharacter(Tokens.TokenType UnlockedCharacterType)
 	{
+		characterToShow = 0;
 		switch(UnlockedCharacterType)
 		{
 			case Tokens.TokenType.BUBBLES:
 				isBike = false;
+				characterToShow = BMXCharacterBikeIds.BUGGY_2;
 				break;
 			case Tokens.TokenType.ERICA:
 				isBike = false;
+				characterToShow = BMXCharacterBikeIds.COUNTACH;
 				break;
 			case Tokens.TokenType.COREY:
 				isBike = false;
+				characterToShow = BMXCharacterBikeIds.BUGGY;
 				break;
 			case Tokens.TokenType.BUBBLES_BIKE:	
 				isBike = true;
@@ -132,6 +136,7 @@ public class MenuCardCharacterUnlock : IMenu
 				break;
 			case Tokens.TokenType.SANTA:
 				isBike = false;
+				characterToShow = BMXCharacterBikeIds.FORDGT_2;
 				break;
 			default:
 				isBike = false;
