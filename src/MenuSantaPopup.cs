@@ -38,6 +38,11 @@ public class MenuSantaPopup : IMenu
 		AVAppConstants.InAppPurchases[santaInAppPos].OnBought += PopupHide;
 	}
 	
+	private void OnDestroy()
+	{
+		AVAppConstants.InAppPurchases[santaInAppPos].OnBought -= PopupHide;
+	}
+	
 	public override void Show()
 	{
 		base.Show();

@@ -15,6 +15,10 @@ public class GetRandomFromWeightedList
         for (int i = 0; i < list.Length; i++)
         {
             WeightedInterface itemAtIndex = list[i];
+            if (itemAtIndex.Chance > 0)
+            {
+                rndItem = itemAtIndex;
+            }
             if (rndNumber < itemAtIndex.Chance)
             {
                 rndItem = itemAtIndex;

@@ -153,10 +153,10 @@ public class MenuMissions : IMenu
 		}
 
 		CurrentMultiplier.text = "x" + (Mission.CurrentMultiplier + 1) + " multiplier";
-        NextMultiplier.text = "x" + (currentRank + 2) + " multiplier";
         
         CurrentMultiplierStar.text = "x" + (Mission.CurrentMultiplier + 1);
         NextMultiplierStar.text = "x" + (Mission.CurrentMultiplier + 1 + (Mission.Ranks[Mission.CurrentRank].Reward == Mission.RankRewards.Multiplier ? 1 : 0));
+        NextMultiplier.text = NextMultiplierStar.text + " multiplier";
     
         NextRankCoinAmount.text = string.Empty + Mission.Ranks[Mission.CurrentRank].CoinReward;
        

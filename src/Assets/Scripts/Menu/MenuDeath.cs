@@ -413,7 +413,7 @@ public class MenuDeath : IMenu {
 		
 		GameData.NumberOfRuns++;
 		
-		if(TimeSinceLastAd - Time.time >= 2*60 - 5)
+		if(Time.time - TimeSinceLastAd >= 2*60 - 5)
 		{
 			GameData.NumberOfRuns = 2 + 2*lastAdShown;
 			TimeSinceLastAd = Time.time;

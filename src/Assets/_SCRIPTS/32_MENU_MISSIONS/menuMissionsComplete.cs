@@ -73,7 +73,7 @@ public class MenuMissionsComplete : IMenu
     public void SetBarExternal()
     {
         SetMultiplierText(Mission.CurrentRank);
-        XPBarFill.scale = new Vector3(XP_BAR_MAX_FILL * ((float)Mission.StarsInRank / (float)Mission.Ranks[Mission.CurrentRank].StarsInLevel), XPBarFill.scale.y, XPBarFill.scale.y);
+        XPBarFill.scale = new Vector3(XP_BAR_MAX_FILL * ((float)Mission.StarsInRank / (float)Mission.Ranks[Mission.CurrentRank].StarsInLevel), XPBarFill.scale.y, XPBarFill.scale.z);
     }
 
     public override void Show()
@@ -128,10 +128,10 @@ public class MenuMissionsComplete : IMenu
             NextLevelBack.text = NextLevel.text;
         }
         CurrentMultiplier.text = "x" + (Mission.CurrentMultiplier + 1) + " multiplier";
-        NextMultiplier.text = "x" + (currentRank + 2) + " multiplier";
 
         CurrentMultiplierStar.text = "x" + (Mission.CurrentMultiplier + 1);
         NextMultiplierStar.text = "x" + (Mission.CurrentMultiplier + 1 + ((Mission.Ranks[Mission.CurrentRank].Reward == Mission.RankRewards.Multiplier) ? 1 : 0));
+        NextMultiplier.text = NextMultiplierStar.text + " multiplier";
 
         NextRankCoinAmount.text = string.Empty + Mission.Ranks[Mission.CurrentRank].CoinReward;
 
@@ -287,7 +287,7 @@ public class MenuMissionsComplete : IMenu
                 yield break;
             }
 
-            XPBarFill.scale = Vector3.Lerp(startScale, new Vector3(scaleTo, XPBarFill.scale.y, XPBarFill.scale.y), t * (1.0f / timeToWait));
+            XPBarFill.scale = Vector3.Lerp(startScale, new Vector3(scaleTo, XPBarFill.scale.y, XPBarFill.scale.z), t * (1.0f / timeToWait));
             yield return new WaitForEndOfFrame();
         }
 

@@ -86,7 +86,8 @@ public class GUIScrollViewControl : GUIControl
             //account for FPS changes
             float fpsScaler = 1.0f;
 
-            fpsScaler = Time.deltaTime / t.deltaTime;
+            if (t.deltaTime > 0)
+                fpsScaler = Time.deltaTime / t.deltaTime;
 
 
             float yScroll = t.deltaPosition.y * fpsScaler * TouchMultiplier;

@@ -511,7 +511,7 @@ public class MenuCharacterSelect : IMenu
         }
         else
         {
-            MakeCharacter(PlayerData.CharacterSelected, prevCharacterCostumeSelected >= 0 ? prevCharacterCostumeSelected : 0);
+            MakeCharacter(PlayerData.CharacterSelected, PlayerData.CharacterCostumeSelected);
         }
 
 
