@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using SimpleJSON;
 using TorriRo.IO;
 using UnityEngine;
 using Xunit;
@@ -56,34 +57,66 @@ namespace Game.Tests
         [Fact]
         public void ATileTheEditorSavesForATestPlayLoadsWithItsObstacleCoinsAndPowerup()
         {
+            int perSpawn = RESettings.CoinNumberPerSpawn;
+            RESettings.CoinNumberPerSpawn = 8; // the editor's coin settings, for this session only
             RETileData data = new RETileData { Name = "Round Trip", Type = enCellType.Run };
             data.CreateNewObstacle();
             data.CreateNewCoinSet();
+            data.CreateNewCoinSet();
+            data.CreateNewCoin();
             data.CreateNewPowerup();
             data.Obstacles[0].ObsType = AGObstacleType.BENDY_BUS;
             data.Obstacles[0].StartPosition = new Vector3(-2.5f, 0f, 12.25f);
+            data.Obstacles[0].Scale = 1.5f;
+            data.Obstacles[0].RotationSpeed = 2f;
+            data.Obstacles[0].CreateNewCoinSet();
             data.CoinSetData[0].Position = new Vector3(2.5f, 0.5f, 4f);
             data.CoinSetData[0].Curved = true;
+            data.CoinSetData[1].Position = new Vector3(-2.5f, 0.5f, 8f);
+            data.CoinSetData[1].CoinNumOffset = 1 - RESettings.CoinNumberPerSpawn; // a set of one coin
+            data.CoinData[0].Position = new Vector3(0f, 0.5f, 16f);
             data.Powerups[0].PowType = PowerUpType.Magnet;
             data.Powerups[0].Position = new Vector3(0f, 1f, 20.5f);
             data.Powerups[0].SpawnChance = 0.35f;
-            AVFile.WriteAllText("tempeditorfile_tiles.json", "{\"Version\":1,\"Tiles\":[" + data.ConstructJSONString() + "]}");
+            data.Powerups[0].UseGlobalChance = true;
+            data.DuplicateObstacle(data.Obstacles[0]);
+            data.DuplicatePowerup(data.Powerups[0]);
+            string json = data.ConstructJSONString();
+            AVFile.WriteAllText("tempeditorfile_tiles.json", "{\"Version\":1,\"Tiles\":[" + json + "]}");
             REMain.IsInTestingMode = true;
             try
             {
                 AVTileLoader.Load("ServerData_tiles");
                 AVTile tile = AVTileLoader.tileList()["Round Trip"];
 
-                Assert.Equal(AGObstacleType.BENDY_BUS, tile.Obstacles.Single().Type);
-                Assert.Equal(data.Obstacles[0].StartPosition, tile.Obstacles[0].PositionNodes[0]);
-                Assert.Equal(data.CoinSetData[0].CoinPositions, tile.CoinLocations);
-                AVPowerupDefinition powerup = tile.Powerups.Single();
-                Assert.Equal(PowerUpType.Magnet, powerup.Type);
-                Assert.Equal(data.Powerups[0].Position, powerup.Position);
-                Assert.Equal(0.35f, powerup.Chance);
+                Assert.Equal(2, tile.Obstacles.Length);
+                foreach (AGObstacleDefinition obstacle in tile.Obstacles)
+                {
+                    Assert.Equal(AGObstacleType.BENDY_BUS, obstacle.Type);
+                    Assert.Equal(data.Obstacles[0].StartPosition, obstacle.PositionNodes[0]);
+                    Assert.Equal(2f, obstacle.RotationSpeed);
+                    Assert.Equal(data.Obstacles[0].CoinSetData[0].CoinPositions, obstacle.CoinLocations);
+                }
+                Assert.Equal(data.CoinSetData[0].CoinPositions.Concat(new[] { data.CoinSetData[1].Position, data.CoinData[0].Position }), tile.CoinLocations);
+                Assert.Equal(2, tile.Powerups.Length);
+                foreach (AVPowerupDefinition powerup in tile.Powerups)
+                {
+                    Assert.Equal(PowerUpType.Magnet, powerup.Type);
+                    Assert.Equal(data.Powerups[0].Position, powerup.Position);
+                    Assert.Equal(0.35f, powerup.Chance);
+                    Assert.True(powerup.UseGlobalChance);
+                }
+
+                // The editor reads the tile back in a later session, at the default coin settings.
+                RESettings.CoinNumberPerSpawn = perSpawn;
+                RETileData back = RETileData.CreateFromJSONNode(JSONNode.Parse(json));
+                Assert.All(back.Obstacles, obstacle => Assert.Equal(1.5f, obstacle.Scale));
+                Assert.Equal(data.CoinData[0].Position, Assert.Single(back.CoinData).Position);
+                Assert.Equal(perSpawn, back.CoinSetData[1].CoinPositions.Length);
             }
             finally
             {
+                RESettings.CoinNumberPerSpawn = perSpawn;
                 REMain.IsInTestingMode = false;
                 File.Delete(Path.Combine(Path.GetDirectoryName(Application.dataPath), "tempeditorfile_tiles.json"));
             }

@@ -42,6 +42,7 @@ public class REPowerupData
         m_Type			= toCopy.m_Type;
         m_SpawnChance	= toCopy.m_SpawnChance;
         m_Position = toCopy.m_Position;
+        m_UseGlobalChance = toCopy.m_UseGlobalChance;
     }
 
     /// <summary>

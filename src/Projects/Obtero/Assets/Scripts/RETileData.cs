@@ -326,6 +326,19 @@ public class RETileData
             builder.Append(CoinSetData[i].ConstructJSONString());
             boolIsNotFirst = true;
         }
+        for (int i = 0; i < CoinData.Count; ++i)
+        {
+            if (boolIsNotFirst) builder.Append(",");
+            builder.Append(CoinData[i].ConstructJSONString());
+            boolIsNotFirst = true;
+        }
+        builder.Append("],");
+        builder.Append("\"CoinData\":[");
+        for (int i = 0; i < CoinData.Count; ++i)
+        {
+            if (i != 0) builder.Append(",");
+            builder.Append(CoinData[i].ConstructJSONString());
+        }
         builder.Append("],");
         builder.Append("\"CoinSetData\":[");
         for (int i = 0; i < CoinSetData.Count; ++i)
@@ -380,6 +393,13 @@ public class RETileData
             retd.Obstacles.Add(obsData);
         }
 
+
+        for (int i = 0; i < tileNode["CoinData"].Count; ++i)
+        {
+            RECoinData coinData = new RECoinData();
+            coinData.Position = JSONParsing.JSONToVec3(tileNode["CoinData"][i].Value);
+            retd.CoinData.Add(coinData);
+        }
 
         //NEW STYLE COIN DATA
         for (int i = 0; i < tileNode["CoinSetData"].Count; ++i)

@@ -290,7 +290,7 @@ public class RECoinCurveData
         //if speed is not at base, coins amount is increased
         coins += (int)((m_MaxCoins - m_MinCoins) * (2.5f * (m_CurrentSpeed - 0.4f) + 0.1f));
 
-        m_CoinPositions = new Vector3[coins];
+        m_CoinPositions = new Vector3[Mathf.Max(coins, 0)];
 
         Vector3[] points = new Vector3[4];
         points[0] = currentPos;
@@ -298,7 +298,7 @@ public class RECoinCurveData
         points[1] = Vector3.Lerp(points[0], points[3], 0.33f) + new Vector3(0f, midOffset, 0f);
         points[2] = Vector3.Lerp(points[0], points[3], 0.66f) + new Vector3(0f, midOffset, 0f);
 
-        float step = (1.0f - (beginModifier + endModifier)) / (coins - 1);
+        float step = coins > 1 ? (1.0f - (beginModifier + endModifier)) / (coins - 1) : 0f;
 
         for (int i = 0; i < coins; i++)
         {

@@ -48,7 +48,7 @@ public class RECoinSetData
         m_LaneXOffset = laneOffset;
         m_LaneYOffset = yOffset;
         m_LaneZOffset = zOffset;
-        m_CoinNumOffset = coinNumOffset;
+        CoinNumOffset = coinNumOffset;
 
         UpdateCoinPositions();
         RESettings.OnCoinSettingsChanged += OnGlobalCoinSettingsChanged;
@@ -229,7 +229,7 @@ public class RECoinSetData
     void UpdateCoinPositions()
     {
         int coins = RESettings.CoinNumberPerSpawn + m_CoinNumOffset;
-        m_CoinPositions = new Vector3[coins];
+        m_CoinPositions = new Vector3[Mathf.Max(coins, 0)];
         
         if(Curved)
         {
@@ -239,7 +239,7 @@ public class RECoinSetData
             points[1] = Vector3.Lerp(points[0], points[3], 0.33f) + new Vector3(0, RESettings.CoinHeightCurve, 0f);
             points[2] = Vector3.Lerp(points[0], points[3], 0.66f) + new Vector3(0, RESettings.CoinHeightCurve + m_LaneYOffset, 0f);
 
-            float step = 1f / (coins - 1);
+            float step = coins > 1 ? 1f / (coins - 1) : 0f;
 
             for (int i = 0; i < coins; i++)
             {
@@ -250,7 +250,7 @@ public class RECoinSetData
         }
         else
         {
-            float step = 1f / (coins - 1);
+            float step = coins > 1 ? 1f / (coins - 1) : 0f;
 
             for (int i = 0; i < coins; i++)
             {

@@ -35,7 +35,9 @@ public class REObstacleData
     public REObstacleData(REObstacleData toCopy)
     {
         m_Type = toCopy.m_Type;
+        m_Scale = toCopy.m_Scale;
         m_Speed = toCopy.m_Speed;
+        m_RotationSpeed = toCopy.m_RotationSpeed;
         m_ActivationDistance = toCopy.m_ActivationDistance;
         m_RotationActivationDistance = toCopy.m_RotationActivationDistance;
         
@@ -47,6 +49,11 @@ public class REObstacleData
         m_AnimationOverride = toCopy.m_AnimationOverride;
         m_HitSound = toCopy.m_HitSound;
         m_IdleSound = toCopy.m_IdleSound;
+
+        for (int i = 0; i < toCopy.CoinSetData.Count; ++i)
+        {
+            CoinSetData.Add(new RECoinSetData(toCopy.CoinSetData[i]));
+        }
     }
 
     public REObstacleData(SimpleJSON.JSONNode node)
@@ -56,11 +63,17 @@ public class REObstacleData
         try
         {
             m_HitSound = (AGObstacleDefinition.HitSound)System.Enum.Parse(typeof(AGObstacleDefinition.HitSound), node["hitSound"].Value);
-            m_IdleSound = (AGObstacleDefinition.IdleSound)System.Enum.Parse(typeof(AGObstacleDefinition.IdleSound), node["idleSound"].Value);
         }
         catch (System.Exception)
         {
             m_HitSound = AGObstacleDefinition.HitSound.DEFAULT;
+        }
+        try
+        {
+            m_IdleSound = (AGObstacleDefinition.IdleSound)System.Enum.Parse(typeof(AGObstacleDefinition.IdleSound), node["idleSound"].Value);
+        }
+        catch (System.Exception)
+        {
             m_IdleSound = AGObstacleDefinition.IdleSound.DEFAULT;
         }
         try
@@ -72,6 +85,7 @@ public class REObstacleData
             m_AnimationOverride = AGObstacleDefinition.AnimationType.DEFAULT;
         }
 
+        m_Scale = REUtility.JSONParsing.SafeParse(node, "scale", 1f);
         m_Speed = node["speed"].AsFloat;
         m_RotationSpeed = node["rotationSpeed"].AsFloat;
         m_ActivationDistance = node["activationDistance"].AsFloat;
