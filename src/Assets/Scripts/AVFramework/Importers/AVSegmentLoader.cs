@@ -137,6 +137,9 @@ public class AVSegmentLoader : MonoBehaviour {
                         case SegmentSpawnLoc.GliderStart:
                             testMegaRampNodes.Add(seg);
                             break;
+                        case SegmentSpawnLoc.Tutorial:
+                            testTutorialNodes.Add(seg);
+                            break;
                     }
                 }
 
@@ -184,7 +187,7 @@ public class AVSegmentLoader : MonoBehaviour {
 	        	}
         }
 
-        if (testCityNodes.Count > 0 || testParkNodes.Count > 0 || testGliderNodes.Count > 0 || testBoostNodes.Count > 0 || testTutorialNodes.Count > 0 || testGliderNodesTwo.Count > 0){
+        if (testCityNodes.Count > 0 || testParkNodes.Count > 0 || testGliderNodes.Count > 0 || testBoostNodes.Count > 0 || testGliderNodesTwo.Count > 0){
             AGSegmentManager.CitySegments = testCityNodes.ToArray();
             AGSegmentManager.ParkSegments = testParkNodes.ToArray();
             AGSegmentManager.BoostSegments = testBoostNodes.ToArray();
