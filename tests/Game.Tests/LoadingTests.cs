@@ -55,5 +55,26 @@ namespace Game.Tests
             Assert.Equal(token, PlayerPrefs.GetString("push_token"));
             Assert.Equal(CurrentBundleVersion.version, PlayerPrefs.GetString("push_versionKey"));
         }
+
+        [Fact]
+        public void ATokenWhoseRegistrationFailedIsRegisteredWhenTheDeviceHandsItAgain()
+        {
+            Session session = Play.Start("Loading");
+            string server = WWW.Redirects["push.example"];
+            WWW.Redirects["push.example"] = PushServer.FreeLoopbackAddress();
+            try
+            {
+                session.Frames(10);
+                Assert.Equal("", PlayerPrefs.GetString("push_token"));
+            }
+            finally
+            {
+                WWW.Redirects["push.example"] = server;
+            }
+
+            AVAndroidInterface.PushNotifications.Initialize();
+            session.Frames(2);
+            Assert.Equal(AVAndroidInterface.PushNotifications.DeviceToken, PlayerPrefs.GetString("push_token"));
+        }
     }
 }

@@ -282,7 +282,10 @@ namespace Game.Tests
             session.Run("quit");
             Assert.IsType<MenuPause>(Top);
             Assert.Equal(10, AVAndroidInterface.Notification.Scheduled.FindAll(n => n.Id < 10).Count);
-            Assert.Contains(AVAndroidInterface.Notification.Scheduled, n => n.Id >= 20);
+            // The weekday reminders fall on the weekdays of the next ten days (6 to 8 of them), none later.
+            var weekdays = AVAndroidInterface.Notification.Scheduled.FindAll(n => n.Id >= 20);
+            Assert.InRange(weekdays.Count, 6, 8);
+            Assert.All(weekdays, n => Assert.InRange(n.EpochSeconds - System.DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 0, 11 * 86400));
         }
 
         [Fact]

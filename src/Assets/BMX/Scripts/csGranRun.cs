@@ -1758,19 +1758,19 @@ public class csGranRun : MonoBehaviour
     {
         DateTime firstSaturday = AVUtility.GetNextOccurringDay(System.DateTime.Now, DayOfWeek.Saturday, TimeSpan.FromHours(12) + TimeSpan.FromMinutes(5));
         
-        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length - 1)], (int)SecondsFromNow(firstSaturday), 0);
-        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length - 1)], (int)SecondsFromNow(firstSaturday + TimeSpan.FromDays(7)), 1);
-        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length - 1)], (int)SecondsFromNow(firstSaturday + TimeSpan.FromDays(14)), 2);
-        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length - 1)], (int)SecondsFromNow(firstSaturday + TimeSpan.FromDays(21)), 3);
-        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length - 1)], (int)SecondsFromNow(firstSaturday + TimeSpan.FromDays(28)), 4);
+        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length)], (int)SecondsFromNow(firstSaturday), 0);
+        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length)], (int)SecondsFromNow(firstSaturday + TimeSpan.FromDays(7)), 1);
+        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length)], (int)SecondsFromNow(firstSaturday + TimeSpan.FromDays(14)), 2);
+        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length)], (int)SecondsFromNow(firstSaturday + TimeSpan.FromDays(21)), 3);
+        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length)], (int)SecondsFromNow(firstSaturday + TimeSpan.FromDays(28)), 4);
         
         DateTime firstSunday = AVUtility.GetNextOccurringDay(System.DateTime.Now, DayOfWeek.Sunday, TimeSpan.FromHours(12) + TimeSpan.FromMinutes(5));
         
-        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length - 1)], (int)SecondsFromNow(firstSunday), 5);
-        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length - 1)], (int)SecondsFromNow(firstSunday + TimeSpan.FromDays(7)), 6);
-        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length - 1)], (int)SecondsFromNow(firstSunday + TimeSpan.FromDays(14)), 7);
-        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length - 1)], (int)SecondsFromNow(firstSunday + TimeSpan.FromDays(21)), 8);
-        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length - 1)], (int)SecondsFromNow(firstSunday + TimeSpan.FromDays(28)), 9);
+        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length)], (int)SecondsFromNow(firstSunday), 5);
+        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length)], (int)SecondsFromNow(firstSunday + TimeSpan.FromDays(7)), 6);
+        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length)], (int)SecondsFromNow(firstSunday + TimeSpan.FromDays(14)), 7);
+        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length)], (int)SecondsFromNow(firstSunday + TimeSpan.FromDays(21)), 8);
+        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length)], (int)SecondsFromNow(firstSunday + TimeSpan.FromDays(28)), 9);
 
     }
     
@@ -1786,21 +1786,21 @@ public class csGranRun : MonoBehaviour
 
         for (int i = 0; i < 10; i++)
         {
-            firstNotification += TimeSpan.FromDays(i);
+            DateTime notification = firstNotification + TimeSpan.FromDays(i);
             
-            if (firstNotification.DayOfWeek == DayOfWeek.Saturday ||
-                firstNotification.DayOfWeek == DayOfWeek.Sunday)
+            if (notification.DayOfWeek == DayOfWeek.Saturday ||
+                notification.DayOfWeek == DayOfWeek.Sunday)
             {
                 continue;
             }
 
-            ScheduleGenericNotificationWithTime(firstNotification, 20 + i);
+            ScheduleGenericNotificationWithTime(notification, 20 + i);
         }
     }
     
     private void ScheduleGenericNotificationWithTime(DateTime time, int id)
     {
-        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length - 1)], (int)SecondsFromNow(time), id);
+        SetUpNotif("Car Racing", notifs[UnityEngine.Random.Range(0, notifs.Length)], (int)SecondsFromNow(time), id);
     }
     private long SecondsFromNow(DateTime finalTime)
     {

@@ -110,6 +110,7 @@ namespace DalvaTra
                 
                 if(request.DidErrorOccur)
                 {
+                    m_InitializingToken = false;
                     yield break;
                 }
                 SaveVersionKey();
@@ -121,7 +122,7 @@ namespace DalvaTra
         {
             AVPHPRequest request = new AVPHPRequest("https://push.example/api", "user/removePushToken");
                 
-            request.AddKeyValue("t", GetCurrentUserPushToken());
+            request.AddKeyValue("t", PlayerPrefs.GetString(KEY_TOKEN));
                         
             yield return request.PerformRequest(true);
                 
@@ -173,7 +174,7 @@ namespace DalvaTra
         
         private bool HasPreviousToken()
         {
-            return (PlayerPrefs.GetString(KEY_VERSION_SAVE, "null") == "null");
+            return (PlayerPrefs.GetString(KEY_VERSION_SAVE, "null") != "null");
         }
         
         private bool RequiresResend()
