@@ -40,9 +40,7 @@ namespace UnityEngine
         public Material(Shader shader) { this.shader = shader; }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Texture GetTexture(string propertyName) { Texture t; return m_Textures.TryGetValue(propertyName, out t) ? t : null; }
-        public Texture GetTexture(int nameID) { return nameID == 0 ? mainTexture : GetTexture(nameID.ToString()); }
         public void SetTexture(string propertyName, Texture value) { m_Textures[propertyName] = value; }
-        public void SetTexture(int nameID, Texture value) { if (nameID == 0) mainTexture = value; else SetTexture(nameID.ToString(), value); }
         public void SetFloat(string propertyName, float value) { }
         public bool SetPass(int pass) { return true; }
     }

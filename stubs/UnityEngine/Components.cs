@@ -9,6 +9,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material;
+        public Material sharedMaterial { get { return material; } }
     }
 
     public class MeshRenderer : Renderer { }

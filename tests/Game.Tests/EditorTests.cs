@@ -22,6 +22,20 @@ namespace Game.Tests
             string screen = session.Screen();
             Assert.Contains("gui: Speed: Incrementing", screen);
             Assert.Contains("gui: [Play! ", screen);
+
+            // Downloading again adds no segment twice.
+            REDataStore.Instance.Load();
+            session.Frames(2);
+            Assert.Equal(Directory.GetFiles(Path.Combine(store, "segments")).Length, REMain.Instance.GetMasterSegmentList().Count);
+
+            // A segment deleted from the store leaves the workspace and the scene.
+            RESegmentInstance tutorial = REMain.Instance.GetMasterSegmentList().Find(s => s.Name == "Tutorial");
+            REMain.Instance.AddToWorkspace(tutorial);
+            GameObject shown = tutorial.RenderParent;
+            REDataStore.Instance.Delete("Tutorial", false);
+            session.Frames(1);
+            Assert.Empty(REMain.Instance.m_WorkspaceSegments);
+            Assert.True(shown == null);
         }
 
         [Fact]

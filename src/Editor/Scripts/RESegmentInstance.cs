@@ -21,6 +21,8 @@ public class RESegmentInstance : REBaseInstance
 	private static GUIContent[] m_TileTypeDropdownContent;
 	private bool m_IsDirty = true;
 	private GUIPopup m_TypeDropDown = new GUIPopup();
+	private string m_MinSpawnStr = "0";
+	private string m_MaxSpawnStr = "0";
 
     public RESegmentInstance() : base()
     {
@@ -125,6 +127,8 @@ public class RESegmentInstance : REBaseInstance
     public override void _UpdateGUIWidgets()
     {
 		m_TypeDropDown.SetSelectedItemIndex((int)this.SegmentLocation);
+		m_MinSpawnStr = this.MinSpawn.ToString();
+		m_MaxSpawnStr = this.MaxSpawn.ToString();
 
 		base._UpdateGUIWidgets();
     }
@@ -208,9 +212,9 @@ public class RESegmentInstance : REBaseInstance
     {
         GUILayout.BeginHorizontal();
         REUtility.Label("Min Spawn:");
-        string minSpawnStr = GUILayout.TextArea(this.MinSpawn.ToString(), GUILayout.Width(40));
+        m_MinSpawnStr = GUILayout.TextArea(m_MinSpawnStr, GUILayout.Width(40));
         float newMinSpawn;
-        if (float.TryParse(minSpawnStr, out newMinSpawn))
+        if (float.TryParse(m_MinSpawnStr, out newMinSpawn))
         {
             if (newMinSpawn >= 0)
             {
@@ -219,9 +223,9 @@ public class RESegmentInstance : REBaseInstance
         }
         GUILayout.Space(40);
         REUtility.Label("Max Spawn:");
-        string maxSpawnStr = GUILayout.TextArea(this.MaxSpawn.ToString(), GUILayout.Width(40));
+        m_MaxSpawnStr = GUILayout.TextArea(m_MaxSpawnStr, GUILayout.Width(40));
         float newMaxSpawn;
-        if(float.TryParse(maxSpawnStr, out newMaxSpawn))
+        if(float.TryParse(m_MaxSpawnStr, out newMaxSpawn))
         {
             if (newMaxSpawn >= 0)
             {

@@ -28,7 +28,7 @@ public class AVSmartMaterial
             Mat.mainTexture = LoadTextureFromString(TexturePath);
         }
          
-        if(!string.IsNullOrEmpty(LightmapTexturePath) && LightmapTexturePath.Length > 0 &&
+        if(Mat != null && !string.IsNullOrEmpty(LightmapTexturePath) && LightmapTexturePath.Length > 0 &&
            Mat.GetTexture("_LightMap") == null && UsingLightmaps)
         {
             Mat.SetTexture("_LightMap", LoadTextureFromString(LightmapTexturePath));

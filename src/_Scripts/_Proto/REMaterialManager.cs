@@ -28,7 +28,7 @@ public class REMaterialManager
 		else
 		{
 			Material mat = new Material( Shader.Find( "Mobile/Unlit (Supports Lightmap)" ) );
-			mat.SetTexture(0, tex);
+			mat.mainTexture = tex;
 			m_MaterialList.Add( tex, mat );
 			return mat;
 		}
@@ -47,7 +47,7 @@ public class REMaterialManager
         else
         {
             Material mat = new Material(Shader.Find("Editor/REUnlitAlpha"));
-            mat.SetTexture(0, tex);
+            mat.mainTexture = tex;
             m_SemiAlphaMaterialList.Add(tex, mat);
             return mat;
         }
@@ -65,7 +65,7 @@ public class REMaterialManager
         else
         {
             Material mat = new Material(Shader.Find("Mobile/Particles/Alpha Blended"));
-            mat.SetTexture(0, tex);
+            mat.mainTexture = tex;
             m_AlphaMaterialList.Add(tex, mat);
             return mat;
         }
@@ -89,9 +89,9 @@ public class REMaterialManager
 		{
 			foreach( Renderer r in list )
 			{
-				if( r.material != null )
+				if( r.sharedMaterial != null )
 				{
-					Texture2D tex = (Texture2D)r.material.GetTexture(0);
+					Texture2D tex = (Texture2D)r.sharedMaterial.mainTexture;
 					
 					if( alpha )
 					{

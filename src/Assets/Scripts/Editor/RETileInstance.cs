@@ -268,11 +268,11 @@ public class RETileInstance : REBaseInstance
         }
         GUILayout.EndHorizontal();
         GUILayout.Space(16);
-        if (GUILayout.Button("Move Up List"))
+        if (CurrentParent != null && GUILayout.Button("Move Up List"))
         {
             MoveUpParentSegmentList(CurrentParent);
         }
-        if (GUILayout.Button("Move Down List"))
+        if (CurrentParent != null && GUILayout.Button("Move Down List"))
         {
             MoveDownParentSegmentList(CurrentParent);
         }
@@ -525,7 +525,7 @@ public class RETileInstance : REBaseInstance
 			case enCellType.City_Underpass_End:
 				return "Env/NewYork/Underpass/BMX_Tile_Underpass_City_End";
 			case enCellType.Park_Underpass_End:
-				return "Env/NewYork/Underpass/BMX_Tile_Underpass_City_End";
+				return "Env/Park/Underpass/BMX_Tile_Underpass_Park_End";
 			case enCellType.Small_Bridge:
 				return "Env/Park/Park_Grass_Bridge";
 			default:

@@ -17,7 +17,7 @@ public class CompileTimeChecker
 	/// <summary>
 	/// The target code file.
 	/// </summary>
-	private const string TargetCodeFile = "Assets/Scripts/Config/CurrentCompileTime.cs";
+	private const string TargetCodeFile = "Assets/Scripts/gen/CurrentCompileTime.cs";
 
 	/// <summary>
 	/// Initializes a new instance of the <see cref="CompileTimeChecker"/> class.

@@ -551,8 +551,8 @@ public class REObstacleInstance : REBaseInstance
             RESettings.LineMaterial.SetPass(0);
             GL.Begin(GL.LINES);
             GL.Color(RESettings.LineObstaclePositionColor);
-            GL.Vertex(this.Data.StartPosition + new Vector3(0.0f, 0.01f, 0.0f));
-            GL.Vertex(this.Data.EndPosition + new Vector3(0.0f, 0.01f, 0.0f));
+            GL.Vertex(this.TileParent.GetCurrentTransform().TransformPoint(this.Data.StartPosition) + new Vector3(0.0f, 0.01f, 0.0f));
+            GL.Vertex(this.TileParent.GetCurrentTransform().TransformPoint(this.Data.EndPosition) + new Vector3(0.0f, 0.01f, 0.0f));
             GL.End();
         }
         Vector3 origin = this._GetWorldPosition() + new Vector3(0.0f, 0.01f, 0.0f);
@@ -629,9 +629,17 @@ public class REObstacleInstance : REBaseInstance
                 this.Data.StartRotation += rotateDelta;
         }
         if (Input.GetKeyDown(KeyCode.Comma))
+        {
+            if (this.Data.StartRotation == this.Data.EndRotation)
+                this.Data.EndRotation += new Vector3(0.0f, 90f, 0.0f);
             this.Data.StartRotation += new Vector3(0.0f, 90f, 0.0f);
+        }
         if (Input.GetKeyDown(KeyCode.Period))
+        {
+            if (this.Data.StartRotation == this.Data.EndRotation)
+                this.Data.EndRotation += new Vector3(0.0f, -90f, 0.0f);
             this.Data.StartRotation += new Vector3(0.0f, -90f, 0.0f);
+        }
         if (Input.GetKeyDown(KeyCode.D) && REUtility.CommandControlHeld())
             this.TileParent.Duplicate(this.Data);
         if (this.Data.StartPosition != this.Data.EndPosition)

@@ -177,7 +177,7 @@ public class RECoinCurveInstance : REBaseInstance
 			CoinMeshes[i].transform.parent = Parent.GetCurrentTransform();
 		}
 		if(CoinMeshes.Length > 0)
-			_PolyCount = REUtility.CalculateObjectTriangleCount(CoinMeshes[0]) * 4;
+			_PolyCount = REUtility.CalculateObjectTriangleCount(CoinMeshes[0]) * CoinMeshes.Length;
 		_SetPosition(Data.Position);
 	}
 	

@@ -149,7 +149,7 @@ public class RECoinSetInstance : REBaseInstance
 			CoinMeshes[i].transform.parent = Parent.GetCurrentTransform();
 		}
 		if(CoinMeshes.Length > 0)
-			_PolyCount = REUtility.CalculateObjectTriangleCount(CoinMeshes[0]) * 4;
+			_PolyCount = REUtility.CalculateObjectTriangleCount(CoinMeshes[0]) * CoinMeshes.Length;
 		_SetPosition(Data.Position);
 	}
 	

@@ -669,6 +669,7 @@ public class REMain : MonoBehaviour
 		if(m_WorkspaceSegments.Contains(seg) == true)
 		{
 			m_WorkspaceSegments.Remove(seg);	
+			seg._RemoveFromScene();
 		}
 		if(m_MasterSegments.Contains(seg) == true)
 		{
@@ -705,6 +706,7 @@ public class REMain : MonoBehaviour
 			if(m_WorkspaceTiles[i].data == tile)
 			{
 				UnselectObjectIfSelected(m_WorkspaceTiles[i]);
+				m_WorkspaceTiles[i]._RemoveFromScene();
 				m_WorkspaceTiles.RemoveAt(i);
 			}
 		}
@@ -1036,6 +1038,14 @@ public class REMain : MonoBehaviour
 			segment.Name = name;
 		else
 			segment.Name = segmentNode["Name"].Value;
+		
+		for(int i = 0; i < m_MasterSegments.Count; i++)
+		{
+			if(m_MasterSegments[i].Name == segment.Name)
+			{
+				return;
+			}
+		}
 		
 		try
 		{
