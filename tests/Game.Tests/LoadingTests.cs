@@ -54,12 +54,9 @@ namespace Game.Tests
             Assert.Contains(token, Session.Push.Tokens);
             Assert.Equal(token, PlayerPrefs.GetString("push_token"));
             Assert.Equal(CurrentBundleVersion.version, PlayerPrefs.GetString("push_versionKey"));
-        }
 
-        [Fact]
-        public void ATokenWhoseRegistrationFailedIsRegisteredWhenTheDeviceHandsItAgain()
-        {
-            Session session = Play.Start("Loading");
+            // A registration that fails is made again when the device hands the token again.
+            session = Play.Start("Loading");
             string server = WWW.Redirects["push.example"];
             WWW.Redirects["push.example"] = PushServer.FreeLoopbackAddress();
             try
