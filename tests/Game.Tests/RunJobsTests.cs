@@ -256,9 +256,8 @@ namespace Game.Tests
             Assert.True(GameData.PlayerTimer != timer || GameData.DistanceThisRun > distance);
 
             // The tutorial hides an owned boost's button, and a pause in its first metres doesn't bring it back.
-            Play.FreshProgress();
+            Session tutorial = Play.Start("main");
             PlayerData.SuperBoost = 1;
-            Session tutorial = Play.Launch("main");
             tutorial.Wait(7);
             tutorial.Run("click TapToPlay");
             tutorial.Wait(0.5f);
@@ -324,7 +323,7 @@ namespace Game.Tests
             Assert.IsType<MenuPause>(Top);
             Assert.Equal(10, AVAndroidInterface.Notification.Scheduled.FindAll(n => n.Id < 10).Count);
             // The weekday reminders fall on the weekdays of the next ten days (6 to 8 of them), none later.
-            var weekdays = AVAndroidInterface.Notification.Scheduled.FindAll(n => n.Id >= 20);
+            System.Collections.Generic.List<AVAndroidInterface.ScheduledNotification> weekdays = AVAndroidInterface.Notification.Scheduled.FindAll(n => n.Id >= 20);
             Assert.InRange(weekdays.Count, 6, 8);
             Assert.All(weekdays, n => Assert.InRange(n.EpochSeconds - System.DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 0, 11 * 86400));
         }
