@@ -32,7 +32,7 @@ public class CarSceneryObjectManager : MonoBehaviour
                     this.m_CarMeshes[i].Mesh.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
                     break;
             }
-            this.m_CarMeshes[i].Timer = i * (1f / ((float) numCars));
+            this.m_CarMeshes[i].Timer = i * (1f / numCars);
         }
         this.OnUpdate();
     }

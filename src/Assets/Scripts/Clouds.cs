@@ -13,8 +13,8 @@ public class Clouds : MonoBehaviour {
 
     public AVManagedGameObject SpawnCloud(Vector3 pos, Quaternion rot, int posInGrid)
     {
-        float xOff = -17.5f + 17.5f * ((float)(posInGrid % 3)) + Random.Range(-2.5f, 2.5f);
-        float zOff = -17.5f + 17.5f * ((float)(posInGrid / 3)) + Random.Range(-2.5f, 2.5f);
+        float xOff = -17.5f + 17.5f * (posInGrid % 3) + Random.Range(-2.5f, 2.5f);
+        float zOff = -17.5f + 17.5f * (posInGrid / 3) + Random.Range(-2.5f, 2.5f);
 
         float yOff = 24f + Random.Range(0f, 5f);
 

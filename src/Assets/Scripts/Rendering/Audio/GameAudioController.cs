@@ -390,59 +390,59 @@ public class GameAudioController : MonoBehaviour
 
     public static void PlayJump()
     {
-        AudioManager.Manager.PlaySound(Instance.Jumps[UnityEngine.Random.Range(0, (int)Instance.Jumps.Length)]);
+        AudioManager.Manager.PlaySound(Instance.Jumps[UnityEngine.Random.Range(0, Instance.Jumps.Length)]);
     }
 
     public static void PlayMegaRampStart()
     {
-        AudioManager.Manager.PlaySound(Instance.MaleMegaRamps[UnityEngine.Random.Range(0, (int)Instance.MaleMegaRamps.Length)]);
+        AudioManager.Manager.PlaySound(Instance.MaleMegaRamps[UnityEngine.Random.Range(0, Instance.MaleMegaRamps.Length)]);
     }
 
     public static void PlaySlide()
     {
-        AudioManager.Manager.PlaySound(Instance.Slides[UnityEngine.Random.Range(0, (int)Instance.Slides.Length)]);
+        AudioManager.Manager.PlaySound(Instance.Slides[UnityEngine.Random.Range(0, Instance.Slides.Length)]);
     }
 
     public static void PlayLand(float timeInAir)
     {
         if (timeInAir >= TIME_BEFORE_SKID) {
-            AudioManager.Manager.PlaySound(Instance.SkidLands[UnityEngine.Random.Range(0, (int)Instance.SkidLands.Length)]);
+            AudioManager.Manager.PlaySound(Instance.SkidLands[UnityEngine.Random.Range(0, Instance.SkidLands.Length)]);
         } else {
-            AudioManager.Manager.PlaySound(Instance.Lands[UnityEngine.Random.Range(0, (int)Instance.Lands.Length)]);
+            AudioManager.Manager.PlaySound(Instance.Lands[UnityEngine.Random.Range(0, Instance.Lands.Length)]);
         }
     }
 
     //Play when you dodge obstacle
     public static void PlayDodge()
     {
-        AudioManager.Manager.PlaySound(Instance.Dodges[UnityEngine.Random.Range(0, (int)Instance.Dodges.Length)]);
+        AudioManager.Manager.PlaySound(Instance.Dodges[UnityEngine.Random.Range(0, Instance.Dodges.Length)]);
     }
 
     public static void PlayHitBus()
     {
-        AudioManager.Manager.PlaySound(Instance.BusHits[UnityEngine.Random.Range(0, (int)Instance.BusHits.Length)]);
+        AudioManager.Manager.PlaySound(Instance.BusHits[UnityEngine.Random.Range(0, Instance.BusHits.Length)]);
     }
 
     public static void PlayHitSign()
     {
-        AudioManager.Manager.PlaySound(Instance.SignHits[UnityEngine.Random.Range(0, (int)Instance.SignHits.Length)]);
+        AudioManager.Manager.PlaySound(Instance.SignHits[UnityEngine.Random.Range(0, Instance.SignHits.Length)]);
     }
 
     public static void PlayHitDefault()
     {
-        AudioManager.Manager.PlaySound(Instance.DefaultHits[UnityEngine.Random.Range(0, (int)Instance.DefaultHits.Length)]);
+        AudioManager.Manager.PlaySound(Instance.DefaultHits[UnityEngine.Random.Range(0, Instance.DefaultHits.Length)]);
     }
 
     // Hit wood sound
     public static void PlayHitWood()
     {
-        AudioManager.Manager.PlaySound(Instance.WoodHits[UnityEngine.Random.Range(0, (int)Instance.WoodHits.Length)]);
+        AudioManager.Manager.PlaySound(Instance.WoodHits[UnityEngine.Random.Range(0, Instance.WoodHits.Length)]);
     }
 
     //Played when you collect a spring balloon
     public static void PlaySpring()
     {
-        AudioManager.Manager.PlaySound(Instance.Springs[UnityEngine.Random.Range(0, (int)Instance.Springs.Length)]);
+        AudioManager.Manager.PlaySound(Instance.Springs[UnityEngine.Random.Range(0, Instance.Springs.Length)]);
     }
 
     //Play when you enter a mega ramp/hill
@@ -464,7 +464,7 @@ public class GameAudioController : MonoBehaviour
     //Play when you grind a rail
     public static void PlayGrind()
     {
-        Instance.CurrentGrind = Instance.Grinds[UnityEngine.Random.Range(0, (int)Instance.Grinds.Length)];
+        Instance.CurrentGrind = Instance.Grinds[UnityEngine.Random.Range(0, Instance.Grinds.Length)];
         AudioManager.Manager.PlaySoundLooping(Instance.CurrentGrind);
     }
 
@@ -491,16 +491,16 @@ public class GameAudioController : MonoBehaviour
     {
         switch (hitSound) {
             case AGObstacleDefinition.HitSound.HIT_BUS:
-                AudioManager.Manager.PlaySound(Instance.BusHits[UnityEngine.Random.Range(0, (int)Instance.BusHits.Length)]);
+                AudioManager.Manager.PlaySound(Instance.BusHits[UnityEngine.Random.Range(0, Instance.BusHits.Length)]);
                 break;
             case AGObstacleDefinition.HitSound.HIT_SIGN:
-                AudioManager.Manager.PlaySound(Instance.SignHits[UnityEngine.Random.Range(0, (int)Instance.SignHits.Length)]);
+                AudioManager.Manager.PlaySound(Instance.SignHits[UnityEngine.Random.Range(0, Instance.SignHits.Length)]);
                 break;
             case AGObstacleDefinition.HitSound.HIT_WOOD:
-                AudioManager.Manager.PlaySound(Instance.WoodHits[UnityEngine.Random.Range(0, (int)Instance.WoodHits.Length)]);
+                AudioManager.Manager.PlaySound(Instance.WoodHits[UnityEngine.Random.Range(0, Instance.WoodHits.Length)]);
                 break;
             case AGObstacleDefinition.HitSound.DEFAULT:
-                AudioManager.Manager.PlaySound(Instance.DefaultHits[UnityEngine.Random.Range(0, (int)Instance.DefaultHits.Length)]);
+                AudioManager.Manager.PlaySound(Instance.DefaultHits[UnityEngine.Random.Range(0, Instance.DefaultHits.Length)]);
                 break;
         }
     }
@@ -512,9 +512,9 @@ public class GameAudioController : MonoBehaviour
             case AGObstacleDefinition.IdleSound.DEFAULT:
                 return null;
             case AGObstacleDefinition.IdleSound.BUS_MOVING:
-                return Instance.BusMovings[UnityEngine.Random.Range(0, (int)Instance.BusMovings.Length)];
+                return Instance.BusMovings[UnityEngine.Random.Range(0, Instance.BusMovings.Length)];
             case AGObstacleDefinition.IdleSound.BUS_STATIONARY:
-                return Instance.BusStationarys[UnityEngine.Random.Range(0, (int)Instance.BusStationarys.Length)];
+                return Instance.BusStationarys[UnityEngine.Random.Range(0, Instance.BusStationarys.Length)];
         }
 
         return null;
