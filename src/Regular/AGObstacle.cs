@@ -45,34 +45,34 @@ public class AGObstacle
         }
         this.m_CachedTransform.rotation = Quaternion.Euler(this.m_AnimationRotation);
 
-        ObstacleOverride _os = this.m_CachedTransform.GetComponent<ObstacleOverride>();
-        if (_os != null)
+        ObstacleOverride obstacleOverride = this.m_CachedTransform.GetComponent<ObstacleOverride>();
+        if (obstacleOverride != null)
         {
             if (this.ObstacleDefinition.animationToPlay != AGObstacleDefinition.AnimationType.DEFAULT)
             {
-                _os.animationToPlay = this.ObstacleDefinition.animationToPlay;
+                obstacleOverride.animationToPlay = this.ObstacleDefinition.animationToPlay;
             }
             else
             {
-                _os.ResetAnimationToDefault();
+                obstacleOverride.ResetAnimationToDefault();
             }
 
             if (this.ObstacleDefinition.idleSoundToPlay != AGObstacleDefinition.IdleSound.DEFAULT)
             {
-                _os.idleSoundToPlay = this.ObstacleDefinition.idleSoundToPlay;
+                obstacleOverride.idleSoundToPlay = this.ObstacleDefinition.idleSoundToPlay;
             }
             else
             {
-                _os.ResetIdleSoundToDefault();
+                obstacleOverride.ResetIdleSoundToDefault();
             }
 
             if (this.ObstacleDefinition.hitSoundToPlay != AGObstacleDefinition.HitSound.DEFAULT)
             {
-                _os.hitSoundToPlay = this.ObstacleDefinition.hitSoundToPlay;
+                obstacleOverride.hitSoundToPlay = this.ObstacleDefinition.hitSoundToPlay;
             }
             else
             {
-                _os.ResetHitSoundToDefault();
+                obstacleOverride.ResetHitSoundToDefault();
             }
         }
 

@@ -41,8 +41,8 @@ public class SmashObstacle : MonoBehaviour
 
         if (smash && ShouldFlip)
         {
-            int directionFloat = (int)(UnityEngine.Random.value * 3);
-            if (directionFloat <= 1)
+            int direction = (int)(UnityEngine.Random.value * 3);
+            if (direction <= 1)
             {
                 this.hitDirection = Vector3.left * moveLeft + Vector3.up * moveUp;
                 this.hitRotationDirection = hitRotLeft;

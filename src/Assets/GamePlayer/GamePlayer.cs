@@ -546,13 +546,13 @@ public class GamePlayer : MonoBehaviour
         float dT = Time.deltaTime;
         while (dT > 0)
         {
-            float tempDT;
+            float stepDT;
             if (dT >= targetDT)
-                tempDT = targetDT;
+                stepDT = targetDT;
             else
-                tempDT = dT;
-            dT -= tempDT;
-            IterativeUpdate(tempDT);
+                stepDT = dT;
+            dT -= stepDT;
+            IterativeUpdate(stepDT);
         }
     }
 
@@ -1035,16 +1035,14 @@ public class GamePlayer : MonoBehaviour
         {
             if (m_MovingLeft)
             {
-                Transform temp = granRunClass.CheckIfCollides(playerPosition + PLAYER_RAY_OFFSET_LEFT + Vector3.forward * 0.9f + (playerMovement.m_PlayerJumpVelocity > 0f ? Vector3.up * 0.25f: Vector3.zero));
-                if (temp != null)
+                if (granRunClass.CheckIfCollides(playerPosition + PLAYER_RAY_OFFSET_LEFT + Vector3.forward * 0.9f + (playerMovement.m_PlayerJumpVelocity > 0f ? Vector3.up * 0.25f: Vector3.zero)) != null)
                 {
                     hitBoth = true;
                 }
             }
             if (!m_MovingLeft)
             {
-                Transform temp = granRunClass.CheckIfCollides(playerPosition + PLAYER_RAY_OFFSET_RIGHT + Vector3.forward * 0.9f + (playerMovement.m_PlayerJumpVelocity > 0f ? Vector3.up * 0.25f : Vector3.zero));
-                if (temp != null)
+                if (granRunClass.CheckIfCollides(playerPosition + PLAYER_RAY_OFFSET_RIGHT + Vector3.forward * 0.9f + (playerMovement.m_PlayerJumpVelocity > 0f ? Vector3.up * 0.25f : Vector3.zero)) != null)
                 {
                     hitBoth = true;
                 }
@@ -2598,9 +2596,7 @@ public class GamePlayer : MonoBehaviour
     public float WorkOutMaxJumpHeight(float velocity, float gravity)
     {
         // (0^2 - velocity^2) / (2 * gravity);
-        float maxJumpHeight = (float)(Math.Pow(velocity, 2) / 14.76f);
-
-        return maxJumpHeight;
+        return (float)(Math.Pow(velocity, 2) / 14.76f);
     }
 
     public bool CheckFutureGrind()

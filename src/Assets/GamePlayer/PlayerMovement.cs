@@ -167,8 +167,7 @@ public class PlayerMovement
         float adj = 0.4f;
         float opp = v1.y - v2.y;
         float angRad = Mathf.Atan2(adj, opp);
-        float angDeg = (angRad / Mathf.PI) * 180;
-        return angDeg;
+        return (angRad / Mathf.PI) * 180;
     }
 
     void UpdateJump(float dTime, GamePlayer m_GamePlayer, PlayerAnimation playerAnim)
@@ -345,24 +344,24 @@ public class PlayerMovement
             m_TargetTilt = Mathf.Max(m_TargetTilt, -1.5f);
             m_TargetTilt = Mathf.Min(m_TargetTilt, 1.5f);
 
-            bool stillNotChanged = false;
+            bool stillChanging = false;
 
 
             if (m_tilt < m_TargetTilt + grindMod)
             {
                 float increment = 6.0f * dTime * (GameData.PlayerRunSpeed / 0.4f) * (currentPlayerState == PlayerState.DeathRocket ? 0.05f : 1);
-                float stuff = m_TargetTilt - m_tilt + grindMod;
-                m_tilt += Mathf.Min(increment, stuff);
-                stillNotChanged = true;
+                float toTarget = m_TargetTilt - m_tilt + grindMod;
+                m_tilt += Mathf.Min(increment, toTarget);
+                stillChanging = true;
             }
             if (m_tilt > m_TargetTilt + grindMod)
             {
                 float increment = -6.0f * dTime * (GameData.PlayerRunSpeed / 0.4f) * (currentPlayerState == PlayerState.DeathRocket ? 0.05f : 1);
-                float stuff = m_TargetTilt - m_tilt + grindMod;
-                m_tilt += Mathf.Max(increment, stuff);
-                stillNotChanged = true;
+                float toTarget = m_TargetTilt - m_tilt + grindMod;
+                m_tilt += Mathf.Max(increment, toTarget);
+                stillChanging = true;
             }
-            if (!stillNotChanged)
+            if (!stillChanging)
             {
                 m_GamePlayer.checkSides = false;
             }

@@ -1304,17 +1304,17 @@ public class csGranRun : MonoBehaviour
                         {
                             if (powerup.Type != PowerUpType.MysteryBox)
                             {
-                                AVManagedGameObject a = PoolingManager.Create(powerupGameObject,
+                                AVManagedGameObject powerupMesh = PoolingManager.Create(powerupGameObject,
                                                                     powerup.Position + cell.CellPosition,
                                                                     Quaternion.identity);
-                                cell.PowerUps.Add(new PowerUpObject(a, powerup.Type));
+                                cell.PowerUps.Add(new PowerUpObject(powerupMesh, powerup.Type));
                             }
                             else if (!GameData.GotMysteryBoxThisRun && PoolingManager.GetIsOneInPool(powerupGameObject))
                             {
-                                AVManagedGameObject a = PoolingManager.Create(powerupGameObject,
+                                AVManagedGameObject powerupMesh = PoolingManager.Create(powerupGameObject,
                                                                     powerup.Position + cell.CellPosition,
                                                                     Quaternion.identity);
-                                cell.PowerUps.Add(new PowerUpObject(a, powerup.Type));
+                                cell.PowerUps.Add(new PowerUpObject(powerupMesh, powerup.Type));
                             }
                         }
 
@@ -1329,10 +1329,10 @@ public class csGranRun : MonoBehaviour
                         GameObject powerupGameObject = GetPowerupGameObject(randomType);
                         if (powerupGameObject != null)
                         {
-                            AVManagedGameObject a = PoolingManager.Create(powerupGameObject,
+                            AVManagedGameObject powerupMesh = PoolingManager.Create(powerupGameObject,
                                                                     powerup.Position + cell.CellPosition,
                                                                     Quaternion.identity);
-                            cell.PowerUps.Add(new PowerUpObject(a, randomType));
+                            cell.PowerUps.Add(new PowerUpObject(powerupMesh, randomType));
                         }
                     }
                 }
