@@ -207,11 +207,11 @@ public class GamePlayer : MonoBehaviour
         if (GameData.DistanceThisRun >= 30)
         {
             NMenuManager.Manager.OnHideStartingConsumables();
-            m_CameraSmoothFollow.rotationDamping = 5;
-            m_CameraSmoothFollow.distanceDamping = 6;
+            m_CameraSmoothFollow.rotationDamping = GameConstants.CameraEndDamping;
+            m_CameraSmoothFollow.distanceDamping = GameConstants.CameraDistanceEndDamping;
         }
         else
-            m_CameraSmoothFollow.distanceDamping = 6;
+            m_CameraSmoothFollow.distanceDamping = GameConstants.CameraDistanceEndDamping;
 
         SmoothTiltingStart();
 
@@ -221,7 +221,7 @@ public class GamePlayer : MonoBehaviour
 
         m_CoinParticlesTransform.rotation = Quaternion.Euler(m_PlayerObject.transform.rotation.eulerAngles + new Vector3(320f, 290f, 180f));
 
-        m_CameraSmoothFollow.TargetDistance = 4f;
+        m_CameraSmoothFollow.TargetDistance = GameConstants.CameraNormalDistance;
 
         if (currentPlayerState == PlayerState.Dead)
         {
@@ -248,11 +248,11 @@ public class GamePlayer : MonoBehaviour
     {
         if (GameData.DistanceThisRun >= 25)
         {
-            if (TiltSpeed < 6f)
+            if (TiltSpeed < GameConstants.TiltSpeed)
             {
-                TiltSpeed += 0.1f * Time.deltaTime * PlayerUpdateTimeMultiplier;
-                if (TiltSpeed > 6f)
-                    TiltSpeed = 6f;
+                TiltSpeed += GameConstants.TiltSpeedIncrease * Time.deltaTime * PlayerUpdateTimeMultiplier;
+                if (TiltSpeed > GameConstants.TiltSpeed)
+                    TiltSpeed = GameConstants.TiltSpeed;
             }
         }
         else
@@ -290,7 +290,7 @@ public class GamePlayer : MonoBehaviour
                 CharacterBikeManager.GetCharacter(PlayerData.CharacterSelected, PlayerData.CharacterCostumeSelected).Load();
                 m_PlayerObject = (GameObject)Instantiate(CharacterBikeManager.GetCharacter(PlayerData.CharacterSelected, PlayerData.CharacterCostumeSelected).ObjectData);
             }
-            m_PlayerObject.transform.position = new Vector3(0f, 0.02f, -5.8f);
+            m_PlayerObject.transform.position = new Vector3(0f, 0.02f, GameConstants.StartPosZ);
 
             if (CharacterBikeManager.GetBike(PlayerData.BikeSelected, GameData.CurrentBikeCostume).IsLoaded())
             {
@@ -1415,14 +1415,14 @@ public class GamePlayer : MonoBehaviour
             }
             else
             {
-                GameData.PlayerRunSpeed = 0.4f + (timeRunning * 0.4f / 120.0f);
-                GameData.PlayerRunSpeed = Mathf.Clamp(GameData.PlayerRunSpeed, 0.4f, 0.8f);
+                GameData.PlayerRunSpeed = GameConstants.MinSpeed + (timeRunning * 0.4f / GameConstants.TimeTillMaxSpeed);
+                GameData.PlayerRunSpeed = Mathf.Clamp(GameData.PlayerRunSpeed, GameConstants.MinSpeed, GameConstants.MaxSpeed);
             }
             
             if (timeRunning > 25f)
             {
-                GameData.MysteryBoxChance = 0f + (timeRunning - 25f) * 30f / 600f;
-                GameData.MysteryBoxChance = Mathf.Clamp(GameData.MysteryBoxChance, 0f, 30f);
+                GameData.MysteryBoxChance = GameConstants.MinMysteryBoxChance + (timeRunning - 25f) * GameConstants.MaxMysteryBoxChance / GameConstants.TimeTillMaxMysteryBox;
+                GameData.MysteryBoxChance = Mathf.Clamp(GameData.MysteryBoxChance, GameConstants.MinMysteryBoxChance, GameConstants.MaxMysteryBoxChance);
             }
             else
             {
@@ -1518,7 +1518,7 @@ public class GamePlayer : MonoBehaviour
         if (GameData.PlayerTimer >= 1f)
         {
             m_HasTurned = false;
-            GameData.AddDistanceToRun(25);
+            GameData.AddDistanceToRun(GameConstants.DistancePerTile);
             GameData.PlayerTimer = 0f;
 
             if (GameData.PlayerCurrentCell.RezUsedOnCell)
@@ -1794,7 +1794,7 @@ public class GamePlayer : MonoBehaviour
         }
 
         Position = GameData.PlayerCurrentCell.CellPosition;
-        float time = GameData.PlayerTimer * 39.990f - 19.995f;
+        float time = GameData.PlayerTimer * GameConstants.CellSpacing - 19.995f;
         switch (m_PlayerDirection)
         {
             case enCellDir.North:
@@ -1811,9 +1811,9 @@ public class GamePlayer : MonoBehaviour
                 break;
         }
         // Hardcoded to last z position on track
-        if (Position.z < -5.8f)
+        if (Position.z < GameConstants.StartPosZ)
         {
-            Position.z = -5.8f;
+            Position.z = GameConstants.StartPosZ;
         }
 
         Quaternion rotation = Quaternion.Euler(playerMovement.GetXRot(), yRotation, 0);
@@ -1883,11 +1883,11 @@ public class GamePlayer : MonoBehaviour
                 CoinCircleGenerator circle = GameData.PlayerCurrentCell.m_CoinCircles[i];
                 if (circle != null && circle.active)
                 {
-                    if (Mathf.Abs(Mathf.Abs(playerPosition.x) - Mathf.Abs(circle.GetRingPos().x)) <= (0.45f))
+                    if (Mathf.Abs(Mathf.Abs(playerPosition.x) - Mathf.Abs(circle.GetRingPos().x)) <= (GameConstants.RingCheckDistance))
                     {
-                        if (Mathf.Abs(Mathf.Abs(playerPosition.z) - Mathf.Abs(circle.GetRingPos().z)) <= (1.8f))
+                        if (Mathf.Abs(Mathf.Abs(playerPosition.z) - Mathf.Abs(circle.GetRingPos().z)) <= (GameConstants.RingCheckDistanceZ))
                         {
-                            if (Mathf.Abs(Mathf.Abs(playerPosition.y) - Mathf.Abs(circle.GetRingPos().y)) <= (0.65f))
+                            if (Mathf.Abs(Mathf.Abs(playerPosition.y) - Mathf.Abs(circle.GetRingPos().y)) <= (GameConstants.RingCheckDistanceY))
                             {
                                 circle.CollectAllCoins(CoinManager);
                                 CoinParticles.Emit(1);
@@ -1908,11 +1908,11 @@ public class GamePlayer : MonoBehaviour
                     CoinCircleGenerator circle = GameData.PlayerCurrentCell.Previous.m_CoinCircles[i];
                     if (circle != null && circle.active)
                     {
-                        if (Mathf.Abs(Mathf.Abs(playerPosition.x) - Mathf.Abs(circle.GetRingPos().x)) <= (0.45f))
+                        if (Mathf.Abs(Mathf.Abs(playerPosition.x) - Mathf.Abs(circle.GetRingPos().x)) <= (GameConstants.RingCheckDistance))
                         {
-                            if (Mathf.Abs(Mathf.Abs(playerPosition.z) - Mathf.Abs(circle.GetRingPos().z)) <= (1.8f))
+                            if (Mathf.Abs(Mathf.Abs(playerPosition.z) - Mathf.Abs(circle.GetRingPos().z)) <= (GameConstants.RingCheckDistanceZ))
                             {
-                                if (Mathf.Abs(Mathf.Abs(playerPosition.y) - Mathf.Abs(circle.GetRingPos().y)) <= (0.65f))
+                                if (Mathf.Abs(Mathf.Abs(playerPosition.y) - Mathf.Abs(circle.GetRingPos().y)) <= (GameConstants.RingCheckDistanceY))
                                 {
                                     circle.CollectAllCoins(CoinManager);
                                     CoinParticles.Emit(1);
@@ -1933,11 +1933,11 @@ public class GamePlayer : MonoBehaviour
                     CoinCircleGenerator circle = GameData.PlayerCurrentCell.GetNextCell().m_CoinCircles[i];
                     if (circle != null && circle.active)
                     {
-                        if (Mathf.Abs(Mathf.Abs(playerPosition.x) - Mathf.Abs(circle.GetRingPos().x)) <= (0.45f))
+                        if (Mathf.Abs(Mathf.Abs(playerPosition.x) - Mathf.Abs(circle.GetRingPos().x)) <= (GameConstants.RingCheckDistance))
                         {
-                            if (Mathf.Abs(Mathf.Abs(playerPosition.z) - Mathf.Abs(circle.GetRingPos().z)) <= (1.8f))
+                            if (Mathf.Abs(Mathf.Abs(playerPosition.z) - Mathf.Abs(circle.GetRingPos().z)) <= (GameConstants.RingCheckDistanceZ))
                             {
-                                if (Mathf.Abs(Mathf.Abs(playerPosition.y) - Mathf.Abs(circle.GetRingPos().y)) <= (0.65f))
+                                if (Mathf.Abs(Mathf.Abs(playerPosition.y) - Mathf.Abs(circle.GetRingPos().y)) <= (GameConstants.RingCheckDistanceY))
                                 {
                                     circle.CollectAllCoins(CoinManager);
                                     CoinParticles.Emit(1);
@@ -1972,11 +1972,11 @@ public class GamePlayer : MonoBehaviour
                     Coin checkCoin = cell.m_Coins[i];
                     if (checkCoin.IsActive)
                     {
-                        if (Mathf.Abs(playerPosition.x - checkCoin.Position.x) <= (1f * (GameData.MagnetTimeRemaining > 0 ? 1f : 1f)))
+                        if (Mathf.Abs(playerPosition.x - checkCoin.Position.x) <= (GameConstants.CoinPickupDistance * (GameData.MagnetTimeRemaining > 0 ? 1f : 1f)))
                         {
-                            if (Mathf.Abs(playerPosition.z - checkCoin.Position.z) <= (1f * (GameData.MagnetTimeRemaining > 0 ? 1f : 1f)))
+                            if (Mathf.Abs(playerPosition.z - checkCoin.Position.z) <= (GameConstants.CoinPickupDistance * (GameData.MagnetTimeRemaining > 0 ? 1f : 1f)))
                             {
-                                    if (Mathf.Abs(playerPosition.y - checkCoin.Position.y) <= (1f))
+                                    if (Mathf.Abs(playerPosition.y - checkCoin.Position.y) <= (GameConstants.CoinPickupDistanceY))
                                     {
                                         if (!IsOnGround() || (playerPosition.y <= checkCoin.Position.y))
                                         {
@@ -2004,11 +2004,11 @@ public class GamePlayer : MonoBehaviour
                                     }
                             }
                         }
-                        if (Mathf.Abs(playerPosition.x - checkCoin.Position.x) <= (10f * (GameData.MagnetTimeRemaining > 0 ? 1 : 0)))
+                        if (Mathf.Abs(playerPosition.x - checkCoin.Position.x) <= (GameConstants.MagnetDistance * (GameData.MagnetTimeRemaining > 0 ? 1 : 0)))
                         {
-                            if (Mathf.Abs(playerPosition.z - checkCoin.Position.z) <= (10f * (GameData.MagnetTimeRemaining > 0 ? 1 : 0)))
+                            if (Mathf.Abs(playerPosition.z - checkCoin.Position.z) <= (GameConstants.MagnetDistance * (GameData.MagnetTimeRemaining > 0 ? 1 : 0)))
                             {
-                                if (Mathf.Abs(playerPosition.y - checkCoin.Position.y) <= (10f * (GameData.MagnetTimeRemaining > 0 ? 1 : 0)))
+                                if (Mathf.Abs(playerPosition.y - checkCoin.Position.y) <= (GameConstants.MagnetDistance * (GameData.MagnetTimeRemaining > 0 ? 1 : 0)))
                                 {
                                     checkCoin.transform.position = checkCoin.transform.position + Vector3.Normalize(playerPosition - checkCoin.Position) * 20f * Time.deltaTime;
                                     checkCoin.Position = checkCoin.transform.position;
@@ -2082,7 +2082,7 @@ public class GamePlayer : MonoBehaviour
         }
         
         #region Distance
-        GameData.AddDistanceToRun((int)((GameData.PlayerTimer) * 25));
+        GameData.AddDistanceToRun((int)((GameData.PlayerTimer) * GameConstants.DistancePerTile));
 
         #endregion
         if (forceDeath)
@@ -2289,8 +2289,8 @@ public class GamePlayer : MonoBehaviour
         GameData.ShouldDeathRocket = false;
         GameData.HelicopterMod = 1f;
         timeRunning = 0f;
-        GameData.PlayerRunSpeed = 0.4f;
-        GameData.PlayerSpawnSpeed = 0.4f;
+        GameData.PlayerRunSpeed = GameConstants.MinSpeed;
+        GameData.PlayerSpawnSpeed = GameConstants.MinSpeed;
         GameData.IsResurrectionActive = false;
         GameData.IsSuperResurrectionActive = false;
         GameData.MagnetTimeRemaining = 0f;

@@ -89,7 +89,7 @@ public class PlayerMovement
                 {
                     m_PlayerJumpVelocity = 5;
                     playerAnim.RampJump();
-                    m_GamePlayer.WorkOutMaxJumpHeight(m_PlayerJumpVelocity, -7.38f);
+                    m_GamePlayer.WorkOutMaxJumpHeight(m_PlayerJumpVelocity, GameConstants.PlayerJumpGravity);
                     m_GamePlayer.resetTime();
                 }
             }
@@ -197,7 +197,7 @@ public class PlayerMovement
 
             if (modDistance > 0 && !m_GamePlayer.IsOnGround() || m_PlayerJumpVelocity > 0)
             {
-                float velocityAmount = m_PlayerJumpVelocity * dTime * 1.3f * GameData.HelicopterMod;
+                float velocityAmount = m_PlayerJumpVelocity * dTime * GameConstants.JumpSpeedMod * GameData.HelicopterMod;
             
                 m_PlayerJumpHeight += velocityAmount;
 
@@ -240,7 +240,7 @@ public class PlayerMovement
                     }
                     if (   (m_GamePlayer.currentPlayerState != PlayerState.Flying && m_GamePlayer.currentPlayerState != PlayerState.DeathRocket && m_GamePlayer.currentPlayerState != PlayerState.BoostHelicopter  && m_GamePlayer.currentPlayerState != PlayerState.BoostHelicopterStart) || m_PlayerJumpVelocity > 0)
                     {
-                        m_PlayerJumpVelocity += -7.38f * dTime * 1.3f * GameData.HelicopterMod;
+                        m_PlayerJumpVelocity += GameConstants.PlayerJumpGravity * dTime * GameConstants.JumpSpeedMod * GameData.HelicopterMod;
                         if (m_PlayerJumpVelocity <= 0 && jumping)
                         {
                             if (m_GamePlayer.currentPlayerState == PlayerState.MegaRamp || m_GamePlayer.currentPlayerState == PlayerState.Flying)
@@ -309,7 +309,7 @@ public class PlayerMovement
         {
             if (!m_GamePlayer.inPipe)
             {
-                m_PlayerSlide -= dTime * (m_GamePlayer.PlayerUpdateTimeMultiplier < 1 ? m_GamePlayer.PlayerUpdateTimeMultiplier : 1) * 1.63f;
+                m_PlayerSlide -= dTime * (m_GamePlayer.PlayerUpdateTimeMultiplier < 1 ? m_GamePlayer.PlayerUpdateTimeMultiplier : 1) * GameConstants.SlideMultiplier;
             }
             if (m_PlayerSlide <= 0 || m_GamePlayer.currentPlayerState == PlayerState.Grinding)
             {
@@ -320,7 +320,7 @@ public class PlayerMovement
                 }
                 else if (animation.IsPlaying(PlayerAnimation.SLIDE))
                 {
-                        m_PlayerSlide += dTime * (m_GamePlayer.PlayerUpdateTimeMultiplier < 1 ? m_GamePlayer.PlayerUpdateTimeMultiplier : 1) * 1.63f;
+                        m_PlayerSlide += dTime * (m_GamePlayer.PlayerUpdateTimeMultiplier < 1 ? m_GamePlayer.PlayerUpdateTimeMultiplier : 1) * GameConstants.SlideMultiplier;
                 }
             }
         }
@@ -349,14 +349,14 @@ public class PlayerMovement
 
             if (m_tilt < m_TargetTilt + grindMod)
             {
-                float increment = 6.0f * dTime * (GameData.PlayerRunSpeed / 0.4f) * (currentPlayerState == PlayerState.DeathRocket ? 0.05f : 1);
+                float increment = GameConstants.TiltSpeed * dTime * (GameData.PlayerRunSpeed / GameConstants.MinSpeed) * (currentPlayerState == PlayerState.DeathRocket ? 0.05f : 1);
                 float toTarget = m_TargetTilt - m_tilt + grindMod;
                 m_tilt += Mathf.Min(increment, toTarget);
                 stillChanging = true;
             }
             if (m_tilt > m_TargetTilt + grindMod)
             {
-                float increment = -6.0f * dTime * (GameData.PlayerRunSpeed / 0.4f) * (currentPlayerState == PlayerState.DeathRocket ? 0.05f : 1);
+                float increment = -GameConstants.TiltSpeed * dTime * (GameData.PlayerRunSpeed / GameConstants.MinSpeed) * (currentPlayerState == PlayerState.DeathRocket ? 0.05f : 1);
                 float toTarget = m_TargetTilt - m_tilt + grindMod;
                 m_tilt += Mathf.Max(increment, toTarget);
                 stillChanging = true;

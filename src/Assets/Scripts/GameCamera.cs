@@ -110,7 +110,7 @@ public class GameCamera {
             }
             else
             {
-                m_CurrentCameraHeight = Mathf.Lerp(m_CurrentCameraHeight, playerHeight, 4.4f * dTime);
+                m_CurrentCameraHeight = Mathf.Lerp(m_CurrentCameraHeight, playerHeight, GameConstants.CameraHeightLevelUpDamping * dTime);
                 if (m_CurrentCameraHeight > playerHeight)
                     m_CurrentCameraHeight = playerHeight;
             }
@@ -123,15 +123,15 @@ public class GameCamera {
 		}
 
 		if (inPipe) {
-            slideMod = Mathf.Lerp(slideMod, -1.315f, 8.0f * dTime);
+            slideMod = Mathf.Lerp(slideMod, GameConstants.CameraPipeDuck, GameConstants.CameraPipeDamping * dTime);
 		}
 		else if (m_PlayerSlide > 0.2f) 
 		{
-            slideMod = Mathf.Lerp(slideMod, -1.0f, 5.0f * dTime);
+            slideMod = Mathf.Lerp(slideMod, GameConstants.CameraSlideDuck, GameConstants.CameraSlideDamping * dTime);
 		} 
 		else 
 		{
-            slideMod = Mathf.Lerp(slideMod, 0, 5.0f * dTime);
+            slideMod = Mathf.Lerp(slideMod, 0, GameConstants.CameraSlideDamping * dTime);
 		}
 
         if (GameData.PlayerCurrentCell.CellType == enCellType.Bridge ||
@@ -143,23 +143,23 @@ public class GameCamera {
         {
             if (GameData.PlayerTimer > 0.7f && currentState != PlayerState.BoostHelicopter && currentState != PlayerState.DeathRocket)
             {
-                bridgeMod = Mathf.Lerp(bridgeMod, -0.8f, 3.0f * dTime);
+                bridgeMod = Mathf.Lerp(bridgeMod, GameConstants.CameraBridgeDuck, GameConstants.CameraBridgeDamping * dTime);
             }
             else
             {
-                bridgeMod = Mathf.Lerp(bridgeMod, 0, 3.0f * dTime);
+                bridgeMod = Mathf.Lerp(bridgeMod, 0, GameConstants.CameraBridgeDamping * dTime);
             }
         }
         else
         {
-            bridgeMod = Mathf.Lerp(bridgeMod, 0, 3.0f * dTime);
+            bridgeMod = Mathf.Lerp(bridgeMod, 0, GameConstants.CameraBridgeDamping * dTime);
         }
 
         UpdateCameraForHill(dTime, GameData.PlayerCurrentCell.CellType == enCellType.Hill_Down);
         UpdateCameraForRampStart(dTime, GameData.PlayerCurrentCell.CellType == enCellType.Mega_Ramp_Start);
         UpdateCameraForGrind(dTime, currentState == PlayerState.Grinding);
 
-        cameraTran.Translate(Vector3.forward * 0.4f + Vector3.up * 1 + Vector3.up * Mathf.Max(slideMod + bridgeMod, -1.7f));
+        cameraTran.Translate(Vector3.forward * GameConstants.CameraTargetOffsetForward + Vector3.up * GameConstants.CameraTargetOffsetUp + Vector3.up * Mathf.Max(slideMod + bridgeMod, -1.7f));
 
         if (currentState == PlayerState.Flying)
             currentFOV = Mathf.Lerp(currentFOV, flyingFOV, dTime);
@@ -167,7 +167,7 @@ public class GameCamera {
             currentFOV = Mathf.Lerp(currentFOV, runningFOV, dTime);
 
         Camera.main.fieldOfView = currentFOV;
-        smoothFollow.height = 0.89f + camHeight;
+        smoothFollow.height = GameConstants.SMOOTH_START_HEIGHT + camHeight;
 	}
 
     private void UpdateCameraForHill(float dTime, bool onHill)
