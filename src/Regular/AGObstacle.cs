@@ -172,7 +172,7 @@ public class AGObstacle
 
         if (this.m_CachedTransform != null)
         {
-            if (Mathf.Abs(GameData.PlayerPosition.z - this.m_CachedTransform.position.z) < 200f)
+            if (Mathf.Abs(GameData.PlayerPosition.z - this.m_CachedTransform.position.z) < GameConstants.ObstacleSpawnDistance)
             {
                 this.m_CachedTransform.gameObject.SetActive(true);
             }

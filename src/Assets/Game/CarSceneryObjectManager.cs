@@ -70,7 +70,7 @@ public class CarSceneryObjectManager : MonoBehaviour
     private void SetCarPosition(CarSceneryObject car)
     {
         Vector3 position = this.CurrentCell.CellPosition;
-        float length = car.Timer * 39.99f - 19.995f;
+        float length = car.Timer * GameConstants.CellSpacing - 19.995f;
         switch (this.CurrentCell.CellDirection)
         {
             case enCellDir.North:

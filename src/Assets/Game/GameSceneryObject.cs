@@ -50,7 +50,7 @@ public class GameSceneryObject : MonoBehaviour
     void UpdatePositionForTime(float time)
     {
         m_Position = CurrentCell.CellPosition;
-        float proportionPosition = (1.0f - time) * 39.99f - 19.995f;
+        float proportionPosition = (1.0f - time) * GameConstants.CellSpacing - 19.995f;
         proportionPosition *= OffsetMultiplier;
         if (!IsOnCrossroad)
         {

@@ -475,13 +475,13 @@ public class csGranRun : MonoBehaviour
         if (Input.GetKey(KeyCode.Comma))
         {
             REMain.TestingSpeed -= 0.2f * Time.deltaTime;
-            REMain.TestingSpeed = Mathf.Max(REMain.TestingSpeed, 0.4f);
+            REMain.TestingSpeed = Mathf.Max(REMain.TestingSpeed, GameConstants.MinSpeed);
         }
 
         if (Input.GetKey(KeyCode.Period))
         {
             REMain.TestingSpeed += 0.2f * Time.deltaTime;
-            REMain.TestingSpeed = Mathf.Min(REMain.TestingSpeed, 0.8f);
+            REMain.TestingSpeed = Mathf.Min(REMain.TestingSpeed, GameConstants.MaxSpeed);
         }
 
 
@@ -576,7 +576,7 @@ public class csGranRun : MonoBehaviour
 
     private void CreateNewCellsIfNeeded(bool ForceCreate)
     {
-        for (int i = 0; GameData.TileSpawnList.Count <= 6 && m_cells.Count <= 6 && i < 100; i++)
+        for (int i = 0; GameData.TileSpawnList.Count <= 6 && m_cells.Count <= GameConstants.MaxCells && i < 100; i++)
         {
             if (m_GamePlayer.currentPlayerState == PlayerState.DeathRocket)
             {
@@ -682,16 +682,16 @@ public class csGranRun : MonoBehaviour
         switch (parent.CellDirection)
         {
             case enCellDir.North:
-                parentCentrePos.z += 39.99f;
+                parentCentrePos.z += GameConstants.CellSpacing;
                 break;
             case enCellDir.South:
-                parentCentrePos.z -= 39.99f;
+                parentCentrePos.z -= GameConstants.CellSpacing;
                 break;
             case enCellDir.East:
-                parentCentrePos.x += 39.99f;
+                parentCentrePos.x += GameConstants.CellSpacing;
                 break;
             case enCellDir.West:
-                parentCentrePos.x -= 39.99f;
+                parentCentrePos.x -= GameConstants.CellSpacing;
                 break;
         }
 
@@ -1248,7 +1248,7 @@ public class csGranRun : MonoBehaviour
                     {
                         if (UnityEngine.Random.Range(0, 100) <=
                             (powerup.UseGlobalChance ?
-                            100f : powerup.Chance))
+                            GameConstants.GlobalLetterChance : powerup.Chance))
                         {
                             spawn = true;
                         }
@@ -1272,9 +1272,9 @@ public class csGranRun : MonoBehaviour
                 {
                     if (GameData.PlayerRunSpeed < 0.7f)
                     {
-                        if (timeSincePowerupSpawned > 25 || UnityEngine.Random.Range(0, 100) <= (powerup.UseGlobalChance ? (15.0f / (GameData.PlayerRunSpeed >= 0.4f ? GameData.PlayerRunSpeed : 0.4f)) : powerup.Chance))
+                        if (timeSincePowerupSpawned > GameConstants.TimeBeforePowerupSpawn || UnityEngine.Random.Range(0, 100) <= (powerup.UseGlobalChance ? (GameConstants.GlobalPowerupChance / (GameData.PlayerRunSpeed >= GameConstants.PowerupMinSpeed ? GameData.PlayerRunSpeed : GameConstants.PowerupMinSpeed)) : powerup.Chance))
                         {
-                            if (timeSincePowerupSpawned > 9)
+                            if (timeSincePowerupSpawned > GameConstants.MinTimeBetweenPowerups)
                             {
                                 timeSincePowerupSpawned = 0;
                                 spawn = true;
@@ -1283,9 +1283,9 @@ public class csGranRun : MonoBehaviour
                     }
                     else
                     {
-                        if (timeSincePowerupSpawned > 25 || UnityEngine.Random.Range(0, 100) <= (powerup.UseGlobalChance ? (35.0f / (GameData.PlayerRunSpeed >= 0.4f ? GameData.PlayerRunSpeed : 0.4f)) : powerup.Chance))
+                        if (timeSincePowerupSpawned > GameConstants.TimeBeforePowerupSpawn || UnityEngine.Random.Range(0, 100) <= (powerup.UseGlobalChance ? (GameConstants.GlobalPowerupChanceHighSpeed / (GameData.PlayerRunSpeed >= GameConstants.PowerupMinSpeed ? GameData.PlayerRunSpeed : GameConstants.PowerupMinSpeed)) : powerup.Chance))
                         {
-                            if (timeSincePowerupSpawned > 9)
+                            if (timeSincePowerupSpawned > GameConstants.MinTimeBetweenPowerups)
                             {
                                 timeSincePowerupSpawned = 0;
                                 spawn = true;

@@ -288,7 +288,7 @@ public class stCell {
 	{
 		for(int i = m_ObstacleList.Count - 1; i >= 0; i--)
 		{
-			if(Mathf.Abs(GameData.PlayerPosition.z - m_ObstacleList[i].m_CachedTransform.position.z) < 60f)
+			if(Mathf.Abs(GameData.PlayerPosition.z - m_ObstacleList[i].m_CachedTransform.position.z) < GameConstants.ObstacleRemoveAfterDropDistance)
 			{
 				m_ObstacleList[i].Release();
 				m_ObstacleList.RemoveAt(i);

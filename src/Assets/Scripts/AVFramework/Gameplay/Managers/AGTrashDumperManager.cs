@@ -176,13 +176,13 @@ public class AGTrashDumperManager : MonoBehaviour {
         PositionNodes = new Vector3[7];
         PositionNodes[0] = cell.CellPosition;
         for (int i = 1; i < 5; i++) {
-            PositionNodes[i] = PositionNodes[i-1] + ReOrient(new Vector3(0, 0, 39.99f));
+            PositionNodes[i] = PositionNodes[i-1] + ReOrient(new Vector3(0, 0, GameConstants.CellSpacing));
         }
 
         PositionNodes[4] -= ReOrient(new Vector3(0, 0, 5.7128572f));
 
         PositionNodes[5] = PositionNodes[4] + ReOrient(new Vector3(3.999f, 0, 5.7128572f));
-        PositionNodes[6] = PositionNodes[5] + ReOrient(new Vector3(39.99f, 0, 0));
+        PositionNodes[6] = PositionNodes[5] + ReOrient(new Vector3(GameConstants.CellSpacing, 0, 0));
         
         RotationNodes = new Vector3[7]{RotReOrient(new Vector3(0,0,Random.Range(-5,5))), RotReOrient(new Vector3(0,0,Random.Range(-5,5))), RotReOrient(new Vector3(0,0,Random.Range(-5,5))), RotReOrient(new Vector3(0,0,Random.Range(-5,5))), 
                                           RotReOrient(new Vector3(0,0,Random.Range(-5,5))), RotReOrient(new Vector3(0,60,0)), RotReOrient(new Vector3(0,120,0))};
