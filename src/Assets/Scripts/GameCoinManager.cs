@@ -44,23 +44,23 @@ public class GameCoinManager : MonoBehaviour {
     public void OnUpdate()
     {
         rot += RotationSpeed * Time.deltaTime;
-        Quaternion r = Quaternion.Euler(0, rot, 0);
+        Quaternion spin = Quaternion.Euler(0, rot, 0);
 
         if(GameData.PlayerCurrentCell.Previous != null)
         {
             for(int i = GameData.PlayerCurrentCell.Previous.m_Coins.Count-1; i >= 0; i--)
             {
-                GameData.PlayerCurrentCell.Previous.m_Coins[i].UpdateCoin(Time.deltaTime, r, rot);
+                GameData.PlayerCurrentCell.Previous.m_Coins[i].UpdateCoin(Time.deltaTime, spin, rot);
             }
         }
 
         for (int i = GameData.PlayerCurrentCell.m_Coins.Count-1; i >= 0; i--)
         {
-            GameData.PlayerCurrentCell.m_Coins[i].UpdateCoin(Time.deltaTime, r, rot);
+            GameData.PlayerCurrentCell.m_Coins[i].UpdateCoin(Time.deltaTime, spin, rot);
         }
         for (int i = GameData.PlayerCurrentCell.NeighbourN.m_Coins.Count-1; i >= 0; i--)
         {
-            GameData.PlayerCurrentCell.NeighbourN.m_Coins[i].UpdateCoin(Time.deltaTime, r, rot);
+            GameData.PlayerCurrentCell.NeighbourN.m_Coins[i].UpdateCoin(Time.deltaTime, spin, rot);
         }
     }
 

@@ -4,7 +4,7 @@ public class csSmoothFollow : MonoBehaviour
 {
     public Transform target;
     private Transform m_Transform;
-    private Vector3 m_TempPosition;
+    private Vector3 m_WantedPosition;
     public float TargetDistance = 0.6f;
     private float m_Distance = 0.6f;
     public float height = 5f;
@@ -19,7 +19,7 @@ public class csSmoothFollow : MonoBehaviour
     private Quaternion startLerpRot;
     private float lerpTime;
     private Vector3 targetOffset;
-    private Vector3 startTempPos;
+    private Vector3 startTargetPos;
     private Vector3 cameraStartOffset;
     private float offCount;
 
@@ -38,7 +38,7 @@ public class csSmoothFollow : MonoBehaviour
 		{
 			target = camTarget;
 			targetOffset = transform.position;
-			startTempPos = target.position;
+			startTargetPos = target.position;
 		}
 
     public void SetLerp(Vector3 LerpPos, Vector3 Rotation)
@@ -81,7 +81,7 @@ public class csSmoothFollow : MonoBehaviour
         {
             return;
         }
-        this.m_TempPosition =target.position;
+        this.m_WantedPosition =target.position;
 
         float wantedRotationAngle = target.eulerAngles.y;
         float currentRotationAngle = this.m_Transform.eulerAngles.y;
@@ -93,15 +93,15 @@ public class csSmoothFollow : MonoBehaviour
         {
             this.m_Distance = this.MaxDistance;
         }
-        this.m_TempPosition -= Quaternion.Euler(0f, currentRotationAngle, 0f) * Vector3.forward * this.m_Distance;
-        this.m_TempPosition = new Vector3(this.m_TempPosition.x, this.m_TempPosition.y + this.height, this.m_TempPosition.z);
-        cameraStartOffset =  Vector3.Lerp(targetOffset, m_TempPosition, offCount);
+        this.m_WantedPosition -= Quaternion.Euler(0f, currentRotationAngle, 0f) * Vector3.forward * this.m_Distance;
+        this.m_WantedPosition = new Vector3(this.m_WantedPosition.x, this.m_WantedPosition.y + this.height, this.m_WantedPosition.z);
+        cameraStartOffset =  Vector3.Lerp(targetOffset, m_WantedPosition, offCount);
         offCount += Time.deltaTime;
         if(offCount != 1)
         {
             offCount = 1;
         }
-        this.m_Transform.position = m_TempPosition;
+        this.m_Transform.position = m_WantedPosition;
 
         this.m_Transform.LookAt(target);
     }

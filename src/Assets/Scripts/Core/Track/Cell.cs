@@ -75,9 +75,9 @@ public class stCell {
 			//reset the position of all breakable meshes contained in the model
 			Breakables = _CellModel.gameObject.GetComponentsInChildren<AGBreakableObject>();
 
-			foreach(AGBreakableObject go in Breakables)
+			foreach(AGBreakableObject breakable in Breakables)
 			{
-				go.ResetPosition();
+				breakable.ResetPosition();
 			}
 		}
 	}
