@@ -173,13 +173,13 @@ public class PlayerMovement
     void UpdateJump(float dTime, GamePlayer m_GamePlayer, PlayerAnimation playerAnim)
     {
         Transform playerTrans = m_GamePlayer.PlayerTransform;
-		playerPosAtJump = new Vector3(playerTrans.position.x, playerTrans.position.y, m_GamePlayer.Position.z) + new Vector3(0, 0.55f, 0);
+		playerPosAtJump = new Vector3(playerTrans.position.x, playerTrans.position.y, m_GamePlayer.Position.z) + new Vector3(0, GamePlayer.RAY_HEIGHT, 0);
         float modDistance = 0;
-        int layerMask = ~(1 << 13);
+        int layerMask = GamePlayer.m_BreakableLayerMask;
 
         if (Physics.Raycast(playerPosAtJump, Vector3.down, out m_GroundRayCast, 1000, layerMask))
         {
-            modDistance = m_GroundRayCast.distance - 0.55f;
+            modDistance = m_GroundRayCast.distance - GamePlayer.RAY_HEIGHT;
             if (m_GroundRayCast.transform.tag != "Grind" && m_GamePlayer.currentPlayerState == PlayerState.Grinding && m_GamePlayer.IsOnGround())
             {
                 m_GamePlayer.currentPlayerState = PlayerState.Running;
@@ -192,8 +192,8 @@ public class PlayerMovement
                     grindMod = 0;
                 }
             }
-            AngleBike(dTime, m_GamePlayer.currentPlayerState, layerMask, playerPosAtJump - Vector3.up * 0.55f);
-            CheckRampJump(m_GamePlayer.IsOnGround(), playerAnim, m_GamePlayer, playerPosAtJump - Vector3.up * 0.55f, (m_GroundRayCast.transform.tag == "Ramp" || m_GroundRayCast.transform.tag == "MegaRamp"), 0.55f);
+            AngleBike(dTime, m_GamePlayer.currentPlayerState, layerMask, playerPosAtJump - Vector3.up * GamePlayer.RAY_HEIGHT);
+            CheckRampJump(m_GamePlayer.IsOnGround(), playerAnim, m_GamePlayer, playerPosAtJump - Vector3.up * GamePlayer.RAY_HEIGHT, (m_GroundRayCast.transform.tag == "Ramp" || m_GroundRayCast.transform.tag == "MegaRamp"), 0.55f);
 
             if (modDistance > 0 && !m_GamePlayer.IsOnGround() || m_PlayerJumpVelocity > 0)
             {
