@@ -73,16 +73,16 @@ public class Mission
 		}
 		set
 		{
-			int num = this.goalsAndStars[this.timesCompleted, 1];
+			int goal = this.goalsAndStars[this.timesCompleted, 1];
 			if (this.Type == MissionType.GainPointsWithMultiplier || this.Type == MissionType.GainPoints)
 			{
-				num = this.goalsAndStars[this.timesCompleted, 1] * GameData.ScoreMultipluerNoDouble;
+				goal = this.goalsAndStars[this.timesCompleted, 1] * GameData.ScoreMultipluerNoDouble;
 			}
-			if (this.m_Progress < (float)num || value == 0f)
+			if (this.m_Progress < goal || value == 0f)
 			{
 				this.m_IsDirty = true;
 				this.m_Progress = value;
-				if (this.m_Progress >= (float)num)
+				if (this.m_Progress >= goal)
 				{
 					if (this.Skip)
 					{
@@ -93,7 +93,7 @@ public class Mission
 					{
 						GoogleAnalytics.Instance.LogEvent("Mission", "Completed", this.m_Name + "-" + this.goalsAndStars[this.timesCompleted, 0], 1L);
 					}
-					this.m_Progress = (float)num;
+					this.m_Progress = goal;
 					this.isComplete = true;
 					NMenuManager.Manager.SendNotification("Mission Complete", Mission.GenerateDescriptionFromMission(this));
 					GameAudioController.PlayUIUnlock();
@@ -152,16 +152,16 @@ public class Mission
 
 	public static void ResetOneRunMissions()
 	{
-		foreach (Mission m_Mission in Mission.m_MissionList)
+		foreach (Mission mission in Mission.m_MissionList)
 		{
-			int num = m_Mission.goalsAndStars[m_Mission.timesCompleted, 1];
-			if (m_Mission.m_MissionType == MissionType.GainPointsWithMultiplier || m_Mission.m_MissionType == MissionType.GainPoints)
+			int goal = mission.goalsAndStars[mission.timesCompleted, 1];
+			if (mission.m_MissionType == MissionType.GainPointsWithMultiplier || mission.m_MissionType == MissionType.GainPoints)
 			{
-				num = m_Mission.goalsAndStars[m_Mission.timesCompleted, 1] * GameData.ScoreMultipluerNoDouble;
+				goal = mission.goalsAndStars[mission.timesCompleted, 1] * GameData.ScoreMultipluerNoDouble;
 			}
-			if (m_Mission.m_OneRun && m_Mission.m_Progress < (float)num)
+			if (mission.m_OneRun && mission.m_Progress < goal)
 			{
-				m_Mission.m_Progress = 0f;
+				mission.m_Progress = 0f;
 			}
 		}
 	}
@@ -257,57 +257,57 @@ public class Mission
 					Mission.AddProgressToMissions(MissionType.GainRank, 1f);
 				}
 			}
-			int currentMission2 = currentMission;
-			List<int> list = new List<int>();
-			List<int> list2 = new List<int>();
+			int completedMission = currentMission;
+			List<int> candidates = new List<int>();
+			List<int> loopableCandidates = new List<int>();
 			for (int j = 0; j < Mission.OneStarMissions.Length; j++)
 			{
 				if (!Mission.OneStarMissions[j].IsComplete && Mission.CurrentMissionA != j && Mission.CurrentMissionB != j && Mission.CurrentMissionC != j)
 				{
-					int num = 1;
+					int maxStars = 1;
 					if (Mission.CurrentRank >= 5)
 					{
-						num = 2;
+						maxStars = 2;
 					}
 					if (Mission.CurrentRank >= 10)
 					{
-						num = 3;
+						maxStars = 3;
 					}
-					if (Mission.OneStarMissions[j].Stars <= num && (Mission.OneStarMissions[j].timesCompleted < Mission.OneStarMissions[j].goalsAndStars.GetLength(0) - 1 || Mission.OneStarMissions[j].goalsAndStars.GetLength(0) == 1))
+					if (Mission.OneStarMissions[j].Stars <= maxStars && (Mission.OneStarMissions[j].timesCompleted < Mission.OneStarMissions[j].goalsAndStars.GetLength(0) - 1 || Mission.OneStarMissions[j].goalsAndStars.GetLength(0) == 1))
 					{
-						list.Add(j);
+						candidates.Add(j);
 					}
 					else if (Mission.OneStarMissions[j].Loopable)
 					{
-						list2.Add(j);
+						loopableCandidates.Add(j);
 					}
 				}
 			}
-			if (list.Count > 0)
+			if (candidates.Count > 0)
 			{
 				PlayerData.ShowingNewMissionTag = true;
-				currentMission = list[UnityEngine.Random.Range(0, list.Count)];
+				currentMission = candidates[UnityEngine.Random.Range(0, candidates.Count)];
 				Mission.OneStarMissions[currentMission].Progress = 0f;
 				PlayerData.SetIntSecure(MissionString, currentMission);
 			}
 			else
 			{
 				PlayerData.ShowingNewMissionTag = true;
-				currentMission = list2[UnityEngine.Random.Range(0, list2.Count)];
+				currentMission = loopableCandidates[UnityEngine.Random.Range(0, loopableCandidates.Count)];
 				Mission.OneStarMissions[currentMission].Progress = 0f;
 				PlayerData.SetIntSecure(MissionString, currentMission);
 			}
-			if (Mission.OneStarMissions[currentMission2].timesCompleted < Mission.OneStarMissions[currentMission2].goalsAndStars.GetLength(0) - 1)
+			if (Mission.OneStarMissions[completedMission].timesCompleted < Mission.OneStarMissions[completedMission].goalsAndStars.GetLength(0) - 1)
 			{
-				Mission.OneStarMissions[currentMission2].IsComplete = false;
-				Mission.OneStarMissions[currentMission2].Progress = 0f;
-				Mission.OneStarMissions[currentMission2].TimesCompleted++;
+				Mission.OneStarMissions[completedMission].IsComplete = false;
+				Mission.OneStarMissions[completedMission].Progress = 0f;
+				Mission.OneStarMissions[completedMission].TimesCompleted++;
 				Achievements.AddProgressToAchievements(AchievementType.CompleteMission, 1f);
 			}
-			else if (Mission.OneStarMissions[currentMission2].Loopable)
+			else if (Mission.OneStarMissions[completedMission].Loopable)
 			{
-				Mission.OneStarMissions[currentMission2].IsComplete = false;
-				Mission.OneStarMissions[currentMission2].Progress = 0f;
+				Mission.OneStarMissions[completedMission].IsComplete = false;
+				Mission.OneStarMissions[completedMission].Progress = 0f;
 				Achievements.AddProgressToAchievements(AchievementType.CompleteMission, 1f);
 			}
 			PlayerData.SetIntSecure(MissionString, currentMission);
@@ -329,7 +329,7 @@ public class Mission
 
 	private void Load()
 	{
-		this.m_Progress = (float)PlayerData.GetIntSecure("M" + this.m_Name);
+		this.m_Progress = PlayerData.GetIntSecure("M" + this.m_Name);
 		this.timesCompleted = PlayerData.GetIntSecure("TimesCompletedM" + this.m_Name);
 		this.isComplete = PlayerData.GetBoolSecure("CompletedM" + this.m_Name);
 	}
