@@ -36,44 +36,44 @@ public class MenuShop : IMenu
 
 		public void SetPriceAndDescription()
 		{
-			int num = 0;
+			int price = 0;
 			switch (this.itemType)
 			{
 			case MenuShop.ItemType.Helmet:
-				num = PlayerData.HelmetPrice;
+				price = PlayerData.HelmetPrice;
 				break;
 			case MenuShop.ItemType.BonusBlast:
-				num = PlayerData.DeathRockePrice;
+				price = PlayerData.DeathRockePrice;
 				break;
 			case MenuShop.ItemType.SuperBoost:
-				num = PlayerData.SuperBoostPrice;
+				price = PlayerData.SuperBoostPrice;
 				break;
 			case MenuShop.ItemType.MysteryCard:
-				num = PlayerData.MysteryCardPrice;
+				price = PlayerData.MysteryCardPrice;
 				break;
 			}
-			this.PriceTextBack.text = num.ToString("N0");
+			this.PriceTextBack.text = price.ToString("N0");
 			this.PriceTextFront.text = this.PriceTextBack.text;
 			this.SetAmount();
 		}
 
 		public void SetAmount()
 		{
-			int num = 0;
+			int amount = 0;
 			switch (this.itemType)
 			{
 			case MenuShop.ItemType.Helmet:
-				num = GameData.HelmetQuantity;
+				amount = GameData.HelmetQuantity;
 				break;
 			case MenuShop.ItemType.BonusBlast:
-				num = GameData.DeathRocketQuantity;
+				amount = GameData.DeathRocketQuantity;
 				break;
 			case MenuShop.ItemType.SuperBoost:
-				num = GameData.SuperBoostQuantity;
+				amount = GameData.SuperBoostQuantity;
 				break;
 			}
-			this.itemAmount.text = num.ToString("N0");
-			if (num > 99)
+			this.itemAmount.text = amount.ToString("N0");
+			if (amount > 99)
 			{
 				this.itemAmount.transform.localScale = Vector3.one * 0.7f;
 			}
@@ -192,64 +192,64 @@ public class MenuShop : IMenu
 
 		public void SetPriceAndDescription()
 		{
-			int num = 0;
-			int num2 = 0;
-			float num3 = 0f;
-			bool flag = false;
+			int price = 0;
+			int level = 0;
+			float duration = 0f;
+			bool isMaxLevel = false;
 			switch (this.itemType)
 			{
 			case MenuShop.ItemType.Magnet:
 				if (GameData.MagnetLevel < PlayerData.MagnetPrices.Length)
 				{
-					num = PlayerData.MagnetPrices[GameData.MagnetLevel];
+					price = PlayerData.MagnetPrices[GameData.MagnetLevel];
 				}
 				else
 				{
-					flag = true;
+					isMaxLevel = true;
 				}
-				num2 = GameData.MagnetLevel;
-				num3 = PlayerData.MagnetLengths[GameData.MagnetLevel];
+				level = GameData.MagnetLevel;
+				duration = PlayerData.MagnetLengths[GameData.MagnetLevel];
 				break;
 			case MenuShop.ItemType.Glider:
 				if (GameData.GliderLevel < PlayerData.GliderPrices.Length)
 				{
-					num = PlayerData.GliderPrices[GameData.GliderLevel];
+					price = PlayerData.GliderPrices[GameData.GliderLevel];
 				}
 				else
 				{
-					flag = true;
+					isMaxLevel = true;
 				}
-				num2 = GameData.GliderLevel;
-				num3 = PlayerData.GliderLengths[GameData.GliderLevel];
+				level = GameData.GliderLevel;
+				duration = PlayerData.GliderLengths[GameData.GliderLevel];
 				break;
 			case MenuShop.ItemType.Double_Jump:
 				if (GameData.DoubleJumpLevel < PlayerData.DoubleJumpPrices.Length)
 				{
-					num = PlayerData.DoubleJumpPrices[GameData.DoubleJumpLevel];
+					price = PlayerData.DoubleJumpPrices[GameData.DoubleJumpLevel];
 				}
 				else
 				{
-					flag = true;
+					isMaxLevel = true;
 				}
-				num2 = GameData.DoubleJumpLevel;
-				num3 = PlayerData.DoubleJumpLengths[GameData.DoubleJumpLevel];
+				level = GameData.DoubleJumpLevel;
+				duration = PlayerData.DoubleJumpLengths[GameData.DoubleJumpLevel];
 				break;
 			case MenuShop.ItemType.Score_Doubler:
 				if (GameData.ScoreDoublerLevel < PlayerData.ScoreDoublerPrices.Length)
 				{
-					num = PlayerData.ScoreDoublerPrices[GameData.ScoreDoublerLevel];
+					price = PlayerData.ScoreDoublerPrices[GameData.ScoreDoublerLevel];
 				}
 				else
 				{
-					flag = true;
+					isMaxLevel = true;
 				}
-				num2 = GameData.ScoreDoublerLevel;
-				num3 = PlayerData.ScoreDoublerLengths[GameData.ScoreDoublerLevel];
+				level = GameData.ScoreDoublerLevel;
+				duration = PlayerData.ScoreDoublerLengths[GameData.ScoreDoublerLevel];
 				break;
 			}
-			if (!flag)
+			if (!isMaxLevel)
 			{
-				this.PriceTextBack.text = num.ToString("N0");
+				this.PriceTextBack.text = price.ToString("N0");
 				this.PriceTextFront.text = this.PriceTextBack.text;
 			}
 			else
@@ -259,7 +259,7 @@ public class MenuShop : IMenu
 			}
 			for (int i = 0; i < this.FullLevels.Length; i++)
 			{
-				if (i < num2)
+				if (i < level)
 				{
 					this.FullLevels[i].gameObject.SetActive(true);
 				}
@@ -268,7 +268,7 @@ public class MenuShop : IMenu
 					this.FullLevels[i].gameObject.SetActive(false);
 				}
 			}
-			this.LevelText.text = "Level " + num2;
+			this.LevelText.text = "Level " + level;
 			this.DurationText.text = string.Empty;
 		}
 
