@@ -217,18 +217,18 @@ public class MenuMissionsComplete : IMenu
         {
             //Save the state before the complete mission
             var originalStars = Mission.StarsInRank;
-            var missionCurrentStars = Mission.CurrentRank;
+            var currentRank = Mission.CurrentRank;
 
             missionToSkip.Skip = true;
             missionToSkip.Progress = missionToSkip.Goal;
 
             if (CoroutineQueue.Count <= 0 && runningCoroutine == false)
             {
-                StartCoroutine(UpdateProgressBar(missionToSkip.Stars, originalStars, missionCurrentStars));
+                StartCoroutine(UpdateProgressBar(missionToSkip.Stars, originalStars, currentRank));
             }
             else
             {
-                CoroutineQueue.Enqueue(UpdateProgressBar(missionToSkip.Stars, originalStars, missionCurrentStars));
+                CoroutineQueue.Enqueue(UpdateProgressBar(missionToSkip.Stars, originalStars, currentRank));
                 Debug.Log("SIZE " + CoroutineQueue.Count);
             }
 
@@ -369,47 +369,47 @@ public class MenuMissionsComplete : IMenu
 
     void UpdateAllMissionTabs()
     {
-        var missionIndex1 = Mission.CurrentMissionA;
-        MissionTabs[0].UpdateWithMission(Mission.OneStarMissions[missionIndex1], true);
-        var missionIndex2 = Mission.CurrentMissionB;
-        MissionTabs[1].UpdateWithMission(Mission.OneStarMissions[missionIndex2], true);
-        var missionIndex3 = Mission.CurrentMissionC;
-        MissionTabs[2].UpdateWithMission(Mission.OneStarMissions[missionIndex3], true);
+        var missionIndexA = Mission.CurrentMissionA;
+        MissionTabs[0].UpdateWithMission(Mission.OneStarMissions[missionIndexA], true);
+        var missionIndexB = Mission.CurrentMissionB;
+        MissionTabs[1].UpdateWithMission(Mission.OneStarMissions[missionIndexB], true);
+        var missionIndexC = Mission.CurrentMissionC;
+        MissionTabs[2].UpdateWithMission(Mission.OneStarMissions[missionIndexC], true);
 
-        bool isABComplete = false;
-        bool isBBComplete = false;
-        bool isCBComplete = false;
+        bool isAComplete = false;
+        bool isBComplete = false;
+        bool isCComplete = false;
 
-        int numMissionsComplete = 0;
-        int numMissionsComplete2 = 0;
-        int numMissionsComplete3 = 0;
+        int starsA = 0;
+        int starsB = 0;
+        int starsC = 0;
 
-        if (Mission.OneStarMissions[missionIndex1].Progress >= Mission.OneStarMissions[missionIndex1].Goal)
+        if (Mission.OneStarMissions[missionIndexA].Progress >= Mission.OneStarMissions[missionIndexA].Goal)
         {
-            isABComplete = true;
-            numMissionsComplete = Mission.OneStarMissions[missionIndex1].Stars;
+            isAComplete = true;
+            starsA = Mission.OneStarMissions[missionIndexA].Stars;
         }
 
-        if (Mission.OneStarMissions[missionIndex2].Progress >= Mission.OneStarMissions[missionIndex2].Goal)
+        if (Mission.OneStarMissions[missionIndexB].Progress >= Mission.OneStarMissions[missionIndexB].Goal)
         {
-            isBBComplete = true;
-            numMissionsComplete2 = Mission.OneStarMissions[missionIndex2].Stars;
+            isBComplete = true;
+            starsB = Mission.OneStarMissions[missionIndexB].Stars;
         }
 
-        if (Mission.OneStarMissions[missionIndex3].Progress >= Mission.OneStarMissions[missionIndex3].Goal)
+        if (Mission.OneStarMissions[missionIndexC].Progress >= Mission.OneStarMissions[missionIndexC].Goal)
         {
-            isCBComplete = true;
-            numMissionsComplete3 = Mission.OneStarMissions[missionIndex3].Stars;
+            isCComplete = true;
+            starsC = Mission.OneStarMissions[missionIndexC].Stars;
         }
 
 
         Mission.UpdateCurrentMissionSet();
 
         float waitTime = 0.5f;
-        if (isABComplete)
+        if (isAComplete)
         {
-            missionIndex1 = Mission.CurrentMissionA;
-            StartCoroutine(SlideIn(MissionTabs[0], Mission.OneStarMissions[missionIndex1], waitTime));
+            missionIndexA = Mission.CurrentMissionA;
+            StartCoroutine(SlideIn(MissionTabs[0], Mission.OneStarMissions[missionIndexA], waitTime));
             var missionCurrentStars = Mission.StarsInRank;
             var currentRank = Mission.CurrentRank;
             if (CoroutineQueue.Count <= 0 && runningCoroutine == false)
@@ -424,10 +424,10 @@ public class MenuMissionsComplete : IMenu
             waitTime += 0.3f;
         }
 
-        if (isBBComplete)
+        if (isBComplete)
         {
-            missionIndex2 = Mission.CurrentMissionB;
-            StartCoroutine(SlideIn(MissionTabs[1], Mission.OneStarMissions[missionIndex2], waitTime));
+            missionIndexB = Mission.CurrentMissionB;
+            StartCoroutine(SlideIn(MissionTabs[1], Mission.OneStarMissions[missionIndexB], waitTime));
             var missionCurrentStars = Mission.StarsInRank;
             var currentRank = Mission.CurrentRank;
             if (CoroutineQueue.Count <= 0 && runningCoroutine == false)
@@ -443,10 +443,10 @@ public class MenuMissionsComplete : IMenu
             waitTime += 0.3f;
         }
 
-        if (isCBComplete)
+        if (isCComplete)
         {
-            missionIndex3 = Mission.CurrentMissionC;
-            StartCoroutine(SlideIn(MissionTabs[2], Mission.OneStarMissions[missionIndex3], waitTime));
+            missionIndexC = Mission.CurrentMissionC;
+            StartCoroutine(SlideIn(MissionTabs[2], Mission.OneStarMissions[missionIndexC], waitTime));
             var missionCurrentStars = Mission.StarsInRank;
             var currentRank = Mission.CurrentRank;
             if (CoroutineQueue.Count <= 0 && runningCoroutine == false)
@@ -471,40 +471,40 @@ public class MenuMissionsComplete : IMenu
 
     public void UpdateMissionTabA()
     {
-        var missionIndex1 = Mission.CurrentMissionA;
-        MissionTabs[0].UpdateWithMission(Mission.OneStarMissions[missionIndex1], true);
+        var missionIndex = Mission.CurrentMissionA;
+        MissionTabs[0].UpdateWithMission(Mission.OneStarMissions[missionIndex], true);
 
-        if (Mission.OneStarMissions[missionIndex1].Progress >= Mission.OneStarMissions[missionIndex1].Goal)
+        if (Mission.OneStarMissions[missionIndex].Progress >= Mission.OneStarMissions[missionIndex].Goal)
         {
             Mission.UpdateCurrentMissionSet();
-            missionIndex1 = Mission.CurrentMissionA;
-            MissionTabs[0].AnimateComplete(Mission.OneStarMissions[missionIndex1]);
+            missionIndex = Mission.CurrentMissionA;
+            MissionTabs[0].AnimateComplete(Mission.OneStarMissions[missionIndex]);
         }
     }
 
     public void UpdateMissionTabB()
     {
-        var missionIndex1 = Mission.CurrentMissionB;
-        MissionTabs[1].UpdateWithMission(Mission.OneStarMissions[missionIndex1], true);
+        var missionIndex = Mission.CurrentMissionB;
+        MissionTabs[1].UpdateWithMission(Mission.OneStarMissions[missionIndex], true);
 
-        if (Mission.OneStarMissions[missionIndex1].Progress >= Mission.OneStarMissions[missionIndex1].Goal)
+        if (Mission.OneStarMissions[missionIndex].Progress >= Mission.OneStarMissions[missionIndex].Goal)
         {
             Mission.UpdateCurrentMissionSet();
-            missionIndex1 = Mission.CurrentMissionB;
-            MissionTabs[1].AnimateComplete(Mission.OneStarMissions[missionIndex1]);
+            missionIndex = Mission.CurrentMissionB;
+            MissionTabs[1].AnimateComplete(Mission.OneStarMissions[missionIndex]);
         }
     }
 
     public void UpdateMissionTabC()
     {
-        var missionIndex1 = Mission.CurrentMissionC;
-        MissionTabs[2].UpdateWithMission(Mission.OneStarMissions[missionIndex1], true);
+        var missionIndex = Mission.CurrentMissionC;
+        MissionTabs[2].UpdateWithMission(Mission.OneStarMissions[missionIndex], true);
 
-        if (Mission.OneStarMissions[missionIndex1].Progress >= Mission.OneStarMissions[missionIndex1].Goal)
+        if (Mission.OneStarMissions[missionIndex].Progress >= Mission.OneStarMissions[missionIndex].Goal)
         {
             Mission.UpdateCurrentMissionSet();
-            missionIndex1 = Mission.CurrentMissionC;
-            MissionTabs[2].AnimateComplete(Mission.OneStarMissions[missionIndex1]);
+            missionIndex = Mission.CurrentMissionC;
+            MissionTabs[2].AnimateComplete(Mission.OneStarMissions[missionIndex]);
         }
     }
 
