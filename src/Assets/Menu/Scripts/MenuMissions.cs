@@ -227,7 +227,7 @@ public class MenuMissions : IMenu
 		}
 	}
 
-    public void SkipMission(Mission missionToSkip, int abc)
+    public void SkipMission(Mission missionToSkip, int tabIndex)
     {
         if (missionToSkip.Progress < missionToSkip.Goal && !AVMsgBox.IsShowingDialog())
         {
@@ -239,7 +239,7 @@ public class MenuMissions : IMenu
                                         {
                                             if (GameData.CoinsToSpend >= (missionToSkip.Stars * 2500))
                                             {
-                                                SkipMissionAfterPopup(missionToSkip, abc);
+                                                SkipMissionAfterPopup(missionToSkip, tabIndex);
                                             }
                                             else
                                             {
@@ -250,7 +250,7 @@ public class MenuMissions : IMenu
         }
     }
     
-    public void SkipMissionAfterPopup(Mission missionToSkip, int abc)
+    public void SkipMissionAfterPopup(Mission missionToSkip, int tabIndex)
     {
        
         if (NMenuManager.Manager.CanSpendAmountAndPurchase(missionToSkip.Stars * 2500) == NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
@@ -273,11 +273,11 @@ public class MenuMissions : IMenu
 		}
 		
             
-            if (abc == 0)
+            if (tabIndex == 0)
             {
                 UpdateMissionTabA();
             }
-            else if (abc == 1)
+            else if (tabIndex == 1)
             {
                 UpdateMissionTabB();
             }

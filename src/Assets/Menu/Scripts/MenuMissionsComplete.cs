@@ -192,7 +192,7 @@ public class MenuMissionsComplete : IMenu
         }
     }
 
-    public void SkipMission(Mission missionToSkip, int abc)
+    public void SkipMission(Mission missionToSkip, int tabIndex)
     {
         if (missionToSkip.Progress < missionToSkip.Goal)
         {
@@ -201,7 +201,7 @@ public class MenuMissionsComplete : IMenu
                 delegate(AVMsgBoxResponse response) {
                     if (response == AVMsgBoxResponse.YES) {
                         if (GameData.CoinsToSpend >= 2500 * missionToSkip.Stars) {
-                            SkipMissionAfterPopup(missionToSkip, abc);
+                            SkipMissionAfterPopup(missionToSkip, tabIndex);
                         }
                         else {
                             NMenuManager.Manager.DisplayShopMenu(2, "Missions");
@@ -212,7 +212,7 @@ public class MenuMissionsComplete : IMenu
         }
     }
 
-    public void SkipMissionAfterPopup(Mission missionToSkip, int abc) {
+    public void SkipMissionAfterPopup(Mission missionToSkip, int tabIndex) {
         if (NMenuManager.Manager.CanSpendAmountAndPurchase(2500 * missionToSkip.Stars) == NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD )
         {
             //Save the state before the complete mission
@@ -232,11 +232,11 @@ public class MenuMissionsComplete : IMenu
                 Debug.Log("SIZE " + CoroutineQueue.Count);
             }
 
-            if (abc == 0)
+            if (tabIndex == 0)
             {
                 UpdateMissionTabA();
             }
-            else if (abc == 1)
+            else if (tabIndex == 1)
             {
                 UpdateMissionTabB();
             }

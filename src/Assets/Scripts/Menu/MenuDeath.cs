@@ -724,12 +724,12 @@ public class MenuDeath : IMenu {
 		}
 	}
 	
-	public void SkipMission(Mission missionToSkip, int abc) {
+	public void SkipMission(Mission missionToSkip, int tabIndex) {
 		if(missionToSkip.Progress < missionToSkip.Goal && AVMsgBox.IsShowingDialog() == false) {
 			AVMsgBox.Show("Are You Sure? ", "Are you sure you want to skip this mission for " + (2500 * (missionToSkip.Stars)) + " Coins?", AVMsgBoxType.YES_NO, delegate(AVMsgBoxResponse response) {
 				if(response == AVMsgBoxResponse.YES) {
 					if(GameData.CoinsToSpend >= 2500 * missionToSkip.Stars) {
-						SkipMissionAfterPopup (missionToSkip, abc);
+						SkipMissionAfterPopup (missionToSkip, tabIndex);
 					}else {
 						NMenuManager.Manager.DisplayShopMenu(2, "Missions");
 					}
@@ -738,7 +738,7 @@ public class MenuDeath : IMenu {
 		}
 	}
 	
-	public void SkipMissionAfterPopup(Mission missionToSkip, int abc) {
+	public void SkipMissionAfterPopup(Mission missionToSkip, int tabIndex) {
 		if(missionToSkip.Progress < missionToSkip.Goal)
 		{
 			if(NMenuManager.Manager.CanSpendAmountAndPurchase(2500 * (missionToSkip.Stars)) == NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD) {
@@ -750,9 +750,9 @@ public class MenuDeath : IMenu {
 				missionToSkip.Skip = true;
 				missionToSkip.Progress = missionToSkip.Goal;
 				
-				if(abc == 0){
+				if(tabIndex == 0){
 					UpdateMissionTabA();
-				}else if(abc == 1){
+				}else if(tabIndex == 1){
 					UpdateMissionTabB();
 				}else{
 					UpdateMissionTabC();
