@@ -17,7 +17,7 @@ namespace Game.Tests
 
             for (int i = 0; i < 60 * 20 && daily.WordAvailable; i++) session.Frames(1);
             Assert.Equal(word, daily.GetCurrentProgress());
-            Assert.Equal(1, daily.GetDaysCompleted2());
+            Assert.Equal(1, daily.GetDaysCompletedIncludingToday());
             Assert.Equal(PlayerData.DailyRewards[0], PlayerData.Coins);
 
             session = Play.Launch("main");

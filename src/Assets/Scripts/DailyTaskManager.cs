@@ -51,7 +51,7 @@ public class DailyTaskManager
     }
 
     // Days done in a row, today's included.
-    public int GetDaysCompleted2()
+    public int GetDaysCompletedIncludingToday()
     {
         return Get("DaysDone");
     }

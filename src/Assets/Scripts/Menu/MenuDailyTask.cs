@@ -12,14 +12,14 @@ public class MenuDailyTask : IMenu
 		
 		public void UpdateInfo( int pos )
 		{			
-			int num = PlayerData.DailyRewards[pos];
-			string text = " COINS";
-			if (num < 0)
+			int reward = PlayerData.DailyRewards[pos];
+			string currency = " COINS";
+			if (reward < 0)
 			{
-				text = " GEMS";
+				currency = " GEMS";
 			}
-			this.Prize.text = System.Math.Abs(num) + text;
-			if(DailyTaskManager.Manager.GetDaysCompleted2() > pos)
+			this.Prize.text = System.Math.Abs(reward) + currency;
+			if(DailyTaskManager.Manager.GetDaysCompletedIncludingToday() > pos)
 				this.CompleteTick.SetActive(true);
 			else
 				this.CompleteTick.SetActive(false);
@@ -94,11 +94,11 @@ public class MenuDailyTask : IMenu
 	
 	private bool AnimatingMenu;
 	
-	private Vector3 XOffset = new Vector3((float)(Screen.width + csGranRun.Instance.MenuCameraOffset), 0f, 0f);
+	private Vector3 XOffset = new Vector3(Screen.width + csGranRun.Instance.MenuCameraOffset, 0f, 0f);
 	
-	private Vector3 UpOffset = new Vector3(0f, (float)Screen.height, 0f);
+	private Vector3 UpOffset = new Vector3(0f, Screen.height, 0f);
 	
-	private Vector3 DownOffset = new Vector3(0f, (float)(-(float)Screen.height), 0f);
+	private Vector3 DownOffset = new Vector3(0f, -Screen.height, 0f);
 	
 	public MenuDailyTask.TaskPanel[] TaskPanels;
 
@@ -121,15 +121,15 @@ public class MenuDailyTask : IMenu
 	
 	void Update()
 	{
-		var date = DateTime.Today.AddDays(1) - DateTime.Now;
+		var timeLeft = DateTime.Today.AddDays(1) - DateTime.Now;
 		
-		if(date.Seconds != m_PreviousSecond)
+		if(timeLeft.Seconds != m_PreviousSecond)
 		{
-			m_PreviousSecond = date.Seconds;
-			string h = ((date.Hours.ToString().Length == 1) ? "0" : string.Empty) + date.Hours;
-			string m = ((date.Minutes.ToString().Length == 1) ? "0" : string.Empty) + date.Minutes;
-			string s = ((date.Seconds.ToString().Length == 1) ? "0" : string.Empty) + date.Seconds;
-			TimeRemainingLabel.text = h + ":" + m + ":" + s;
+			m_PreviousSecond = timeLeft.Seconds;
+			string hours = ((timeLeft.Hours.ToString().Length == 1) ? "0" : string.Empty) + timeLeft.Hours;
+			string minutes = ((timeLeft.Minutes.ToString().Length == 1) ? "0" : string.Empty) + timeLeft.Minutes;
+			string seconds = ((timeLeft.Seconds.ToString().Length == 1) ? "0" : string.Empty) + timeLeft.Seconds;
+			TimeRemainingLabel.text = hours + ":" + minutes + ":" + seconds;
 		}
 		
 		if(pressedSignIn && AVGooglePlayInterface.IsSignedIn())
