@@ -108,18 +108,18 @@ public class MenuPlay : IMenu
 	
 	public void ActivatePowerup(PowerUpType type, float length)
 	{
-		bool continueLooking = false;
+		bool alreadyShowing = false;
 		
 		for(int i = 0; i < PowerupFills.Length; i++)
 		{
 			if(PowerupFills[i].Active && PowerupFills[i].GetPowerupType() == type) //if we already have this powerup showing the length should get reset
 			{
 				PowerupFills[i].ResetAnim(length);
-				continueLooking = true;
+				alreadyShowing = true;
 			}
 		}
 		
-		if(!continueLooking)
+		if(!alreadyShowing)
 		{
 			for(int i = 0; i < PowerupFills.Length; i++)
 			{
