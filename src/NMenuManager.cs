@@ -528,21 +528,18 @@ public class NMenuManager : IMenuManager {
 
     public void PlayGame() {
         LoadGameData();
-        csGranRun r = FindObjectOfType(typeof(csGranRun)) as csGranRun;
-        r.StartNewGame();
+        (FindObjectOfType(typeof(csGranRun)) as csGranRun).StartNewGame();
 
         Manager.DisplayPlayMenu();
     }
 
     public void RestartGame() {
         LoadGameData();
-        csGranRun r = FindObjectOfType(typeof(csGranRun)) as csGranRun;
-        r.RunAgain();
+        (FindObjectOfType(typeof(csGranRun)) as csGranRun).RunAgain();
     }
 
     public void EndGame() {
-        csGranRun r = FindObjectOfType(typeof(csGranRun)) as csGranRun;
-        r.EndGame();
+        (FindObjectOfType(typeof(csGranRun)) as csGranRun).EndGame();
         GameData.GameState = GameState.MainMenu;
     }
 }

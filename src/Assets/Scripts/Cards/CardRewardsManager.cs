@@ -72,28 +72,25 @@ public class CardRewardsManager
 
 	private bool CanGetToken ()
 	{
-		bool fl = false;
-		foreach(TokenRewards tokens in characterBikeTokens){
-			if(tokens.token.CanReceive){
-				fl = true;
+		bool canGet = false;
+		foreach(TokenRewards tokenReward in characterBikeTokens){
+			if(tokenReward.token.CanReceive){
+				canGet = true;
 			}
 		}
-		return fl;
+		return canGet;
 	}
 
     public CardRewards GetRandomCardReward()
     {
-		CardRewards item;
 		if(CanGetToken())
-			item = GetRandomFromWeightedList.GetRandomItem(cardRewards) as CardRewards;
+			return GetRandomFromWeightedList.GetRandomItem(cardRewards) as CardRewards;
 		else
-			item = GetRandomFromWeightedList.GetRandomItem(cardRewardsNoTokens) as CardRewards;
-		return item;
+			return GetRandomFromWeightedList.GetRandomItem(cardRewardsNoTokens) as CardRewards;
     }
 
     public TokenRewards GetRandomTokenReward()
     {
-        TokenRewards item = GetRandomFromWeightedList.GetRandomItem(characterBikeTokens) as TokenRewards;
-        return item;
+        return GetRandomFromWeightedList.GetRandomItem(characterBikeTokens) as TokenRewards;
     }
 }
