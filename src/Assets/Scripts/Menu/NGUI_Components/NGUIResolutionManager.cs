@@ -5,8 +5,8 @@ public class NGUIResolutionManager : MonoBehaviour
 {
 	private void Awake()
 	{
-		UIRoot component = base.GetComponent<UIRoot>();
-		component.gameObject.SetActive(true);
-		component.manualHeight = 1133;
+		UIRoot uiRoot = base.GetComponent<UIRoot>();
+		uiRoot.gameObject.SetActive(true);
+		uiRoot.manualHeight = 1133;
 	}
 }
