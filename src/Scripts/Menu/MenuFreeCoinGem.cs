@@ -149,7 +149,7 @@ public class MenuFreeCoinGem : IMenu
         if (m_Animating) return;
         StartCoroutine(AnimatedHide(() =>
         {
-            NMenuManager.Manager.DisplayShopMenu(2, "Free Coin Gem");
+            NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "Free Coin Gem");
         }));
     }
 
@@ -158,7 +158,7 @@ public class MenuFreeCoinGem : IMenu
         if (m_Animating) return;
         StartCoroutine(AnimatedHide(() =>
         {
-            NMenuManager.Manager.DisplayShopMenu(1, "Free Coin Gem");
+            NMenuManager.Manager.DisplayShopMenu(NMenuManager.gem, "Free Coin Gem");
         }));
     }
 }

@@ -313,7 +313,7 @@ public class MenuMain2 : IMenu
     {
         if (!m_Animating)
         {
-            StartCoroutine(AnimatedHide(()=> { NMenuManager.Manager.DisplayShopMenu(0, "MainMenu"); }));
+            StartCoroutine(AnimatedHide(()=> { NMenuManager.Manager.DisplayShopMenu(NMenuManager.neither, "MainMenu"); }));
 
             GameAudioController.PlayMenuForward();
         }

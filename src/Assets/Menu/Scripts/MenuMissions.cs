@@ -243,7 +243,7 @@ public class MenuMissions : IMenu
                                             }
                                             else
                                             {
-                                                NMenuManager.Manager.DisplayShopMenu(2, "Missions");
+                                                NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "Missions");
                                             }
                                         }
                                     });
@@ -534,12 +534,12 @@ public class MenuMissions : IMenu
     
 	private void CoinsOnClick()
 	{
-		NMenuManager.Manager.DisplayShopMenu(2, "Missions");
+		NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "Missions");
 	}
 	
 	private void GemsOnClick()
 	{
-		NMenuManager.Manager.DisplayShopMenu(1, "Missions");
+		NMenuManager.Manager.DisplayShopMenu(NMenuManager.gem, "Missions");
 	}
     
     void Update()

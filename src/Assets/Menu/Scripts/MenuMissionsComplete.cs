@@ -204,7 +204,7 @@ public class MenuMissionsComplete : IMenu
                             SkipMissionAfterPopup(missionToSkip, tabIndex);
                         }
                         else {
-                            NMenuManager.Manager.DisplayShopMenu(2, "Missions");
+                            NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "Missions");
                         }
                     }
                 });
@@ -526,7 +526,7 @@ public class MenuMissionsComplete : IMenu
         {
             StartCoroutine(AnimatedHide(() =>
             {
-                NMenuManager.Manager.DisplayShopMenu(2, "Missions");
+                NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "Missions");
             }));
         }
     }
@@ -537,7 +537,7 @@ public class MenuMissionsComplete : IMenu
         {
             StartCoroutine(AnimatedHide(() =>
             {
-                NMenuManager.Manager.DisplayShopMenu(1, "Missions");
+                NMenuManager.Manager.DisplayShopMenu(NMenuManager.gem, "Missions");
             }));
         }
     }

@@ -515,15 +515,15 @@ public class MenuDeath : IMenu {
 	void ShopButtonOnClick()
 	{
 		
-		NMenuManager.Manager.DisplayShopMenu(0, "Menu Death");
+		NMenuManager.Manager.DisplayShopMenu(NMenuManager.neither, "Menu Death");
 	}
 	
 	void CoinsOnClick() {
-		NMenuManager.Manager.DisplayShopMenu(2, "Menu Death");
+		NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "Menu Death");
 	}
 	
 	void GemsOnClick() {
-		NMenuManager.Manager.DisplayShopMenu(1, "Menu Death");
+		NMenuManager.Manager.DisplayShopMenu(NMenuManager.gem, "Menu Death");
 	}
 
 	
@@ -731,7 +731,7 @@ public class MenuDeath : IMenu {
 					if(GameData.CoinsToSpend >= 2500 * missionToSkip.Stars) {
 						SkipMissionAfterPopup (missionToSkip, tabIndex);
 					}else {
-						NMenuManager.Manager.DisplayShopMenu(2, "Missions");
+						NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "Missions");
 					}
 				}
 			});

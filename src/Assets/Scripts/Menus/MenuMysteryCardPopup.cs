@@ -68,7 +68,7 @@ public class MenuMysteryCardPopup : IMenu
             {
                 isShowing = false;
                 NMenuManager.Manager.PopMenu();
-                NMenuManager.Manager.DisplayShopMenu(2, "MysteryCard");
+                NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "MysteryCard");
             }));
         }
     }

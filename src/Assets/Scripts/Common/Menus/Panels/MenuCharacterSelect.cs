@@ -910,12 +910,12 @@ public class MenuCharacterSelect : IMenu
 
     private void CoinButtonOnClick()
     {
-        NMenuManager.Manager.DisplayShopMenu(2, "Character Select");
+        NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "Character Select");
     }
 
     private void GemButtonOnClick()
     {
-        NMenuManager.Manager.DisplayShopMenu(1, "Character Select");
+        NMenuManager.Manager.DisplayShopMenu(NMenuManager.gem, "Character Select");
     }
 
     private void BackButtonOnClick()

@@ -569,12 +569,12 @@ public class MenuShop : IMenu
 
 	public void CoinsOnClick()
 	{
-		NMenuManager.Manager.DisplayShopMenu(2, "shop");
+		NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "shop");
 	}
 
 	public void GemsOnClick()
 	{
-		NMenuManager.Manager.DisplayShopMenu(1, "shop");
+		NMenuManager.Manager.DisplayShopMenu(NMenuManager.gem, "shop");
 	}
 
 	public void CoinsOnClick(string screenFrom)
