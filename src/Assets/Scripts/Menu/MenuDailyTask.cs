@@ -208,12 +208,12 @@ public class MenuDailyTask : IMenu
 	{
 		this.AnimatingMenu = true;
 		this.ResetAnimationTransforms();
-		AVUtility.TweenPositionEaseInOut(this.BackButtonObject, 0.4f, this.initialBackPosition);
-		AVUtility.TweenPositionEaseInOut(this.MissionsObject, 0.4f, this.initialMissionPosition);
-		AVUtility.TweenPositionEaseInOut(this.DailyTaskObject, 0.4f, this.initialDailyTaskPosition);
-		AVUtility.TweenPositionEaseInOut(this.PanelObject, 0.4f, this.initialPanelPosition);
-		AVUtility.TweenPositionEaseInOut(this.AchievementsObject, 0.4f, this.initialAchievementsPosition);
-		yield return new WaitForSeconds(0.4f);
+		AVUtility.TweenPositionEaseInOut(this.BackButtonObject, TWEEN_POSITION_TIME, this.initialBackPosition);
+		AVUtility.TweenPositionEaseInOut(this.MissionsObject, TWEEN_POSITION_TIME, this.initialMissionPosition);
+		AVUtility.TweenPositionEaseInOut(this.DailyTaskObject, TWEEN_POSITION_TIME, this.initialDailyTaskPosition);
+		AVUtility.TweenPositionEaseInOut(this.PanelObject, TWEEN_POSITION_TIME, this.initialPanelPosition);
+		AVUtility.TweenPositionEaseInOut(this.AchievementsObject, TWEEN_POSITION_TIME, this.initialAchievementsPosition);
+		yield return new WaitForSeconds(TWEEN_POSITION_TIME);
 		this.AnimatingMenu = false;
 		yield break;
 	}
@@ -221,12 +221,12 @@ public class MenuDailyTask : IMenu
 	private IEnumerator AnimatedHide(Action finishAction)
 	{
 		this.AnimatingMenu = true;
-		AVUtility.TweenPositionEaseInOut(this.BackButtonObject, 0.4f, this.initialBackPosition + Vector3.down * this.YOffscreenOffset);
-		AVUtility.TweenPositionEaseInOut(this.MissionsObject, 0.4f, this.initialMissionPosition + Vector3.down * this.YOffscreenOffset);
-		AVUtility.TweenPositionEaseInOut(this.DailyTaskObject, 0.4f, this.initialDailyTaskPosition + Vector3.down * this.YOffscreenOffset);
-		AVUtility.TweenPositionEaseInOut(this.PanelObject, 0.4f, this.initialPanelPosition + Vector3.up * this.YOffscreenOffset);
-		AVUtility.TweenPositionEaseInOut(this.AchievementsObject, 0.4f, this.initialAchievementsPosition + Vector3.down * this.YOffscreenOffset);
-		yield return new WaitForSeconds(0.4f);
+		AVUtility.TweenPositionEaseInOut(this.BackButtonObject, TWEEN_POSITION_TIME, this.initialBackPosition + Vector3.down * this.YOffscreenOffset);
+		AVUtility.TweenPositionEaseInOut(this.MissionsObject, TWEEN_POSITION_TIME, this.initialMissionPosition + Vector3.down * this.YOffscreenOffset);
+		AVUtility.TweenPositionEaseInOut(this.DailyTaskObject, TWEEN_POSITION_TIME, this.initialDailyTaskPosition + Vector3.down * this.YOffscreenOffset);
+		AVUtility.TweenPositionEaseInOut(this.PanelObject, TWEEN_POSITION_TIME, this.initialPanelPosition + Vector3.up * this.YOffscreenOffset);
+		AVUtility.TweenPositionEaseInOut(this.AchievementsObject, TWEEN_POSITION_TIME, this.initialAchievementsPosition + Vector3.down * this.YOffscreenOffset);
+		yield return new WaitForSeconds(TWEEN_POSITION_TIME);
 		this.AnimatingMenu = false;
 		finishAction();
 	}

@@ -563,10 +563,10 @@ public class MenuDeath : IMenu {
 	IEnumerator AnimatedShow() {
 		m_Animating = true;
 		MainPanelParent.transform.localPosition = new Vector3(0.0f,Main_Panel_Y_Offset, MainPanelParent.transform.localPosition.z);
-		AVUtility.TweenPositionEaseInOut(MainPanelParent, 0.4f, new Vector3(0.0f, 0.0f, MainPanelParent.transform.localPosition.z));
+		AVUtility.TweenPositionEaseInOut(MainPanelParent, TWEEN_POSITION_TIME, new Vector3(0.0f, 0.0f, MainPanelParent.transform.localPosition.z));
 	
 		ButtonPanel.transform.localPosition = new Vector3(0.0f,Button_Panel_Y_Offset, ButtonPanel.transform.localPosition.z);
-		AVUtility.TweenPositionEaseInOut(ButtonPanel, 0.4f, new Vector3(0.0f, 0.0f, ButtonPanel.transform.localPosition.z));
+		AVUtility.TweenPositionEaseInOut(ButtonPanel, TWEEN_POSITION_TIME, new Vector3(0.0f, 0.0f, ButtonPanel.transform.localPosition.z));
 		
 		m_Animating = false;
 		
@@ -690,11 +690,11 @@ public class MenuDeath : IMenu {
 		
 		houseAd.CloseAd();
 		
-		AVUtility.TweenPositionEaseInOut(MainPanelParent, 0.4f, new Vector3(0.0f,Main_Panel_Y_Offset, MainPanelParent.transform.localPosition.z));
-		AVUtility.TweenPositionEaseInOut(ButtonPanel, 0.4f, new Vector3(0.0f,Button_Panel_Y_Offset, ButtonPanel.transform.localPosition.z));
+		AVUtility.TweenPositionEaseInOut(MainPanelParent, TWEEN_POSITION_TIME, new Vector3(0.0f,Main_Panel_Y_Offset, MainPanelParent.transform.localPosition.z));
+		AVUtility.TweenPositionEaseInOut(ButtonPanel, TWEEN_POSITION_TIME, new Vector3(0.0f,Button_Panel_Y_Offset, ButtonPanel.transform.localPosition.z));
 		
 
-		yield return new WaitForSeconds(0.4f);
+		yield return new WaitForSeconds(TWEEN_POSITION_TIME);
 		
 		//Transition complete.
 		finishAction();
