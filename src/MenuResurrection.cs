@@ -293,7 +293,7 @@ public class MenuResurrection : IMenu
 
     void VideoWatched(string zone)
     {
-        if (zone.StartsWith("ressurection"))
+        if (zone.StartsWith(GameConstants.VideoStringRessurection))
         {
             GameData.WatchingVid = true;
         }

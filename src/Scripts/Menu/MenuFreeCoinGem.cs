@@ -52,11 +52,11 @@ public class MenuFreeCoinGem : IMenu
         CurrentGems.text = GameData.GemsToSpend.ToString("N0");
         CurrentCoins.text = GameData.CoinsToSpend.ToString("N0");
 
-        FacebookRewardFront.text = "Get " + 750;
+        FacebookRewardFront.text = "Get " + GameData.FacebookReward;
         FacebookRewardBack.text = FacebookRewardFront.text;
-        TwitterRewardFront.text = "Get " + 750;
+        TwitterRewardFront.text = "Get " + GameData.TwitterReward;
         TwitterRewardBack.text = TwitterRewardFront.text;
-        VideoAdRewardFront.text = "Get " + 1;
+        VideoAdRewardFront.text = "Get " + GameData.VideoGemReward;
         VideoAdRewardBack.text = VideoAdRewardFront.text;
 
         if (PlayerData.FacebookLiked == 1) FacebookHolder.SetActive(false);
@@ -111,7 +111,7 @@ public class MenuFreeCoinGem : IMenu
         CurrentGems.text = GameData.GemsToSpend.ToString("N0");
         CurrentCoins.text = GameData.CoinsToSpend.ToString("N0");
 
-        GameData.CoinsToSpend += 750;
+        GameData.CoinsToSpend += GameData.FacebookReward;
         PlayerData.Coins = GameData.CoinsToSpend;
 
         CurrentGems.text = GameData.GemsToSpend.ToString("N0");
@@ -120,7 +120,7 @@ public class MenuFreeCoinGem : IMenu
         FacebookHolder.SetActive(false);
 
         if (!AVMsgBox.IsShowingDialog())
-            AVMsgBox.Show("Reward ", "You earned " + 750 + " coins!", AVMsgBoxType.OK, (response) => {});
+            AVMsgBox.Show("Reward ", "You earned " + GameData.FacebookReward + " coins!", AVMsgBoxType.OK, (response) => {});
     }
 
     void LikeTwitterOnClick()
@@ -128,7 +128,7 @@ public class MenuFreeCoinGem : IMenu
         Wand.OpenShare("https://share.example/tweet?hashtags=BMX&text=I%27m%20playing%20this%20game%20and%20its%20totally%20rad!%20Download%20it%20and%20join%20in%20the%20fun!%20http://link.example/app");
         PlayerData.TwitterLiked = 1;
 
-        GameData.CoinsToSpend += 750;
+        GameData.CoinsToSpend += GameData.TwitterReward;
         PlayerData.Coins = GameData.CoinsToSpend;
 
         CurrentGems.text = GameData.GemsToSpend.ToString("N0");
@@ -137,7 +137,7 @@ public class MenuFreeCoinGem : IMenu
         TwitterHolder.SetActive(false);
 
         if (!AVMsgBox.IsShowingDialog())
-            AVMsgBox.Show("Reward ", "You earned " + 750 + " coins!", AVMsgBoxType.OK, (response) => {});
+            AVMsgBox.Show("Reward ", "You earned " + GameData.TwitterReward + " coins!", AVMsgBoxType.OK, (response) => {});
     }
 
     void GemCoinsOnClick()

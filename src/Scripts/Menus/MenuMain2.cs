@@ -132,7 +132,7 @@ public class MenuMain2 : IMenu
         {
             if (!AVMsgBox.IsShowingDialog())
             {
-                AVMsgBox.Show("Reward ", "You earned "+ 1 +" Gem(s)!", AVMsgBoxType.OK, delegate(AVMsgBoxResponse response)  { });
+                AVMsgBox.Show("Reward ", "You earned "+ GameData.VideoGemReward +" Gem(s)!", AVMsgBoxType.OK, delegate(AVMsgBoxResponse response)  { });
             }
             PlayerData.GemVideoWatched();
             GameData.GemsToSpend++;

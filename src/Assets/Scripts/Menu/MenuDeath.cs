@@ -831,14 +831,14 @@ public class MenuDeath : IMenu {
 				});
 			}
 		}else if(watched == AVAppConstants.AdMobEndOfLevel) {
-			GameData.CoinsToSpend += 1000;
+			GameData.CoinsToSpend += GameData.VideoCoinReward;
 			PlayerData.Coins = GameData.CoinsToSpend;
 			
 			TotalCoins.text = PlayerData.Coins.ToString("N0");
 			TotalGems.text = PlayerData.Gems.ToString("N0");
 
 			if(AVMsgBox.IsShowingDialog() == false) {
-				AVMsgBox.Show("Reward ", "You earned " + 1000 + " Coin(s)!", AVMsgBoxType.OK, delegate(AVMsgBoxResponse response) {
+				AVMsgBox.Show("Reward ", "You earned " + GameData.VideoCoinReward + " Coin(s)!", AVMsgBoxType.OK, delegate(AVMsgBoxResponse response) {
 					
 				});
 			}
