@@ -212,7 +212,7 @@ public class MenuMysteryCard : IMenu
                     PlayerData.Helmet = GameData.HelmetQuantity;
                     break;
                 case CardRewards.RewardType.characterToken:
-                    GetTokenType(manager, reward);
+                    AwardRandomToken(manager, reward);
                     break;        			
 			}
             rewardBack.text = reward.text;
@@ -228,7 +228,7 @@ public class MenuMysteryCard : IMenu
         }
 
 
-        public void GetTokenType(CardRewardsManager manager, tk2dTextMesh reward)
+        public void AwardRandomToken(CardRewardsManager manager, tk2dTextMesh reward)
         {
             TokenRewards token = manager.GetRandomTokenReward();
             token.token.CurrentTokens++;
