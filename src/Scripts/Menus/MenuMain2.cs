@@ -132,7 +132,7 @@ public class MenuMain2 : IMenu
         {
             if (!AVMsgBox.IsShowingDialog())
             {
-                AVMsgBox.Show("Reward ", "You earned "+ 1 +" Gem(s)!", AVMsgBoxType.OK, delegate(AVMsgBoxResponse response)  { });
+                AVMsgBox.Show("Reward ", "You earned "+ GameData.VideoGemReward +" Gem(s)!", AVMsgBoxType.OK, delegate(AVMsgBoxResponse response)  { });
             }
             PlayerData.GemVideoWatched();
             GameData.GemsToSpend++;
@@ -313,7 +313,7 @@ public class MenuMain2 : IMenu
     {
         if (!m_Animating)
         {
-            StartCoroutine(AnimatedHide(()=> { NMenuManager.Manager.DisplayShopMenu(0, "MainMenu"); }));
+            StartCoroutine(AnimatedHide(()=> { NMenuManager.Manager.DisplayShopMenu(NMenuManager.neither, "MainMenu"); }));
 
             GameAudioController.PlayMenuForward();
         }

@@ -227,7 +227,7 @@ public class MenuMissions : IMenu
 		}
 	}
 
-    public void SkipMission(Mission missionToSkip, int abc)
+    public void SkipMission(Mission missionToSkip, int tabIndex)
     {
         if (missionToSkip.Progress < missionToSkip.Goal && !AVMsgBox.IsShowingDialog())
         {
@@ -239,18 +239,18 @@ public class MenuMissions : IMenu
                                         {
                                             if (GameData.CoinsToSpend >= (missionToSkip.Stars * 2500))
                                             {
-                                                SkipMissionAfterPopup(missionToSkip, abc);
+                                                SkipMissionAfterPopup(missionToSkip, tabIndex);
                                             }
                                             else
                                             {
-                                                NMenuManager.Manager.DisplayShopMenu(2, "Missions");
+                                                NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "Missions");
                                             }
                                         }
                                     });
         }
     }
     
-    public void SkipMissionAfterPopup(Mission missionToSkip, int abc)
+    public void SkipMissionAfterPopup(Mission missionToSkip, int tabIndex)
     {
        
         if (NMenuManager.Manager.CanSpendAmountAndPurchase(missionToSkip.Stars * 2500) == NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
@@ -273,11 +273,11 @@ public class MenuMissions : IMenu
 		}
 		
             
-            if (abc == 0)
+            if (tabIndex == 0)
             {
                 UpdateMissionTabA();
             }
-            else if (abc == 1)
+            else if (tabIndex == 1)
             {
                 UpdateMissionTabB();
             }
@@ -534,12 +534,12 @@ public class MenuMissions : IMenu
     
 	private void CoinsOnClick()
 	{
-		NMenuManager.Manager.DisplayShopMenu(2, "Missions");
+		NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "Missions");
 	}
 	
 	private void GemsOnClick()
 	{
-		NMenuManager.Manager.DisplayShopMenu(1, "Missions");
+		NMenuManager.Manager.DisplayShopMenu(NMenuManager.gem, "Missions");
 	}
     
     void Update()

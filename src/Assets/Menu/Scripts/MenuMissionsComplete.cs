@@ -192,7 +192,7 @@ public class MenuMissionsComplete : IMenu
         }
     }
 
-    public void SkipMission(Mission missionToSkip, int abc)
+    public void SkipMission(Mission missionToSkip, int tabIndex)
     {
         if (missionToSkip.Progress < missionToSkip.Goal)
         {
@@ -201,10 +201,10 @@ public class MenuMissionsComplete : IMenu
                 delegate(AVMsgBoxResponse response) {
                     if (response == AVMsgBoxResponse.YES) {
                         if (GameData.CoinsToSpend >= 2500 * missionToSkip.Stars) {
-                            SkipMissionAfterPopup(missionToSkip, abc);
+                            SkipMissionAfterPopup(missionToSkip, tabIndex);
                         }
                         else {
-                            NMenuManager.Manager.DisplayShopMenu(2, "Missions");
+                            NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "Missions");
                         }
                     }
                 });
@@ -212,31 +212,31 @@ public class MenuMissionsComplete : IMenu
         }
     }
 
-    public void SkipMissionAfterPopup(Mission missionToSkip, int abc) {
+    public void SkipMissionAfterPopup(Mission missionToSkip, int tabIndex) {
         if (NMenuManager.Manager.CanSpendAmountAndPurchase(2500 * missionToSkip.Stars) == NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD )
         {
             //Save the state before the complete mission
             var originalStars = Mission.StarsInRank;
-            var missionCurrentStars = Mission.CurrentRank;
+            var currentRank = Mission.CurrentRank;
 
             missionToSkip.Skip = true;
             missionToSkip.Progress = missionToSkip.Goal;
 
             if (CoroutineQueue.Count <= 0 && runningCoroutine == false)
             {
-                StartCoroutine(UpdateProgressBar(missionToSkip.Stars, originalStars, missionCurrentStars));
+                StartCoroutine(UpdateProgressBar(missionToSkip.Stars, originalStars, currentRank));
             }
             else
             {
-                CoroutineQueue.Enqueue(UpdateProgressBar(missionToSkip.Stars, originalStars, missionCurrentStars));
+                CoroutineQueue.Enqueue(UpdateProgressBar(missionToSkip.Stars, originalStars, currentRank));
                 Debug.Log("SIZE " + CoroutineQueue.Count);
             }
 
-            if (abc == 0)
+            if (tabIndex == 0)
             {
                 UpdateMissionTabA();
             }
-            else if (abc == 1)
+            else if (tabIndex == 1)
             {
                 UpdateMissionTabB();
             }
@@ -369,47 +369,47 @@ public class MenuMissionsComplete : IMenu
 
     void UpdateAllMissionTabs()
     {
-        var missionIndex1 = Mission.CurrentMissionA;
-        MissionTabs[0].UpdateWithMission(Mission.OneStarMissions[missionIndex1], true);
-        var missionIndex2 = Mission.CurrentMissionB;
-        MissionTabs[1].UpdateWithMission(Mission.OneStarMissions[missionIndex2], true);
-        var missionIndex3 = Mission.CurrentMissionC;
-        MissionTabs[2].UpdateWithMission(Mission.OneStarMissions[missionIndex3], true);
+        var missionIndexA = Mission.CurrentMissionA;
+        MissionTabs[0].UpdateWithMission(Mission.OneStarMissions[missionIndexA], true);
+        var missionIndexB = Mission.CurrentMissionB;
+        MissionTabs[1].UpdateWithMission(Mission.OneStarMissions[missionIndexB], true);
+        var missionIndexC = Mission.CurrentMissionC;
+        MissionTabs[2].UpdateWithMission(Mission.OneStarMissions[missionIndexC], true);
 
-        bool isABComplete = false;
-        bool isBBComplete = false;
-        bool isCBComplete = false;
+        bool isAComplete = false;
+        bool isBComplete = false;
+        bool isCComplete = false;
 
-        int numMissionsComplete = 0;
-        int numMissionsComplete2 = 0;
-        int numMissionsComplete3 = 0;
+        int starsA = 0;
+        int starsB = 0;
+        int starsC = 0;
 
-        if (Mission.OneStarMissions[missionIndex1].Progress >= Mission.OneStarMissions[missionIndex1].Goal)
+        if (Mission.OneStarMissions[missionIndexA].Progress >= Mission.OneStarMissions[missionIndexA].Goal)
         {
-            isABComplete = true;
-            numMissionsComplete = Mission.OneStarMissions[missionIndex1].Stars;
+            isAComplete = true;
+            starsA = Mission.OneStarMissions[missionIndexA].Stars;
         }
 
-        if (Mission.OneStarMissions[missionIndex2].Progress >= Mission.OneStarMissions[missionIndex2].Goal)
+        if (Mission.OneStarMissions[missionIndexB].Progress >= Mission.OneStarMissions[missionIndexB].Goal)
         {
-            isBBComplete = true;
-            numMissionsComplete2 = Mission.OneStarMissions[missionIndex2].Stars;
+            isBComplete = true;
+            starsB = Mission.OneStarMissions[missionIndexB].Stars;
         }
 
-        if (Mission.OneStarMissions[missionIndex3].Progress >= Mission.OneStarMissions[missionIndex3].Goal)
+        if (Mission.OneStarMissions[missionIndexC].Progress >= Mission.OneStarMissions[missionIndexC].Goal)
         {
-            isCBComplete = true;
-            numMissionsComplete3 = Mission.OneStarMissions[missionIndex3].Stars;
+            isCComplete = true;
+            starsC = Mission.OneStarMissions[missionIndexC].Stars;
         }
 
 
         Mission.UpdateCurrentMissionSet();
 
         float waitTime = 0.5f;
-        if (isABComplete)
+        if (isAComplete)
         {
-            missionIndex1 = Mission.CurrentMissionA;
-            StartCoroutine(SlideIn(MissionTabs[0], Mission.OneStarMissions[missionIndex1], waitTime));
+            missionIndexA = Mission.CurrentMissionA;
+            StartCoroutine(SlideIn(MissionTabs[0], Mission.OneStarMissions[missionIndexA], waitTime));
             var missionCurrentStars = Mission.StarsInRank;
             var currentRank = Mission.CurrentRank;
             if (CoroutineQueue.Count <= 0 && runningCoroutine == false)
@@ -424,10 +424,10 @@ public class MenuMissionsComplete : IMenu
             waitTime += 0.3f;
         }
 
-        if (isBBComplete)
+        if (isBComplete)
         {
-            missionIndex2 = Mission.CurrentMissionB;
-            StartCoroutine(SlideIn(MissionTabs[1], Mission.OneStarMissions[missionIndex2], waitTime));
+            missionIndexB = Mission.CurrentMissionB;
+            StartCoroutine(SlideIn(MissionTabs[1], Mission.OneStarMissions[missionIndexB], waitTime));
             var missionCurrentStars = Mission.StarsInRank;
             var currentRank = Mission.CurrentRank;
             if (CoroutineQueue.Count <= 0 && runningCoroutine == false)
@@ -443,10 +443,10 @@ public class MenuMissionsComplete : IMenu
             waitTime += 0.3f;
         }
 
-        if (isCBComplete)
+        if (isCComplete)
         {
-            missionIndex3 = Mission.CurrentMissionC;
-            StartCoroutine(SlideIn(MissionTabs[2], Mission.OneStarMissions[missionIndex3], waitTime));
+            missionIndexC = Mission.CurrentMissionC;
+            StartCoroutine(SlideIn(MissionTabs[2], Mission.OneStarMissions[missionIndexC], waitTime));
             var missionCurrentStars = Mission.StarsInRank;
             var currentRank = Mission.CurrentRank;
             if (CoroutineQueue.Count <= 0 && runningCoroutine == false)
@@ -471,40 +471,40 @@ public class MenuMissionsComplete : IMenu
 
     public void UpdateMissionTabA()
     {
-        var missionIndex1 = Mission.CurrentMissionA;
-        MissionTabs[0].UpdateWithMission(Mission.OneStarMissions[missionIndex1], true);
+        var missionIndex = Mission.CurrentMissionA;
+        MissionTabs[0].UpdateWithMission(Mission.OneStarMissions[missionIndex], true);
 
-        if (Mission.OneStarMissions[missionIndex1].Progress >= Mission.OneStarMissions[missionIndex1].Goal)
+        if (Mission.OneStarMissions[missionIndex].Progress >= Mission.OneStarMissions[missionIndex].Goal)
         {
             Mission.UpdateCurrentMissionSet();
-            missionIndex1 = Mission.CurrentMissionA;
-            MissionTabs[0].AnimateComplete(Mission.OneStarMissions[missionIndex1]);
+            missionIndex = Mission.CurrentMissionA;
+            MissionTabs[0].AnimateComplete(Mission.OneStarMissions[missionIndex]);
         }
     }
 
     public void UpdateMissionTabB()
     {
-        var missionIndex1 = Mission.CurrentMissionB;
-        MissionTabs[1].UpdateWithMission(Mission.OneStarMissions[missionIndex1], true);
+        var missionIndex = Mission.CurrentMissionB;
+        MissionTabs[1].UpdateWithMission(Mission.OneStarMissions[missionIndex], true);
 
-        if (Mission.OneStarMissions[missionIndex1].Progress >= Mission.OneStarMissions[missionIndex1].Goal)
+        if (Mission.OneStarMissions[missionIndex].Progress >= Mission.OneStarMissions[missionIndex].Goal)
         {
             Mission.UpdateCurrentMissionSet();
-            missionIndex1 = Mission.CurrentMissionB;
-            MissionTabs[1].AnimateComplete(Mission.OneStarMissions[missionIndex1]);
+            missionIndex = Mission.CurrentMissionB;
+            MissionTabs[1].AnimateComplete(Mission.OneStarMissions[missionIndex]);
         }
     }
 
     public void UpdateMissionTabC()
     {
-        var missionIndex1 = Mission.CurrentMissionC;
-        MissionTabs[2].UpdateWithMission(Mission.OneStarMissions[missionIndex1], true);
+        var missionIndex = Mission.CurrentMissionC;
+        MissionTabs[2].UpdateWithMission(Mission.OneStarMissions[missionIndex], true);
 
-        if (Mission.OneStarMissions[missionIndex1].Progress >= Mission.OneStarMissions[missionIndex1].Goal)
+        if (Mission.OneStarMissions[missionIndex].Progress >= Mission.OneStarMissions[missionIndex].Goal)
         {
             Mission.UpdateCurrentMissionSet();
-            missionIndex1 = Mission.CurrentMissionC;
-            MissionTabs[2].AnimateComplete(Mission.OneStarMissions[missionIndex1]);
+            missionIndex = Mission.CurrentMissionC;
+            MissionTabs[2].AnimateComplete(Mission.OneStarMissions[missionIndex]);
         }
     }
 
@@ -526,7 +526,7 @@ public class MenuMissionsComplete : IMenu
         {
             StartCoroutine(AnimatedHide(() =>
             {
-                NMenuManager.Manager.DisplayShopMenu(2, "Missions");
+                NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "Missions");
             }));
         }
     }
@@ -537,7 +537,7 @@ public class MenuMissionsComplete : IMenu
         {
             StartCoroutine(AnimatedHide(() =>
             {
-                NMenuManager.Manager.DisplayShopMenu(1, "Missions");
+                NMenuManager.Manager.DisplayShopMenu(NMenuManager.gem, "Missions");
             }));
         }
     }

@@ -12,14 +12,14 @@ public class MenuDailyTask : IMenu
 		
 		public void UpdateInfo( int pos )
 		{			
-			int num = PlayerData.DailyRewards[pos];
-			string text = " COINS";
-			if (num < 0)
+			int reward = PlayerData.DailyRewards[pos];
+			string currency = " COINS";
+			if (reward < 0)
 			{
-				text = " GEMS";
+				currency = " GEMS";
 			}
-			this.Prize.text = System.Math.Abs(num) + text;
-			if(DailyTaskManager.Manager.GetDaysCompleted2() > pos)
+			this.Prize.text = System.Math.Abs(reward) + currency;
+			if(DailyTaskManager.Manager.GetDaysCompletedIncludingToday() > pos)
 				this.CompleteTick.SetActive(true);
 			else
 				this.CompleteTick.SetActive(false);
@@ -94,11 +94,11 @@ public class MenuDailyTask : IMenu
 	
 	private bool AnimatingMenu;
 	
-	private Vector3 XOffset = new Vector3((float)(Screen.width + csGranRun.Instance.MenuCameraOffset), 0f, 0f);
+	private Vector3 XOffset = new Vector3(Screen.width + csGranRun.Instance.MenuCameraOffset, 0f, 0f);
 	
-	private Vector3 UpOffset = new Vector3(0f, (float)Screen.height, 0f);
+	private Vector3 UpOffset = new Vector3(0f, Screen.height, 0f);
 	
-	private Vector3 DownOffset = new Vector3(0f, (float)(-(float)Screen.height), 0f);
+	private Vector3 DownOffset = new Vector3(0f, -Screen.height, 0f);
 	
 	public MenuDailyTask.TaskPanel[] TaskPanels;
 
@@ -121,15 +121,15 @@ public class MenuDailyTask : IMenu
 	
 	void Update()
 	{
-		var date = DateTime.Today.AddDays(1) - DateTime.Now;
+		var timeLeft = DateTime.Today.AddDays(1) - DateTime.Now;
 		
-		if(date.Seconds != m_PreviousSecond)
+		if(timeLeft.Seconds != m_PreviousSecond)
 		{
-			m_PreviousSecond = date.Seconds;
-			string h = ((date.Hours.ToString().Length == 1) ? "0" : string.Empty) + date.Hours;
-			string m = ((date.Minutes.ToString().Length == 1) ? "0" : string.Empty) + date.Minutes;
-			string s = ((date.Seconds.ToString().Length == 1) ? "0" : string.Empty) + date.Seconds;
-			TimeRemainingLabel.text = h + ":" + m + ":" + s;
+			m_PreviousSecond = timeLeft.Seconds;
+			string hours = ((timeLeft.Hours.ToString().Length == 1) ? "0" : string.Empty) + timeLeft.Hours;
+			string minutes = ((timeLeft.Minutes.ToString().Length == 1) ? "0" : string.Empty) + timeLeft.Minutes;
+			string seconds = ((timeLeft.Seconds.ToString().Length == 1) ? "0" : string.Empty) + timeLeft.Seconds;
+			TimeRemainingLabel.text = hours + ":" + minutes + ":" + seconds;
 		}
 		
 		if(pressedSignIn && AVGooglePlayInterface.IsSignedIn())
@@ -208,12 +208,12 @@ public class MenuDailyTask : IMenu
 	{
 		this.AnimatingMenu = true;
 		this.ResetAnimationTransforms();
-		AVUtility.TweenPositionEaseInOut(this.BackButtonObject, 0.4f, this.initialBackPosition);
-		AVUtility.TweenPositionEaseInOut(this.MissionsObject, 0.4f, this.initialMissionPosition);
-		AVUtility.TweenPositionEaseInOut(this.DailyTaskObject, 0.4f, this.initialDailyTaskPosition);
-		AVUtility.TweenPositionEaseInOut(this.PanelObject, 0.4f, this.initialPanelPosition);
-		AVUtility.TweenPositionEaseInOut(this.AchievementsObject, 0.4f, this.initialAchievementsPosition);
-		yield return new WaitForSeconds(0.4f);
+		AVUtility.TweenPositionEaseInOut(this.BackButtonObject, TWEEN_POSITION_TIME, this.initialBackPosition);
+		AVUtility.TweenPositionEaseInOut(this.MissionsObject, TWEEN_POSITION_TIME, this.initialMissionPosition);
+		AVUtility.TweenPositionEaseInOut(this.DailyTaskObject, TWEEN_POSITION_TIME, this.initialDailyTaskPosition);
+		AVUtility.TweenPositionEaseInOut(this.PanelObject, TWEEN_POSITION_TIME, this.initialPanelPosition);
+		AVUtility.TweenPositionEaseInOut(this.AchievementsObject, TWEEN_POSITION_TIME, this.initialAchievementsPosition);
+		yield return new WaitForSeconds(TWEEN_POSITION_TIME);
 		this.AnimatingMenu = false;
 		yield break;
 	}
@@ -221,12 +221,12 @@ public class MenuDailyTask : IMenu
 	private IEnumerator AnimatedHide(Action finishAction)
 	{
 		this.AnimatingMenu = true;
-		AVUtility.TweenPositionEaseInOut(this.BackButtonObject, 0.4f, this.initialBackPosition + Vector3.down * this.YOffscreenOffset);
-		AVUtility.TweenPositionEaseInOut(this.MissionsObject, 0.4f, this.initialMissionPosition + Vector3.down * this.YOffscreenOffset);
-		AVUtility.TweenPositionEaseInOut(this.DailyTaskObject, 0.4f, this.initialDailyTaskPosition + Vector3.down * this.YOffscreenOffset);
-		AVUtility.TweenPositionEaseInOut(this.PanelObject, 0.4f, this.initialPanelPosition + Vector3.up * this.YOffscreenOffset);
-		AVUtility.TweenPositionEaseInOut(this.AchievementsObject, 0.4f, this.initialAchievementsPosition + Vector3.down * this.YOffscreenOffset);
-		yield return new WaitForSeconds(0.4f);
+		AVUtility.TweenPositionEaseInOut(this.BackButtonObject, TWEEN_POSITION_TIME, this.initialBackPosition + Vector3.down * this.YOffscreenOffset);
+		AVUtility.TweenPositionEaseInOut(this.MissionsObject, TWEEN_POSITION_TIME, this.initialMissionPosition + Vector3.down * this.YOffscreenOffset);
+		AVUtility.TweenPositionEaseInOut(this.DailyTaskObject, TWEEN_POSITION_TIME, this.initialDailyTaskPosition + Vector3.down * this.YOffscreenOffset);
+		AVUtility.TweenPositionEaseInOut(this.PanelObject, TWEEN_POSITION_TIME, this.initialPanelPosition + Vector3.up * this.YOffscreenOffset);
+		AVUtility.TweenPositionEaseInOut(this.AchievementsObject, TWEEN_POSITION_TIME, this.initialAchievementsPosition + Vector3.down * this.YOffscreenOffset);
+		yield return new WaitForSeconds(TWEEN_POSITION_TIME);
 		this.AnimatingMenu = false;
 		finishAction();
 	}

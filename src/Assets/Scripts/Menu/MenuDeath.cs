@@ -515,15 +515,15 @@ public class MenuDeath : IMenu {
 	void ShopButtonOnClick()
 	{
 		
-		NMenuManager.Manager.DisplayShopMenu(0, "Menu Death");
+		NMenuManager.Manager.DisplayShopMenu(NMenuManager.neither, "Menu Death");
 	}
 	
 	void CoinsOnClick() {
-		NMenuManager.Manager.DisplayShopMenu(2, "Menu Death");
+		NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "Menu Death");
 	}
 	
 	void GemsOnClick() {
-		NMenuManager.Manager.DisplayShopMenu(1, "Menu Death");
+		NMenuManager.Manager.DisplayShopMenu(NMenuManager.gem, "Menu Death");
 	}
 
 	
@@ -563,10 +563,10 @@ public class MenuDeath : IMenu {
 	IEnumerator AnimatedShow() {
 		m_Animating = true;
 		MainPanelParent.transform.localPosition = new Vector3(0.0f,Main_Panel_Y_Offset, MainPanelParent.transform.localPosition.z);
-		AVUtility.TweenPositionEaseInOut(MainPanelParent, 0.4f, new Vector3(0.0f, 0.0f, MainPanelParent.transform.localPosition.z));
+		AVUtility.TweenPositionEaseInOut(MainPanelParent, TWEEN_POSITION_TIME, new Vector3(0.0f, 0.0f, MainPanelParent.transform.localPosition.z));
 	
 		ButtonPanel.transform.localPosition = new Vector3(0.0f,Button_Panel_Y_Offset, ButtonPanel.transform.localPosition.z);
-		AVUtility.TweenPositionEaseInOut(ButtonPanel, 0.4f, new Vector3(0.0f, 0.0f, ButtonPanel.transform.localPosition.z));
+		AVUtility.TweenPositionEaseInOut(ButtonPanel, TWEEN_POSITION_TIME, new Vector3(0.0f, 0.0f, ButtonPanel.transform.localPosition.z));
 		
 		m_Animating = false;
 		
@@ -690,11 +690,11 @@ public class MenuDeath : IMenu {
 		
 		houseAd.CloseAd();
 		
-		AVUtility.TweenPositionEaseInOut(MainPanelParent, 0.4f, new Vector3(0.0f,Main_Panel_Y_Offset, MainPanelParent.transform.localPosition.z));
-		AVUtility.TweenPositionEaseInOut(ButtonPanel, 0.4f, new Vector3(0.0f,Button_Panel_Y_Offset, ButtonPanel.transform.localPosition.z));
+		AVUtility.TweenPositionEaseInOut(MainPanelParent, TWEEN_POSITION_TIME, new Vector3(0.0f,Main_Panel_Y_Offset, MainPanelParent.transform.localPosition.z));
+		AVUtility.TweenPositionEaseInOut(ButtonPanel, TWEEN_POSITION_TIME, new Vector3(0.0f,Button_Panel_Y_Offset, ButtonPanel.transform.localPosition.z));
 		
 
-		yield return new WaitForSeconds(0.4f);
+		yield return new WaitForSeconds(TWEEN_POSITION_TIME);
 		
 		//Transition complete.
 		finishAction();
@@ -724,21 +724,21 @@ public class MenuDeath : IMenu {
 		}
 	}
 	
-	public void SkipMission(Mission missionToSkip, int abc) {
+	public void SkipMission(Mission missionToSkip, int tabIndex) {
 		if(missionToSkip.Progress < missionToSkip.Goal && AVMsgBox.IsShowingDialog() == false) {
 			AVMsgBox.Show("Are You Sure? ", "Are you sure you want to skip this mission for " + (2500 * (missionToSkip.Stars)) + " Coins?", AVMsgBoxType.YES_NO, delegate(AVMsgBoxResponse response) {
 				if(response == AVMsgBoxResponse.YES) {
 					if(GameData.CoinsToSpend >= 2500 * missionToSkip.Stars) {
-						SkipMissionAfterPopup (missionToSkip, abc);
+						SkipMissionAfterPopup (missionToSkip, tabIndex);
 					}else {
-						NMenuManager.Manager.DisplayShopMenu(2, "Missions");
+						NMenuManager.Manager.DisplayShopMenu(NMenuManager.coin, "Missions");
 					}
 				}
 			});
 		}
 	}
 	
-	public void SkipMissionAfterPopup(Mission missionToSkip, int abc) {
+	public void SkipMissionAfterPopup(Mission missionToSkip, int tabIndex) {
 		if(missionToSkip.Progress < missionToSkip.Goal)
 		{
 			if(NMenuManager.Manager.CanSpendAmountAndPurchase(2500 * (missionToSkip.Stars)) == NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD) {
@@ -750,9 +750,9 @@ public class MenuDeath : IMenu {
 				missionToSkip.Skip = true;
 				missionToSkip.Progress = missionToSkip.Goal;
 				
-				if(abc == 0){
+				if(tabIndex == 0){
 					UpdateMissionTabA();
-				}else if(abc == 1){
+				}else if(tabIndex == 1){
 					UpdateMissionTabB();
 				}else{
 					UpdateMissionTabC();
@@ -831,14 +831,14 @@ public class MenuDeath : IMenu {
 				});
 			}
 		}else if(watched == AVAppConstants.AdMobEndOfLevel) {
-			GameData.CoinsToSpend += 1000;
+			GameData.CoinsToSpend += GameData.VideoCoinReward;
 			PlayerData.Coins = GameData.CoinsToSpend;
 			
 			TotalCoins.text = PlayerData.Coins.ToString("N0");
 			TotalGems.text = PlayerData.Gems.ToString("N0");
 
 			if(AVMsgBox.IsShowingDialog() == false) {
-				AVMsgBox.Show("Reward ", "You earned " + 1000 + " Coin(s)!", AVMsgBoxType.OK, delegate(AVMsgBoxResponse response) {
+				AVMsgBox.Show("Reward ", "You earned " + GameData.VideoCoinReward + " Coin(s)!", AVMsgBoxType.OK, delegate(AVMsgBoxResponse response) {
 					
 				});
 			}
