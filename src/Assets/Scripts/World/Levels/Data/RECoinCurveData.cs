@@ -261,25 +261,25 @@ public class RECoinCurveData
         float beginModifier = 0.0f;
         float endModifier = 0.0f;
         float jumpDist = m_CurrentSpeed * 25;
-        float midOffset = 1.25f;
+        float midOffset = GameConstants.CoinCurveHeightJump;
         Vector3 currentPos = Position;
         
         if (m_JumpType == CoinCurveGenerator.JumpType.STANDARD)
         {
-            jumpDist *= 1;
-            midOffset = 1.25f;
+            jumpDist *= GameConstants.CoinCurveLengthJump;
+            midOffset = GameConstants.CoinCurveHeightJump;
             beginModifier = 0;
             endModifier = 0;
         }
         else if (m_JumpType == CoinCurveGenerator.JumpType.RAMP)
         {
-            jumpDist *= 1.6f;
-            midOffset = 1.95f;
+            jumpDist *= GameConstants.CoinCurveLengthRamp;
+            midOffset = GameConstants.CoinCurveHeightRamp;
         }
         else if (m_JumpType == CoinCurveGenerator.JumpType.SPRING)
         {
-            jumpDist *= 2.5f;
-            midOffset = 5.3f;
+            jumpDist *= GameConstants.CoinCurveLengthSpring;
+            midOffset = GameConstants.CoinCurveHeightSpring;
         }
 
         if (FromCenter)
