@@ -10,7 +10,7 @@ public class RECoinCurveData
     
     private int m_MinCoins;
     private int m_MaxCoins;
-    private float m_CurrentSpeed = 0.4f;
+    private float m_CurrentSpeed = GameConstants.MinSpeed;
     private bool m_FromCenter;
     
     private CoinCurveGenerator.JumpType m_JumpType;
@@ -24,7 +24,7 @@ public class RECoinCurveData
 
     public RECoinCurveData()
     {
-        Init(new Vector3(0f, 0.5f, 0f), 0.4f, 6, 12, CoinCurveGenerator.JumpType.STANDARD, false);
+        Init(new Vector3(0f, 0.5f, 0f), GameConstants.MinSpeed, 6, 12, CoinCurveGenerator.JumpType.STANDARD, false);
     }
 
     public RECoinCurveData(RECoinCurveData toCopy)
@@ -288,7 +288,7 @@ public class RECoinCurveData
         }
 
         //if speed is not at base, coins amount is increased
-        coins += (int)((m_MaxCoins - m_MinCoins) * (2.5f * (m_CurrentSpeed - 0.4f) + 0.1f));
+        coins += (int)((m_MaxCoins - m_MinCoins) * (2.5f * (m_CurrentSpeed - GameConstants.MinSpeed) + 0.1f));
 
         m_CoinPositions = new Vector3[Mathf.Max(coins, 0)];
 
