@@ -89,8 +89,6 @@ public class AVSegmentLoader : MonoBehaviour {
                 float maxSpawn = jsonSegment["MaxSpawnDistance"].Value.FloatForeignCharacterParse();
             	     float time = jsonSegment["TimeUntilNextAllowed"].Value.FloatForeignCharacterParse();
                 
-                string name = jsonSegment["Name"].Value;
-
                 SegmentSpawnLoc location = GetSpawnLocFromName(jsonSegment["location"].Value);
 
             	     seg.Definitions = tileArray;
