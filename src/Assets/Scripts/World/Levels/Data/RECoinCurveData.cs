@@ -302,9 +302,7 @@ public class RECoinCurveData
 
         for (int i = 0; i < coins; i++)
         {
-            Vector3 pos = AVUtility.Bezier(points, i * step + beginModifier);
-
-            m_CoinPositions[i] = pos;
+            m_CoinPositions[i] = AVUtility.Bezier(points, i * step + beginModifier);
         }
     }
     
@@ -314,14 +312,12 @@ public class RECoinCurveData
 
     public string ConstructJSONString()
     {
-        string jsonString = "{" + quote("Position") + ":" + JSONParsing.Vec3ToJSON(Position) + "," +
+        return "{" + quote("Position") + ":" + JSONParsing.Vec3ToJSON(Position) + "," +
         quote("CurrentSpeed") + ":" + quote(m_CurrentSpeed.ToString()) + "," +
         quote("MinCoins") + ":" + quote(m_MinCoins.ToString()) + "," +
         quote("MaxCoins") + ":" + quote(m_MaxCoins.ToString()) + "," +
         quote("JumpType") + ":" + quote(m_JumpType.ToString()) + "," +
         quote("FromCenter") + ":" + quote(m_FromCenter.ToString()) + "}";
-
-        return jsonString;
     }
 
     string quote(string str) { return "\"" + str + "\""; }

@@ -243,9 +243,7 @@ public class RECoinSetData
 
             for (int i = 0; i < coins; i++)
             {
-                Vector3 pos = AVUtility.Bezier(points, i * step);
-
-                m_CoinPositions[i] = pos;
+                m_CoinPositions[i] = AVUtility.Bezier(points, i * step);
             }  
         }
         else
@@ -254,9 +252,7 @@ public class RECoinSetData
 
             for (int i = 0; i < coins; i++)
             {
-                Vector3 pos = Vector3.Lerp(Position, Position + new Vector3(XOffset, m_LaneYOffset, RESettings.CoinLength + m_LaneZOffset), i * step);
-                
-                m_CoinPositions[i] = pos;
+                m_CoinPositions[i] = Vector3.Lerp(Position, Position + new Vector3(XOffset, m_LaneYOffset, RESettings.CoinLength + m_LaneZOffset), i * step);
             }
         }
     }
@@ -268,14 +264,12 @@ public class RECoinSetData
     //generate the editor-specific data
     public string ConstructEditorJSONString()
     {
-        string jsonString = "{" + quote("Position") + ":" + REUtility.JSONParsing.Vec3ToJSON(Position) + "," +
+        return "{" + quote("Position") + ":" + REUtility.JSONParsing.Vec3ToJSON(Position) + "," +
         quote("Curved") + ":" + quote(m_Curved.ToString()) + "," +
         quote("XOffset") + ":" + quote(XOffset.ToString("F2")) + "," +
         quote("YOffset") + ":" + quote(YOffset.ToString("F2")) + "," +
         quote("ZOffset") + ":" + quote(ZOffset.ToString("F2")) + "," +
         quote("CoinNumOffset") + ":" + quote(CoinNumOffset.ToString()) + "}";
-
-        return jsonString;
     }
 
     //generate the generic JSON data for the game itself.
