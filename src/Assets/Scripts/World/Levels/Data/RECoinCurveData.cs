@@ -10,7 +10,7 @@ public class RECoinCurveData
     
     private int m_MinCoins;
     private int m_MaxCoins;
-    private float m_CurrentSpeed = 0.4f;
+    private float m_CurrentSpeed = GameConstants.MinSpeed;
     private bool m_FromCenter;
     
     private CoinCurveGenerator.JumpType m_JumpType;
@@ -24,7 +24,7 @@ public class RECoinCurveData
 
     public RECoinCurveData()
     {
-        Init(new Vector3(0f, 0.5f, 0f), 0.4f, 6, 12, CoinCurveGenerator.JumpType.STANDARD, false);
+        Init(new Vector3(0f, 0.5f, 0f), GameConstants.MinSpeed, 6, 12, CoinCurveGenerator.JumpType.STANDARD, false);
     }
 
     public RECoinCurveData(RECoinCurveData toCopy)
@@ -261,25 +261,25 @@ public class RECoinCurveData
         float beginModifier = 0.0f;
         float endModifier = 0.0f;
         float jumpDist = m_CurrentSpeed * 25;
-        float midOffset = 1.25f;
+        float midOffset = GameConstants.CoinCurveHeightJump;
         Vector3 currentPos = Position;
         
         if (m_JumpType == CoinCurveGenerator.JumpType.STANDARD)
         {
-            jumpDist *= 1;
-            midOffset = 1.25f;
+            jumpDist *= GameConstants.CoinCurveLengthJump;
+            midOffset = GameConstants.CoinCurveHeightJump;
             beginModifier = 0;
             endModifier = 0;
         }
         else if (m_JumpType == CoinCurveGenerator.JumpType.RAMP)
         {
-            jumpDist *= 1.6f;
-            midOffset = 1.95f;
+            jumpDist *= GameConstants.CoinCurveLengthRamp;
+            midOffset = GameConstants.CoinCurveHeightRamp;
         }
         else if (m_JumpType == CoinCurveGenerator.JumpType.SPRING)
         {
-            jumpDist *= 2.5f;
-            midOffset = 5.3f;
+            jumpDist *= GameConstants.CoinCurveLengthSpring;
+            midOffset = GameConstants.CoinCurveHeightSpring;
         }
 
         if (FromCenter)
@@ -288,7 +288,7 @@ public class RECoinCurveData
         }
 
         //if speed is not at base, coins amount is increased
-        coins += (int)((m_MaxCoins - m_MinCoins) * (2.5f * (m_CurrentSpeed - 0.4f) + 0.1f));
+        coins += (int)((m_MaxCoins - m_MinCoins) * (2.5f * (m_CurrentSpeed - GameConstants.MinSpeed) + 0.1f));
 
         m_CoinPositions = new Vector3[Mathf.Max(coins, 0)];
 
@@ -302,9 +302,7 @@ public class RECoinCurveData
 
         for (int i = 0; i < coins; i++)
         {
-            Vector3 pos = AVUtility.Bezier(points, i * step + beginModifier);
-
-            m_CoinPositions[i] = pos;
+            m_CoinPositions[i] = AVUtility.Bezier(points, i * step + beginModifier);
         }
     }
     
@@ -314,14 +312,12 @@ public class RECoinCurveData
 
     public string ConstructJSONString()
     {
-        string jsonString = "{" + quote("Position") + ":" + JSONParsing.Vec3ToJSON(Position) + "," +
+        return "{" + quote("Position") + ":" + JSONParsing.Vec3ToJSON(Position) + "," +
         quote("CurrentSpeed") + ":" + quote(m_CurrentSpeed.ToString()) + "," +
         quote("MinCoins") + ":" + quote(m_MinCoins.ToString()) + "," +
         quote("MaxCoins") + ":" + quote(m_MaxCoins.ToString()) + "," +
         quote("JumpType") + ":" + quote(m_JumpType.ToString()) + "," +
         quote("FromCenter") + ":" + quote(m_FromCenter.ToString()) + "}";
-
-        return jsonString;
     }
 
     string quote(string str) { return "\"" + str + "\""; }
