@@ -41,10 +41,10 @@ public class REObstacleInstance : REBaseInstance
         this.m_EndPositionWidget = new REGUIVector3Widget();
         this.m_StartRotationWidget = new REGUIVector3Widget();
         this.m_EndRotationWidget = new REGUIVector3Widget();
-        this.m_StartPositionWidget.OnPositionChanged += (Action<Vector3>) (pos => this.Data.StartPosition = pos);
-        this.m_EndPositionWidget.OnPositionChanged += (Action<Vector3>) (pos => this.Data.EndPosition = pos);
-        this.m_StartRotationWidget.OnPositionChanged += (Action<Vector3>) (rot => this.Data.StartRotation = rot);
-        this.m_EndRotationWidget.OnPositionChanged += (Action<Vector3>) (rot => this.Data.EndRotation = rot);
+        this.m_StartPositionWidget.OnPositionChanged += pos => this.Data.StartPosition = pos;
+        this.m_EndPositionWidget.OnPositionChanged += pos => this.Data.EndPosition = pos;
+        this.m_StartRotationWidget.OnPositionChanged += rot => this.Data.StartRotation = rot;
+        this.m_EndRotationWidget.OnPositionChanged += rot => this.Data.EndRotation = rot;
         if (REObstacleInstance.m_ObstacleTypeDropdownContent == null)
         {
             string[] names = Enum.GetNames(typeof(AGObstacleType));
@@ -78,23 +78,23 @@ public class REObstacleInstance : REBaseInstance
         this.m_SpeedWidget = new REGUIFloatWidget("Speed", this.Data.Speed);
         this.m_RotationSpeedWidget = new REGUIFloatWidget("Rotation Speed", this.Data.RotationSpeed);
         for (int index = 0; index < data.CoinSetData.Count; ++index)
-            this.EditorCoinSets.Add(new RECoinSetInstance((REBaseInstance) this, data.CoinSetData[index]));
+            this.EditorCoinSets.Add(new RECoinSetInstance(this, data.CoinSetData[index]));
         this._UpdateGUIWidgets();
     }
 
-    private static Rect m_InspectorWindowRect = new Rect((float) (Screen.width - 240 - 270), (float) (Screen.height - 700 + 32), 270f, 668f);
+    private static Rect m_InspectorWindowRect = new Rect(Screen.width - 240 - 270, Screen.height - 700 + 32, 270f, 668f);
 
     public override void _DrawGUIInHierarchy(int level)
     {
         GUILayout.BeginHorizontal();
-        GUILayout.Space((float) (20 * level));
+        GUILayout.Space(20 * level);
         if (this.EditorCoinSets.Count > 0 && GUILayout.Button(!this._Expanded ? "+" : "-", GUILayout.Width(20f), GUILayout.Height(20f)))
             this._Expanded = !this._Expanded;
         if (this._Selected)
-            REUtility.Label(this._GetHeirarchyName(), RESettings.LabelSelectedStyle, new GUILayoutOption[0]);
+            REUtility.Label(this._GetHeirarchyName(), RESettings.LabelSelectedStyle);
         else
-            REUtility.Label(this._GetHeirarchyName(), new GUILayoutOption[0]);
-        REUtility.CheckLastGUIObjectMouseDown((Action) (() => this._OnClickedInHeirarchy()));
+            REUtility.Label(this._GetHeirarchyName());
+        REUtility.CheckLastGUIObjectMouseDown(() => this._OnClickedInHeirarchy());
         GUILayout.EndHorizontal();
         this._DrawExpandedGUI(level + 1);
     }
@@ -111,7 +111,7 @@ public class REObstacleInstance : REBaseInstance
     {
         this._DrawInspectorHeader("Obstacle Inspector");
         GUILayout.BeginArea(REObstacleInstance.m_InspectorWindowRect, GUI.skin.box);
-        this._InspectorScrollVector = GUILayout.BeginScrollView(this._InspectorScrollVector, new GUILayoutOption[0]);
+        this._InspectorScrollVector = GUILayout.BeginScrollView(this._InspectorScrollVector);
         this.DrawTypeDropdownWidget();
         this.DrawHitSoundDropdownWidget();
         this.DrawIdleSoundDropdownWidget();
@@ -120,10 +120,10 @@ public class REObstacleInstance : REBaseInstance
         this.Data.RotationActivationDistance = this.m_RotationActivationDistanceWidget.OnDraw();
         this.Data.Speed = this.m_SpeedWidget.OnDraw();
         this.Data.RotationSpeed = this.m_RotationSpeedWidget.OnDraw();
-        REUtility.Label("Start/End Position:", new GUILayoutOption[0]);
+        REUtility.Label("Start/End Position:");
         this.m_StartPositionWidget.OnDraw();
         this.m_EndPositionWidget.OnDraw();
-        REUtility.Label("Start/End Rotation:", new GUILayoutOption[0]);
+        REUtility.Label("Start/End Rotation:");
         this.m_StartRotationWidget.OnDraw();
         this.m_EndRotationWidget.OnDraw();
         GUILayout.Space(8f);
@@ -136,7 +136,7 @@ public class REObstacleInstance : REBaseInstance
     private void DrawTypeDropdownWidget()
     {
         GUILayout.BeginHorizontal();
-        REUtility.Label("Type:", new GUILayoutOption[0]);
+        REUtility.Label("Type:");
         int index = this.m_TypeDropDown.List(new Rect(0.0f, 0.0f, 100f, 16f), REObstacleInstance.m_ObstacleTypeDropdownContent, GUI.skin.box, GUI.skin.button);
         AGObstacleType agObstacleType = (AGObstacleType) index;
         if (agObstacleType != this.Data.ObsType)
@@ -147,7 +147,7 @@ public class REObstacleInstance : REBaseInstance
     private void DrawHitSoundDropdownWidget()
     {
         GUILayout.BeginHorizontal();
-        REUtility.Label("Hit Sound:", new GUILayoutOption[0]);
+        REUtility.Label("Hit Sound:");
         int index = this.m_HitSoundDropDown.List(new Rect(0.0f, 0.0f, 100f, 16f), REObstacleInstance.m_HitSoundDropdownContent, GUI.skin.box, GUI.skin.button);
         AGObstacleDefinition.HitSound hitSound = (AGObstacleDefinition.HitSound) index;
         if (hitSound != this.Data.HitSound)
@@ -158,7 +158,7 @@ public class REObstacleInstance : REBaseInstance
     private void DrawIdleSoundDropdownWidget()
     {
         GUILayout.BeginHorizontal();
-        REUtility.Label("Idle Sound:", new GUILayoutOption[0]);
+        REUtility.Label("Idle Sound:");
         int index = this.m_IdleSoundDropDown.List(new Rect(0.0f, 0.0f, 100f, 16f), REObstacleInstance.m_IdleSoundDropdownContent, GUI.skin.box, GUI.skin.button);
         AGObstacleDefinition.IdleSound idleSound = (AGObstacleDefinition.IdleSound) index;
         if (idleSound != this.Data.IdleSound)
@@ -169,7 +169,7 @@ public class REObstacleInstance : REBaseInstance
     private void DrawAnimationOverrideDropDownWidget()
     {
         GUILayout.BeginHorizontal();
-        REUtility.Label("Animation Override:", new GUILayoutOption[0]);
+        REUtility.Label("Animation Override:");
         int index = this.m_AnimationOverrideDropDown.List(new Rect(0.0f, 0.0f, 100f, 16f), REObstacleInstance.m_AnimationOverrideDropDownContent, GUI.skin.box, GUI.skin.button);
         AGObstacleDefinition.AnimationType animationType = (AGObstacleDefinition.AnimationType) index;
         if (animationType != this.Data.AnimationOverride)
@@ -183,7 +183,7 @@ public class REObstacleInstance : REBaseInstance
             this.TileParent.RemoveFromTile(this);
         if (!GUILayout.Button("Add Coin Set"))
             return;
-        REMain.Instance.PendingGUIOperations.Add((Action) (() => this.Data.CreateNewCoinSet()));
+        REMain.Instance.PendingGUIOperations.Add(() => this.Data.CreateNewCoinSet());
     }
 
     public override void _OnScreenSizeChanged()
@@ -193,12 +193,12 @@ public class REObstacleInstance : REBaseInstance
 
     private void UpdateInspectorRect()
     {
-        REObstacleInstance.m_InspectorWindowRect = new Rect((float) (Screen.width - 240 - 270), (float) (Screen.height - 700 + 32), 270f, 668f);
+        REObstacleInstance.m_InspectorWindowRect = new Rect(Screen.width - 240 - 270, Screen.height - 700 + 32, 270f, 668f);
     }
 
     public override string _GetHeirarchyName()
     {
-        return "Obstacle: " + (object) this.Data.ObsType;
+        return "Obstacle: " + this.Data.ObsType;
     }
 
     public override void _UpdateGUIWidgets()
@@ -228,8 +228,8 @@ public class REObstacleInstance : REBaseInstance
 
     public override void _OnLostFocusInHeirarchy()
     {
-        if ((UnityEngine.Object) this.ObstacleEndMesh != (UnityEngine.Object) null)
-            UnityEngine.Object.Destroy((UnityEngine.Object) this.ObstacleEndMesh);
+        if (this.ObstacleEndMesh != null)
+            UnityEngine.Object.Destroy(this.ObstacleEndMesh);
         base._OnLostFocusInHeirarchy();
     }
 
@@ -248,15 +248,15 @@ public class REObstacleInstance : REBaseInstance
 
     public override void _RemoveFromScene()
     {
-        if ((UnityEngine.Object) this.ObstacleMesh != (UnityEngine.Object) null)
+        if (this.ObstacleMesh != null)
         {
-            UnityEngine.Object.Destroy((UnityEngine.Object) this.ObstacleMesh);
-            this.ObstacleMesh = (GameObject) null;
+            UnityEngine.Object.Destroy(this.ObstacleMesh);
+            this.ObstacleMesh = null;
         }
-        if ((UnityEngine.Object) this.ObstacleEndMesh != (UnityEngine.Object) null)
+        if (this.ObstacleEndMesh != null)
         {
-            UnityEngine.Object.Destroy((UnityEngine.Object) this.ObstacleEndMesh);
-            this.ObstacleEndMesh = (GameObject) null;
+            UnityEngine.Object.Destroy(this.ObstacleEndMesh);
+            this.ObstacleEndMesh = null;
         }
         this._PolyCount = 0;
     }
@@ -267,9 +267,9 @@ public class REObstacleInstance : REBaseInstance
 
     public override Vector3 _GetWorldPosition()
     {
-        if (REUtility.ShiftHeld() && (UnityEngine.Object) this.ObstacleEndMesh != (UnityEngine.Object) null)
+        if (REUtility.ShiftHeld() && this.ObstacleEndMesh != null)
             return this.ObstacleEndMesh.transform.position;
-        return !((UnityEngine.Object) this.ObstacleMesh != (UnityEngine.Object) null) ? Vector3.zero : this.ObstacleMesh.transform.position;
+        return this.ObstacleMesh == null ? Vector3.zero : this.ObstacleMesh.transform.position;
     }
 
     private void SetMeshFromType(AGObstacleType type)
@@ -279,7 +279,7 @@ public class REObstacleInstance : REBaseInstance
         REMaterialManager.Instance.SetAllChildRenderersBasic(this.ObstacleMesh);
         REUtility.ApplyMeshCollidersToGameObject(this.ObstacleMesh);
         REUtility.CalculateColliderBounds(this.ObstacleMesh, out this.m_BoundsMin, out this.m_BoundsMax);
-        REUtility.ApplyMouseSelectorsToGameObject(this.ObstacleMesh, (REBaseInstance) this);
+        REUtility.ApplyMouseSelectorsToGameObject(this.ObstacleMesh, this);
         this._PolyCount = REUtility.CalculateObjectTriangleCount(this.ObstacleMesh);
         this.ParentObjectToTile(this.ObstacleMesh, this.TileParent);
         this.ObstacleMesh.transform.localPosition = this.Data.StartPosition;
@@ -289,17 +289,17 @@ public class REObstacleInstance : REBaseInstance
 
     private void ParentObjectToTile(GameObject go, RETileInstance tile)
     {
-        if ((UnityEngine.Object) go == (UnityEngine.Object) null || (UnityEngine.Object) go.transform == (UnityEngine.Object) null)
+        if (go == null || go.transform == null)
         {
-            Debug.Log((object) "ParentObjectToTile: GameObject/Transform null");
+            Debug.Log("ParentObjectToTile: GameObject/Transform null");
         }
         else
         {
             if (tile == null)
-                Debug.Log((object) "ParentObjectToTile: tile null");
-            else if ((UnityEngine.Object) tile.TileMesh == (UnityEngine.Object) null)
+                Debug.Log("ParentObjectToTile: tile null");
+            else if (tile.TileMesh == null)
             {
-                Debug.Log((object) "ParentObjectToTile: tile.TileMesh null");
+                Debug.Log("ParentObjectToTile: tile.TileMesh null");
             }
             else
             {
@@ -410,37 +410,37 @@ public class REObstacleInstance : REBaseInstance
 
     public void OnTypeChanged(AGObstacleType type)
     {
-        Debug.Log((object) "REObstacleInstance.OnTypeChanged");
-        if ((UnityEngine.Object) this.ObstacleMesh != (UnityEngine.Object) null)
+        Debug.Log("REObstacleInstance.OnTypeChanged");
+        if (this.ObstacleMesh != null)
             this.SetMeshFromType(type);
         this.TileParent.data.IsDirty = true;
     }
 
     public void OnAnimationOverrideChanged(AGObstacleDefinition.AnimationType animationType)
     {
-        Debug.Log((object) "REObstacleInstance.Onanimationchanged");
+        Debug.Log("REObstacleInstance.Onanimationchanged");
         this._UpdateGUIWidgets();
         this.TileParent.data.IsDirty = true;
     }
 
     public void OnHitSoundChanged(AGObstacleDefinition.HitSound hitSound)
     {
-        Debug.Log((object) "REObstacleInstance.onhitsoundchanged");
+        Debug.Log("REObstacleInstance.onhitsoundchanged");
         this._UpdateGUIWidgets();
         this.TileParent.data.IsDirty = true;
     }
 
     public void OnIdleSoundChanged(AGObstacleDefinition.IdleSound idleSound)
     {
-        Debug.Log((object) "REObstacleInstance.onidlesoundchanged");
+        Debug.Log("REObstacleInstance.onidlesoundchanged");
         this._UpdateGUIWidgets();
         this.TileParent.data.IsDirty = true;
     }
 
     public void OnScaleChanged(float scale)
     {
-        Debug.Log((object) "REObstacleInstance.OnScaleChanged");
-        if ((UnityEngine.Object) this.ObstacleMesh != (UnityEngine.Object) null)
+        Debug.Log("REObstacleInstance.OnScaleChanged");
+        if (this.ObstacleMesh != null)
             this.ObstacleMesh.transform.localScale = Vector3.one * scale;
         this._UpdateGUIWidgets();
         this.TileParent.data.IsDirty = true;
@@ -448,35 +448,35 @@ public class REObstacleInstance : REBaseInstance
 
     public void OnSpeedChanged(float speed)
     {
-        Debug.Log((object) "REObstacleInstance.OnSpeedChanged");
+        Debug.Log("REObstacleInstance.OnSpeedChanged");
         this._UpdateGUIWidgets();
         this.TileParent.data.IsDirty = true;
     }
 
     public void OnRotationSpeedChanged(float speed)
     {
-        Debug.Log((object) "REObstacleInstance.OnRotationSpeedChanged");
+        Debug.Log("REObstacleInstance.OnRotationSpeedChanged");
         this._UpdateGUIWidgets();
         this.TileParent.data.IsDirty = true;
     }
 
     public void OnActivationDistanceChanged(float distance)
     {
-        Debug.Log((object) "REObstacleInstance.OnActivationDistanceChanged");
+        Debug.Log("REObstacleInstance.OnActivationDistanceChanged");
         this._UpdateGUIWidgets();
         this.TileParent.data.IsDirty = true;
     }
 
     public void OnRotationActivationDistanceChanged(float distance)
     {
-        Debug.Log((object) "REObstacleInstance.OnRotationActivationDistanceChanged");
+        Debug.Log("REObstacleInstance.OnRotationActivationDistanceChanged");
         this._UpdateGUIWidgets();
         this.TileParent.data.IsDirty = true;
     }
 
     public void OnPositionsChanged(Vector3 startPos, Vector3 endPos)
     {
-        if ((UnityEngine.Object) this.ObstacleMesh != (UnityEngine.Object) null)
+        if (this.ObstacleMesh != null)
             this.ObstacleMesh.transform.localPosition = startPos;
         this._UpdateGUIWidgets();
         this.TileParent.data.IsDirty = true;
@@ -484,7 +484,7 @@ public class REObstacleInstance : REBaseInstance
 
     public void OnRotationsChanged(Vector3 startRot, Vector3 endRot)
     {
-        if ((UnityEngine.Object) this.ObstacleMesh != (UnityEngine.Object) null)
+        if (this.ObstacleMesh != null)
             this.ObstacleMesh.transform.localRotation = Quaternion.Euler(startRot);
         this._UpdateGUIWidgets();
         this.TileParent.data.IsDirty = true;
@@ -492,9 +492,9 @@ public class REObstacleInstance : REBaseInstance
 
     public void OnCoinSetCreated(RECoinSetData coin)
     {
-        RECoinSetInstance recoinSetInstance = new RECoinSetInstance((REBaseInstance) this, coin);
+        RECoinSetInstance recoinSetInstance = new RECoinSetInstance(this, coin);
         this.EditorCoinSets.Add(recoinSetInstance);
-        if ((UnityEngine.Object) this.ObstacleMesh != (UnityEngine.Object) null)
+        if (this.ObstacleMesh != null)
             recoinSetInstance._AddToScene(this.ObstacleMesh, coin.Position);
         this.TileParent._SetDirty();
     }
@@ -523,11 +523,11 @@ public class REObstacleInstance : REBaseInstance
 
     public void RemoveFromTile(RECoinSetInstance coin)
     {
-        REMain.Instance.PendingGUIOperations.Add((Action) (() =>
+        REMain.Instance.PendingGUIOperations.Add(() =>
         {
             this.Data.RemoveCoinSet(coin.Data);
-            REMain.Instance.UnselectObjectIfSelected((REBaseInstance) coin);
-        }));
+            REMain.Instance.UnselectObjectIfSelected(coin);
+        });
     }
 
     public override void Duplicate(RECoinSetData data)
@@ -536,11 +536,11 @@ public class REObstacleInstance : REBaseInstance
 
     public override Transform GetCurrentTransform()
     {
-        if ((UnityEngine.Object) this.ObstacleMesh != (UnityEngine.Object) null)
+        if (this.ObstacleMesh != null)
             return this.ObstacleMesh.transform;
-        AVDebug.Log("Bad Transform for REObstacleInstance[" + (object) this.GetHashCode() + "]");
+        AVDebug.Log("Bad Transform for REObstacleInstance[" + this.GetHashCode() + "]");
         Debug.Break();
-        return (Transform) null;
+        return null;
     }
 
     public override void _OnPostRender()
@@ -644,7 +644,7 @@ public class REObstacleInstance : REBaseInstance
             this.TileParent.Duplicate(this.Data);
         if (this.Data.StartPosition != this.Data.EndPosition)
         {
-            if ((UnityEngine.Object) this.ObstacleEndMesh == (UnityEngine.Object) null)
+            if (this.ObstacleEndMesh == null)
             {
                 this.ObstacleEndMesh = UnityEngine.Object.Instantiate(Resources.Load(this.GetMeshResourcePathFromType(this.Data.ObsType))) as GameObject;
                 this.ObstacleEndMesh.transform.parent = this.TileParent.GetCurrentTransform();
@@ -653,20 +653,20 @@ public class REObstacleInstance : REBaseInstance
             this.ObstacleEndMesh.transform.localPosition = this.Data.EndPosition;
             this.ObstacleEndMesh.transform.localRotation = Quaternion.Euler(this.Data.EndRotation);
         }
-        else if ((UnityEngine.Object) this.ObstacleEndMesh != (UnityEngine.Object) null)
-            UnityEngine.Object.Destroy((UnityEngine.Object) this.ObstacleEndMesh);
+        else if (this.ObstacleEndMesh != null)
+            UnityEngine.Object.Destroy(this.ObstacleEndMesh);
         if (Input.GetKeyDown(KeyCode.LeftBracket))
         {
             if (REUtility.ShiftHeld())
             {
                 Vector3 endPosition = this.Data.EndPosition;
-                endPosition.x = (double) endPosition.x > 0.0 ? 0.0f : -1.5f;
+                endPosition.x = endPosition.x > 0.0f ? 0.0f : -1.5f;
                 this.Data.EndPosition = endPosition;
             }
             else
             {
                 Vector3 startPosition = this.Data.StartPosition;
-                startPosition.x = (double) startPosition.x > 0.0 ? 0.0f : -1.5f;
+                startPosition.x = startPosition.x > 0.0f ? 0.0f : -1.5f;
                 if (this.Data.StartPosition == this.Data.EndPosition)
                     this.Data.StartPosition = this.Data.EndPosition = startPosition;
                 else
@@ -678,13 +678,13 @@ public class REObstacleInstance : REBaseInstance
         if (REUtility.ShiftHeld())
         {
             Vector3 endPosition = this.Data.EndPosition;
-            endPosition.x = (double) endPosition.x < 0.0 ? 0.0f : 1.5f;
+            endPosition.x = endPosition.x < 0.0f ? 0.0f : 1.5f;
             this.Data.EndPosition = endPosition;
         }
         else
         {
             Vector3 startPosition = this.Data.StartPosition;
-            startPosition.x = (double) startPosition.x < 0.0 ? 0.0f : 1.5f;
+            startPosition.x = startPosition.x < 0.0f ? 0.0f : 1.5f;
             if (this.Data.StartPosition == this.Data.EndPosition)
                 this.Data.StartPosition = this.Data.EndPosition = startPosition;
             else
