@@ -94,11 +94,10 @@ public class REPowerupInstance : REBaseInstance
 	{
 		GUILayout.BeginHorizontal();
 		REUtility.Label("Type:");
-		int newSelectedListItem = this.m_TypeDropDown.List(new Rect(0, 0, 100f, 16f), m_PowerupTypeDropdownContent, GUI.skin.box, GUI.skin.button);
-		PowerUpType newTileType = (PowerUpType)(newSelectedListItem);
-		if (newTileType != this.Data.PowType)
+		PowerUpType newType = (PowerUpType)this.m_TypeDropDown.List(new Rect(0, 0, 100f, 16f), m_PowerupTypeDropdownContent, GUI.skin.box, GUI.skin.button);
+		if (newType != this.Data.PowType)
 		{
-			this.Data.PowType = newTileType;
+			this.Data.PowType = newType;
 		}
 		GUILayout.EndHorizontal();
 	}

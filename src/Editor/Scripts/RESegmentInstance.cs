@@ -18,7 +18,7 @@ public class RESegmentInstance : REBaseInstance
     public List<RETileInstance> m_Tiles = new List<RETileInstance>();
     public GameObject RenderParent;
     
-	private static GUIContent[] m_TileTypeDropdownContent;
+	private static GUIContent[] m_LocationDropdownContent;
 	private bool m_IsDirty = true;
 	private GUIPopup m_TypeDropDown = new GUIPopup();
 	private string m_MinSpawnStr = "0";
@@ -26,14 +26,14 @@ public class RESegmentInstance : REBaseInstance
 
     public RESegmentInstance() : base()
     {
-	    if (m_TileTypeDropdownContent == null)
+	    if (m_LocationDropdownContent == null)
 		{
-			string[] tileTypeNames = Enum.GetNames(typeof(SegmentSpawnLoc));
-			m_TileTypeDropdownContent = new GUIContent[tileTypeNames.Length];
+			string[] locationNames = Enum.GetNames(typeof(SegmentSpawnLoc));
+			m_LocationDropdownContent = new GUIContent[locationNames.Length];
 			
-			for (int i = 0; i < tileTypeNames.Length; i++)
+			for (int i = 0; i < locationNames.Length; i++)
 			{
-				m_TileTypeDropdownContent[i] = new GUIContent(tileTypeNames[i]);
+				m_LocationDropdownContent[i] = new GUIContent(locationNames[i]);
 			}
 		}
 	    
@@ -179,13 +179,11 @@ public class RESegmentInstance : REBaseInstance
 		GUILayout.BeginHorizontal();
 		REUtility.Label("Type:");
 		
-		int newSelectedListItem = this.m_TypeDropDown.List(new Rect(0, 0, 100f, 16f), m_TileTypeDropdownContent, GUI.skin.box, GUI.skin.button);
-
-		SegmentSpawnLoc newTileType = (SegmentSpawnLoc)(newSelectedListItem);
+		SegmentSpawnLoc newLocation = (SegmentSpawnLoc)this.m_TypeDropDown.List(new Rect(0, 0, 100f, 16f), m_LocationDropdownContent, GUI.skin.box, GUI.skin.button);
 		
-		if (newTileType != this.SegmentLocation)
+		if (newLocation != this.SegmentLocation)
 		{
-			this.SegmentLocation = newTileType;
+			this.SegmentLocation = newLocation;
 		}
 		
 		GUILayout.EndHorizontal();
@@ -249,8 +247,7 @@ public class RESegmentInstance : REBaseInstance
         
         if (GUILayout.Button("Add Existing Tile"))
         {
-	        TileExplorerWindow dialog = BaseWindow.GetWindow<TileExplorerWindow>();
-            dialog.Open();
+	        BaseWindow.GetWindow<TileExplorerWindow>().Open();
         }
         GUILayout.EndHorizontal();
         GUILayout.Space(32);

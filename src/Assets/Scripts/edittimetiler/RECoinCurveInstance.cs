@@ -28,11 +28,11 @@ public class RECoinCurveInstance : REBaseInstance
 
 		if(m_JumpTypeDropdownContent == null)
 		{
-			string[] arr = System.Enum.GetNames(typeof(CoinCurveGenerator.JumpType));
-			m_JumpTypeDropdownContent = new GUIContent[arr.Length];
-			for(int i = 0; i < arr.Length; ++i)
+			string[] jumpTypeNames = System.Enum.GetNames(typeof(CoinCurveGenerator.JumpType));
+			m_JumpTypeDropdownContent = new GUIContent[jumpTypeNames.Length];
+			for(int i = 0; i < jumpTypeNames.Length; ++i)
 			{
-				m_JumpTypeDropdownContent[i] = new GUIContent(arr[i]);
+				m_JumpTypeDropdownContent[i] = new GUIContent(jumpTypeNames[i]);
 			}
 		}
 
@@ -71,8 +71,7 @@ public class RECoinCurveInstance : REBaseInstance
 	{
 		GUILayout.BeginHorizontal();
 		REUtility.Label("Type Of Jump:");
-		int chosenIndex = m_JumpTypeDropdown.List(new Rect(0, 0, 100, 16), m_JumpTypeDropdownContent, GUI.skin.box, GUI.skin.button);
-		CoinCurveGenerator.JumpType jump = (CoinCurveGenerator.JumpType)chosenIndex;
+		CoinCurveGenerator.JumpType jump = (CoinCurveGenerator.JumpType)m_JumpTypeDropdown.List(new Rect(0, 0, 100, 16), m_JumpTypeDropdownContent, GUI.skin.box, GUI.skin.button);
 		if(jump != Data.JumpType)
 		{
 			Data.JumpType = jump;

@@ -39,7 +39,7 @@ public class CompileTimeChecker
 	/// Creates the new build version class file.
 	/// </summary>
 	/// <returns>The new build version class file.</returns>
-	private static string CreateNewBuildVersionClassFile(string bundleVersion)
+	private static string CreateNewBuildVersionClassFile(string compileTime)
 	{
 		// IMPORTANT:
 		// We're not appending here, because we want to destroy old files to avoid weird compile errors.
@@ -48,7 +48,7 @@ public class CompileTimeChecker
 		{
 			try
 			{
-				string fileContents = GenerateCode(bundleVersion);
+				string fileContents = GenerateCode(compileTime);
 
 				writer.WriteLine("{0}", fileContents);
 

@@ -137,8 +137,7 @@ public class REObstacleInstance : REBaseInstance
     {
         GUILayout.BeginHorizontal();
         REUtility.Label("Type:");
-        int index = this.m_TypeDropDown.List(new Rect(0.0f, 0.0f, 100f, 16f), REObstacleInstance.m_ObstacleTypeDropdownContent, GUI.skin.box, GUI.skin.button);
-        AGObstacleType agObstacleType = (AGObstacleType) index;
+        AGObstacleType agObstacleType = (AGObstacleType) this.m_TypeDropDown.List(new Rect(0.0f, 0.0f, 100f, 16f), REObstacleInstance.m_ObstacleTypeDropdownContent, GUI.skin.box, GUI.skin.button);
         if (agObstacleType != this.Data.ObsType)
             this.Data.ObsType = agObstacleType;
         GUILayout.EndHorizontal();
@@ -148,8 +147,7 @@ public class REObstacleInstance : REBaseInstance
     {
         GUILayout.BeginHorizontal();
         REUtility.Label("Hit Sound:");
-        int index = this.m_HitSoundDropDown.List(new Rect(0.0f, 0.0f, 100f, 16f), REObstacleInstance.m_HitSoundDropdownContent, GUI.skin.box, GUI.skin.button);
-        AGObstacleDefinition.HitSound hitSound = (AGObstacleDefinition.HitSound) index;
+        AGObstacleDefinition.HitSound hitSound = (AGObstacleDefinition.HitSound) this.m_HitSoundDropDown.List(new Rect(0.0f, 0.0f, 100f, 16f), REObstacleInstance.m_HitSoundDropdownContent, GUI.skin.box, GUI.skin.button);
         if (hitSound != this.Data.HitSound)
             this.Data.HitSound = hitSound;
         GUILayout.EndHorizontal();
@@ -159,8 +157,7 @@ public class REObstacleInstance : REBaseInstance
     {
         GUILayout.BeginHorizontal();
         REUtility.Label("Idle Sound:");
-        int index = this.m_IdleSoundDropDown.List(new Rect(0.0f, 0.0f, 100f, 16f), REObstacleInstance.m_IdleSoundDropdownContent, GUI.skin.box, GUI.skin.button);
-        AGObstacleDefinition.IdleSound idleSound = (AGObstacleDefinition.IdleSound) index;
+        AGObstacleDefinition.IdleSound idleSound = (AGObstacleDefinition.IdleSound) this.m_IdleSoundDropDown.List(new Rect(0.0f, 0.0f, 100f, 16f), REObstacleInstance.m_IdleSoundDropdownContent, GUI.skin.box, GUI.skin.button);
         if (idleSound != this.Data.IdleSound)
             this.Data.IdleSound = idleSound;
         GUILayout.EndHorizontal();
@@ -170,8 +167,7 @@ public class REObstacleInstance : REBaseInstance
     {
         GUILayout.BeginHorizontal();
         REUtility.Label("Animation Override:");
-        int index = this.m_AnimationOverrideDropDown.List(new Rect(0.0f, 0.0f, 100f, 16f), REObstacleInstance.m_AnimationOverrideDropDownContent, GUI.skin.box, GUI.skin.button);
-        AGObstacleDefinition.AnimationType animationType = (AGObstacleDefinition.AnimationType) index;
+        AGObstacleDefinition.AnimationType animationType = (AGObstacleDefinition.AnimationType) this.m_AnimationOverrideDropDown.List(new Rect(0.0f, 0.0f, 100f, 16f), REObstacleInstance.m_AnimationOverrideDropDownContent, GUI.skin.box, GUI.skin.button);
         if (animationType != this.Data.AnimationOverride)
             this.Data.AnimationOverride = animationType;
         GUILayout.EndHorizontal();
@@ -303,8 +299,7 @@ public class REObstacleInstance : REBaseInstance
             }
             else
             {
-                Transform currentTransform = tile.GetCurrentTransform();
-                go.transform.parent = currentTransform;
+                go.transform.parent = tile.GetCurrentTransform();
             }
         }
     }
@@ -492,10 +487,10 @@ public class REObstacleInstance : REBaseInstance
 
     public void OnCoinSetCreated(RECoinSetData coin)
     {
-        RECoinSetInstance recoinSetInstance = new RECoinSetInstance(this, coin);
-        this.EditorCoinSets.Add(recoinSetInstance);
+        RECoinSetInstance editorCoinSet = new RECoinSetInstance(this, coin);
+        this.EditorCoinSets.Add(editorCoinSet);
         if (this.ObstacleMesh != null)
-            recoinSetInstance._AddToScene(this.ObstacleMesh, coin.Position);
+            editorCoinSet._AddToScene(this.ObstacleMesh, coin.Position);
         this.TileParent._SetDirty();
     }
 
