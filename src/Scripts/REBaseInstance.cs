@@ -65,7 +65,7 @@ public class REBaseInstance
     /// <param name="inspectorName"></param>
     protected virtual void _DrawInspectorHeader(string inspectorName)
     {
-        GUILayout.BeginArea(new Rect(Screen.width - 240 - 270, Screen.height - 700, 270, 32), GUI.skin.box);
+        GUILayout.BeginArea(new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight, RESettings.InspectorWidth, RESettings.WindowHeaderHeight), GUI.skin.box);
         GUILayout.BeginHorizontal();
         REUtility.Label(inspectorName, RESettings.LabelSelectedStyle);
 

@@ -9,7 +9,7 @@ namespace RunEdit
         public DebugLogWindow()
         {
             m_WindowName = "Debug Log";
-            m_WindowRect = new Rect(Screen.width - 240.0f - 500.0f, Screen.height - 300.0f, 500.0f, 300.0f);
+            m_WindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - 500.0f, Screen.height - 300.0f, 500.0f, 300.0f);
             m_DragAreaRect = new Rect(0, 0, 475.0f, 28.0f);
             UpdateCloseButtonRect();
         }

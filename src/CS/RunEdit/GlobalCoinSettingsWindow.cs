@@ -13,7 +13,7 @@ namespace RunEdit
         public GlobalCoinSettingsWindow()
         {
             m_WindowName = "Coin Settings";
-            m_WindowRect = new Rect(75.0f, 200.0f, 270.0f, 160.0f);
+            m_WindowRect = new Rect(RESettings.ToolboxWidth, 200.0f, 270.0f, 160.0f);
             m_DragAreaRect = new Rect(0, 0, 245.0f, 28.0f);
             UpdateCloseButtonRect();
         }

@@ -14,7 +14,7 @@ namespace RunEdit
         public SegmentExplorerWindow() : base()
         {
             m_WindowName = "Segment Explorer";
-            m_WindowRect = new Rect(75.0f, Screen.height - 400, 270.0f, 400.0f);
+            m_WindowRect = new Rect(RESettings.ToolboxWidth, Screen.height - RESettings.ExplorerHeight, RESettings.ExplorerWidth, RESettings.ExplorerHeight);
             m_DragAreaRect = new Rect(0, 0, 245.0f, 28.0f);
             UpdateCloseButtonRect();
 

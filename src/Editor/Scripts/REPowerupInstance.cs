@@ -37,12 +37,12 @@ public class REPowerupInstance : REBaseInstance
 		m_PositionWidget.OnPositionChanged += OnGUIPositionChanged;
 	}
 	
-	private static Rect m_InspectorWindowRect = new Rect(Screen.width - 240 - 270, Screen.height - 700 + 32, 270, 668);
+	private static Rect m_InspectorWindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight + RESettings.WindowHeaderHeight, RESettings.InspectorWidth, RESettings.InspectorHeight - RESettings.WindowHeaderHeight);
 	public override void _DrawGUIInHierarchy(int level)
 	{
 		GUILayout.BeginHorizontal();
 		
-		GUILayout.Space(20 * level);
+		GUILayout.Space(RESettings.HeirarchyTabSize * level);
 		
 		if (_Selected)
 		{
@@ -135,7 +135,7 @@ public class REPowerupInstance : REBaseInstance
 
 	private void UpdateInspectorRect()
 	{
-		m_InspectorWindowRect = new Rect(Screen.width - 240 - 270, Screen.height - 700 + 32, 270, 668);
+		m_InspectorWindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight + RESettings.WindowHeaderHeight, RESettings.InspectorWidth, RESettings.InspectorHeight - RESettings.WindowHeaderHeight);
 	}
 
 	public override string _GetHeirarchyName()

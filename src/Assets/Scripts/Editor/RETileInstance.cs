@@ -81,7 +81,7 @@ public class RETileInstance : REBaseInstance
     public override void _DrawGUIInHierarchy(int level)
     {
         GUILayout.BeginHorizontal();
-        GUILayout.Space(20 * level);
+        GUILayout.Space(RESettings.HeirarchyTabSize * level);
         if(GUILayout.Button(_Expanded ? "-" : "+", GUILayout.Width(20), GUILayout.Height(20)))
         {
             _Expanded = !_Expanded;
@@ -296,7 +296,7 @@ public class RETileInstance : REBaseInstance
     }
     private void UpdateInspectorRect()
     {
-        m_InspectorWindowRect = new Rect(Screen.width - 240 - 270, Screen.height - 700 + 32, 270, 668);
+        m_InspectorWindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight + RESettings.WindowHeaderHeight, RESettings.InspectorWidth, RESettings.InspectorHeight - RESettings.WindowHeaderHeight);
     }
 
     public override string _GetHeirarchyName()

@@ -9,7 +9,7 @@ public class RECoinInstance : REBaseInstance
 	
 	public GameObject CoinMesh;
 
-	Rect m_InspectorWindowRect = new Rect(Screen.width - 240 - 270, Screen.height - 700 + 32, 270, 668);
+	Rect m_InspectorWindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight + RESettings.WindowHeaderHeight, RESettings.InspectorWidth, RESettings.InspectorHeight - RESettings.WindowHeaderHeight);
 
 	public RECoinInstance( RETileInstance parent, RECoinData data )
 	{
@@ -23,7 +23,7 @@ public class RECoinInstance : REBaseInstance
 	public override void _DrawGUIInHierarchy(int level)
 	{
 		GUILayout.BeginHorizontal();
-		GUILayout.Space(20 * level);
+		GUILayout.Space(RESettings.HeirarchyTabSize * level);
 		if(_Selected)
 		{
 			REUtility.Label(_GetHeirarchyName(), RESettings.LabelSelectedStyle);																

@@ -34,7 +34,7 @@ public class RECoinSetInstance : REBaseInstance
 	public override void _DrawGUIInHierarchy(int level)
 	{
 		GUILayout.BeginHorizontal();
-		GUILayout.Space(20 * level);
+		GUILayout.Space(RESettings.HeirarchyTabSize * level);
 		if(_Selected)
 		{
 			REUtility.Label(_GetHeirarchyName(), RESettings.LabelSelectedStyle);																
@@ -54,7 +54,7 @@ public class RECoinSetInstance : REBaseInstance
 		GUILayout.EndHorizontal();
 	}	
 	
-	static Rect m_InspectorWindowRect = new Rect(Screen.width - 240 - 270, Screen.height - 700 + 32, 270, 668);
+	static Rect m_InspectorWindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight + RESettings.WindowHeaderHeight, RESettings.InspectorWidth, RESettings.InspectorHeight - RESettings.WindowHeaderHeight);
 		
 	public override bool _DrawInspectorWindow()
 	{
@@ -105,7 +105,7 @@ public class RECoinSetInstance : REBaseInstance
 	
 	void UpdateInspectorRect()
 	{
-		m_InspectorWindowRect = new Rect(Screen.width - 240 - 270, Screen.height - 700 + 32, 270, 668);
+		m_InspectorWindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight + RESettings.WindowHeaderHeight, RESettings.InspectorWidth, RESettings.InspectorHeight - RESettings.WindowHeaderHeight);
 	}
 
 	public override string _GetHeirarchyName()

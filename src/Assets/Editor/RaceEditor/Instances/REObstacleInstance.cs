@@ -82,12 +82,12 @@ public class REObstacleInstance : REBaseInstance
         this._UpdateGUIWidgets();
     }
 
-    private static Rect m_InspectorWindowRect = new Rect(Screen.width - 240 - 270, Screen.height - 700 + 32, 270f, 668f);
+    private static Rect m_InspectorWindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight + RESettings.WindowHeaderHeight, RESettings.InspectorWidth, RESettings.InspectorHeight - RESettings.WindowHeaderHeight);
 
     public override void _DrawGUIInHierarchy(int level)
     {
         GUILayout.BeginHorizontal();
-        GUILayout.Space(20 * level);
+        GUILayout.Space(RESettings.HeirarchyTabSize * level);
         if (this.EditorCoinSets.Count > 0 && GUILayout.Button(!this._Expanded ? "+" : "-", GUILayout.Width(20f), GUILayout.Height(20f)))
             this._Expanded = !this._Expanded;
         if (this._Selected)
@@ -189,7 +189,7 @@ public class REObstacleInstance : REBaseInstance
 
     private void UpdateInspectorRect()
     {
-        REObstacleInstance.m_InspectorWindowRect = new Rect(Screen.width - 240 - 270, Screen.height - 700 + 32, 270f, 668f);
+        REObstacleInstance.m_InspectorWindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight + RESettings.WindowHeaderHeight, RESettings.InspectorWidth, RESettings.InspectorHeight - RESettings.WindowHeaderHeight);
     }
 
     public override string _GetHeirarchyName()

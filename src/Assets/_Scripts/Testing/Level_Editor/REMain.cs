@@ -418,12 +418,12 @@ public class REMain : MonoBehaviour
 	private bool DrawHierarchy()
 	{
 		// Title drawer
-		GUILayout.BeginArea(new Rect(Screen.width - 240, 0, 240, 32), GUI.skin.box);
+		GUILayout.BeginArea(new Rect(Screen.width - RESettings.HierarchyWidth, 0, RESettings.HierarchyWidth, RESettings.WindowHeaderHeight), GUI.skin.box);
 		REUtility.Label("Workspace", RESettings.LabelSelectedStyle);
 		GUILayout.EndArea();
 		
 		// Actual hierarchy drawing
-		GUILayout.BeginArea(new Rect(Screen.width - 240, 32, 240, Screen.height - 32));
+		GUILayout.BeginArea(new Rect(Screen.width - RESettings.HierarchyWidth, RESettings.WindowHeaderHeight, RESettings.HierarchyWidth, Screen.height - RESettings.WindowHeaderHeight));
 		GUILayout.BeginHorizontal(GUI.skin.box);
 		
 		m_WorkspaceHierarchyScrollVector = GUILayout.BeginScrollView(m_WorkspaceHierarchyScrollVector);
@@ -449,7 +449,7 @@ public class REMain : MonoBehaviour
 		GUILayout.EndHorizontal();
 		GUILayout.EndArea();
 		
-		return new Rect(Screen.width - 240, 0, 240, Screen.height).Contains(Event.current.mousePosition);
+		return new Rect(Screen.width - RESettings.HierarchyWidth, 0, RESettings.HierarchyWidth, Screen.height).Contains(Event.current.mousePosition);
 	}
 	
 	private void DrawInspectorWindow(REBaseInstance obj)
@@ -465,7 +465,7 @@ public class REMain : MonoBehaviour
 	private bool DrawToolbox()
 	{
 		// Edge toolbox
-		GUILayout.BeginArea(new Rect(0, 0, 75, Screen.height), GUI.skin.box);
+		GUILayout.BeginArea(new Rect(0, 0, RESettings.ToolboxWidth, Screen.height), GUI.skin.box);
 		
 		if(GUILayout.Button("New Seg."))
 		{
@@ -518,7 +518,7 @@ public class REMain : MonoBehaviour
 		
 		GUILayout.EndArea();
 		
-		return new Rect(0, 0, 75, Screen.height).Contains(Event.current.mousePosition);
+		return new Rect(0, 0, RESettings.ToolboxWidth, Screen.height).Contains(Event.current.mousePosition);
 	}
 	
 	private void StartTest()
@@ -538,7 +538,7 @@ public class REMain : MonoBehaviour
 	public void OnScreenSizeChanged()
 	{
 		m_ScreenSize = new Vector2(Screen.width, Screen.height);
-		m_WarningFaceRect = new Rect(Screen.width - 240 - m_WarningFace.width, 0, m_WarningFace.width, m_WarningFace.height);
+		m_WarningFaceRect = new Rect(Screen.width - RESettings.HierarchyWidth - m_WarningFace.width, 0, m_WarningFace.width, m_WarningFace.height);
 		BaseWindow.ReportResolutionChange();
 
 		foreach(var selectedObj in m_SelectedHierarchyObjects)
