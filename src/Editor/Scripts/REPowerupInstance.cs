@@ -292,36 +292,34 @@ public class REPowerupInstance : REBaseInstance
 	
 	public override void _Update(float dt)
 	{
-	    const float v = 4f;
-	    
 		if (Input.GetKey(KeyCode.W))
 		{
-			this.Data.Position += new Vector3(0, 0, 2 * 4f * dt);
+			this.Data.Position += new Vector3(0, 0, RESettings.ObjectMoveSpeedZ * dt);
 		}
 		
 		if (Input.GetKey(KeyCode.S))
 		{
-			this.Data.Position += new Vector3(0, 0, -2 * 4f * dt);
+			this.Data.Position += new Vector3(0, 0, -RESettings.ObjectMoveSpeedZ * dt);
 		}
 		
 		if (Input.GetKey(KeyCode.A))
 		{
-			this.Data.Position += new Vector3(-v * dt, 0, 0);
+			this.Data.Position += new Vector3(-RESettings.ObjectMoveSpeedX * dt, 0, 0);
 		}
 		
 		if (Input.GetKey(KeyCode.D) && !REUtility.CommandControlHeld())
 		{
-			this.Data.Position += new Vector3(v * dt, 0, 0);
+			this.Data.Position += new Vector3(RESettings.ObjectMoveSpeedX * dt, 0, 0);
 		}
 		
 		if (Input.GetKey(KeyCode.R))
 		{
-			this.Data.Position += new Vector3(0, 2f * dt, 0);
+			this.Data.Position += new Vector3(0, RESettings.ObjectMoveSpeedY * dt, 0);
 		}
 		
 		if (Input.GetKey(KeyCode.F))
 		{
-			this.Data.Position += new Vector3(0, -2f * dt, 0);
+			this.Data.Position += new Vector3(0, -RESettings.ObjectMoveSpeedY * dt, 0);
 		}
 
 		if (Input.GetKeyDown(KeyCode.D) && REUtility.CommandControlHeld())
@@ -335,7 +333,7 @@ public class REPowerupInstance : REBaseInstance
 
 			if (position.x <= 0)
 			{
-				position.x = -1.5f;
+				position.x = -RESettings.LaneWidth;
 			}
 			else
 			{
@@ -351,7 +349,7 @@ public class REPowerupInstance : REBaseInstance
 
 			if (position.x >= 0)
 			{
-				position.x = 1.5f;
+				position.x = RESettings.LaneWidth;
 			}
 			else
 			{

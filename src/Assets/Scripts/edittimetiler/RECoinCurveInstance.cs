@@ -258,27 +258,27 @@ public class RECoinCurveInstance : REBaseInstance
 	{
 		if(Input.GetKey(KeyCode.W))
 		{
-			Data.Position += new Vector3(0, 0, 8 * dt);					
+			Data.Position += new Vector3(0, 0, RESettings.ObjectMoveSpeedZ * dt);					
 		}
 		if(Input.GetKey(KeyCode.S))
 		{
-			Data.Position += new Vector3(0, 0, -8 * dt);
+			Data.Position += new Vector3(0, 0, -RESettings.ObjectMoveSpeedZ * dt);
 		}
 		if(Input.GetKey(KeyCode.A))
 		{
-			Data.Position += new Vector3(-4 * dt, 0, 0);							
+			Data.Position += new Vector3(-RESettings.ObjectMoveSpeedX * dt, 0, 0);							
 		}
 		if(Input.GetKey(KeyCode.D) && !REUtility.CommandControlHeld())
 		{
-			Data.Position += new Vector3(4 * dt, 0, 0);																
+			Data.Position += new Vector3(RESettings.ObjectMoveSpeedX * dt, 0, 0);																
 		}
 		if(Input.GetKey(KeyCode.R))
 		{
-			Data.Position += new Vector3(0, 2 * dt, 0);											
+			Data.Position += new Vector3(0, RESettings.ObjectMoveSpeedY * dt, 0);											
 		}
 		if(Input.GetKey(KeyCode.F))
 		{
-			Data.Position += new Vector3(0, -2 * dt, 0);
+			Data.Position += new Vector3(0, -RESettings.ObjectMoveSpeedY * dt, 0);
 		}
 		if(Input.GetKeyDown(KeyCode.D) && REUtility.CommandControlHeld())
 		{
@@ -289,7 +289,7 @@ public class RECoinCurveInstance : REBaseInstance
 			Vector3 pos = Data.Position;
 			if(pos.x <= 0)
 			{
-				pos.x = -1.5f;
+				pos.x = -RESettings.LaneWidth;
 			}
 			else
 			{
@@ -302,7 +302,7 @@ public class RECoinCurveInstance : REBaseInstance
 			Vector3 pos = Data.Position;
 			if(pos.x >= 0)
 			{
-				pos.x = 1.5f;
+				pos.x = RESettings.LaneWidth;
 			}
 			else
 			{

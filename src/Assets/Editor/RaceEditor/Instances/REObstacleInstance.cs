@@ -585,22 +585,22 @@ public class REObstacleInstance : REBaseInstance
     {
         Vector3 moveDelta = Vector3.zero;
         if (Input.GetKey(KeyCode.W))
-            moveDelta += new Vector3(0.0f, 0.0f, 8f * dt);
+            moveDelta += new Vector3(0.0f, 0.0f, RESettings.ObjectMoveSpeedZ * dt);
         if (Input.GetKey(KeyCode.S))
-            moveDelta += new Vector3(0.0f, 0.0f, -8f * dt);
+            moveDelta += new Vector3(0.0f, 0.0f, -RESettings.ObjectMoveSpeedZ * dt);
         if (Input.GetKey(KeyCode.A))
-            moveDelta += new Vector3(-4f * dt, 0.0f, 0.0f);
+            moveDelta += new Vector3(-RESettings.ObjectMoveSpeedX * dt, 0.0f, 0.0f);
         if (Input.GetKey(KeyCode.D) && !REUtility.CommandControlHeld())
-            moveDelta += new Vector3(4f * dt, 0.0f, 0.0f);
+            moveDelta += new Vector3(RESettings.ObjectMoveSpeedX * dt, 0.0f, 0.0f);
         if (Input.GetKey(KeyCode.R))
-            moveDelta += new Vector3(0.0f, 2f * dt, 0.0f);
+            moveDelta += new Vector3(0.0f, RESettings.ObjectMoveSpeedY * dt, 0.0f);
         if (Input.GetKey(KeyCode.F))
-            moveDelta += new Vector3(0.0f, -2f * dt, 0.0f);
+            moveDelta += new Vector3(0.0f, -RESettings.ObjectMoveSpeedY * dt, 0.0f);
         Vector3 rotateDelta = Vector3.zero;
         if (Input.GetKey(KeyCode.Q))
-            rotateDelta += new Vector3(0.0f, -50f * dt, 0.0f);
+            rotateDelta += new Vector3(0.0f, -RESettings.ObjectMoveSpeedRot * dt, 0.0f);
         if (Input.GetKey(KeyCode.E))
-            rotateDelta += new Vector3(0.0f, 50f * dt, 0.0f);
+            rotateDelta += new Vector3(0.0f, RESettings.ObjectMoveSpeedRot * dt, 0.0f);
         if (REUtility.ShiftHeld())
         {
             this.Data.EndPosition += moveDelta;
@@ -655,13 +655,13 @@ public class REObstacleInstance : REBaseInstance
             if (REUtility.ShiftHeld())
             {
                 Vector3 endPosition = this.Data.EndPosition;
-                endPosition.x = endPosition.x > 0.0f ? 0.0f : -1.5f;
+                endPosition.x = endPosition.x > 0.0f ? 0.0f : -RESettings.LaneWidth;
                 this.Data.EndPosition = endPosition;
             }
             else
             {
                 Vector3 startPosition = this.Data.StartPosition;
-                startPosition.x = startPosition.x > 0.0f ? 0.0f : -1.5f;
+                startPosition.x = startPosition.x > 0.0f ? 0.0f : -RESettings.LaneWidth;
                 if (this.Data.StartPosition == this.Data.EndPosition)
                     this.Data.StartPosition = this.Data.EndPosition = startPosition;
                 else
@@ -673,13 +673,13 @@ public class REObstacleInstance : REBaseInstance
         if (REUtility.ShiftHeld())
         {
             Vector3 endPosition = this.Data.EndPosition;
-            endPosition.x = endPosition.x < 0.0f ? 0.0f : 1.5f;
+            endPosition.x = endPosition.x < 0.0f ? 0.0f : RESettings.LaneWidth;
             this.Data.EndPosition = endPosition;
         }
         else
         {
             Vector3 startPosition = this.Data.StartPosition;
-            startPosition.x = startPosition.x < 0.0f ? 0.0f : 1.5f;
+            startPosition.x = startPosition.x < 0.0f ? 0.0f : RESettings.LaneWidth;
             if (this.Data.StartPosition == this.Data.EndPosition)
                 this.Data.StartPosition = this.Data.EndPosition = startPosition;
             else
