@@ -62,7 +62,7 @@ public class RESegmentInstance : REBaseInstance
                     for (int i = 0; i < this.m_Tiles.Count; i++)
         			{
         				this.m_Tiles[i].CurrentParent = this;
-        				this.m_Tiles[i]._AddToScene(this.RenderParent, new Vector3(0, 0, 39.99f * i));
+        				this.m_Tiles[i]._AddToScene(this.RenderParent, new Vector3(0, 0, GameConstants.CellSpacing * i));
         			}
 	            }
 	        }
@@ -193,7 +193,7 @@ public class RESegmentInstance : REBaseInstance
     {
         GUILayout.BeginHorizontal();
         REUtility.Label(Name);
-        REUtility.Label("Polys: " + this.GetMaxPolys(6));
+        REUtility.Label("Polys: " + this.GetMaxPolys(RESettings.NumTilesToCheckForLimits));
         if (GUILayout.Button("Rename"))
         {
             REMain.Instance.PendingGUIOperations.Add(delegate {
@@ -334,7 +334,7 @@ public class RESegmentInstance : REBaseInstance
 		for (int i = 0; i < this.m_Tiles.Count; i++)
 		{
 			this.m_Tiles[i].CurrentParent = this;
-			this.m_Tiles[i]._AddToScene(this.RenderParent, new Vector3(0, 0, 39.99f * i));
+			this.m_Tiles[i]._AddToScene(this.RenderParent, new Vector3(0, 0, GameConstants.CellSpacing * i));
 		}
         
         this._RefreshPositions();
@@ -370,7 +370,7 @@ public class RESegmentInstance : REBaseInstance
         float height = 0;
         for (int i = 0; i < this.m_Tiles.Count; i++)
         {
-            this.m_Tiles[i]._SetPosition(new Vector3(0f, height, 39.99f * i));
+            this.m_Tiles[i]._SetPosition(new Vector3(0f, height, GameConstants.CellSpacing * i));
 
             if (this.m_Tiles[i].data.Type == enCellType.Hill_Down)
             {
@@ -441,7 +441,7 @@ public class RESegmentInstance : REBaseInstance
         
         if(addToScene)
         {
-            t._AddToScene(this.RenderParent, new Vector3(0, 0, 39.99f * this.m_Tiles.IndexOf(t)));
+            t._AddToScene(this.RenderParent, new Vector3(0, 0, GameConstants.CellSpacing * this.m_Tiles.IndexOf(t)));
         }
         
         this._RefreshPositions();

@@ -85,7 +85,7 @@ public class REMain : MonoBehaviour
 		BaseWindow.ReportRefreshRequired();
 	}
 	
-	public static float TestingSpeed = 0.4f;
+	public static float TestingSpeed = GameConstants.MinSpeed;
 	
 	void Update()
 	{
@@ -128,7 +128,7 @@ public class REMain : MonoBehaviour
 
 		for(int i = 0; i < m_WorkspaceSegments.Count; i++)
 		{
-			m_WorkspaceSegments[i].MaxPolyCount = m_WorkspaceSegments[i].GetMaxPolys((int) ObstacleManager.StopperStrategy.Tiles);
+			m_WorkspaceSegments[i].MaxPolyCount = m_WorkspaceSegments[i].GetMaxPolys(RESettings.NumTilesToCheckForLimits);
 		}
 
 		UpdateSelectedObjects();
@@ -168,17 +168,17 @@ public class REMain : MonoBehaviour
 		if(Input.GetKey(KeyCode.Equals))
 			RESettings.Gridstep += 0.2f * Time.deltaTime;
 		if(Input.GetKey(KeyCode.Backspace))
-			RESettings.Gridstep = 1.5f;
+			RESettings.Gridstep = RESettings.GridStepDefault;
 
 		if(Input.GetKey(KeyCode.Comma))
 		{
 			TestingSpeed -= 0.2f * Time.deltaTime;
-			TestingSpeed = Mathf.Max(TestingSpeed, 0.4f);
+			TestingSpeed = Mathf.Max(TestingSpeed, GameConstants.MinSpeed);
 		}
 		if(Input.GetKey(KeyCode.Period))
 		{
 			TestingSpeed += 0.2f * Time.deltaTime;
-			TestingSpeed = Mathf.Min(TestingSpeed, 0.8f);
+			TestingSpeed = Mathf.Min(TestingSpeed, GameConstants.MaxSpeed);
 		}
 	}
 	
@@ -190,9 +190,9 @@ public class REMain : MonoBehaviour
 		m_CameraTarget = new GameObject("Camera Target");
 		m_SmoothFollowCamera.target = m_CameraTarget.transform;
 		m_SmoothFollowCamera.MaxDistance = 100.0f;
-		m_SmoothFollowCamera.rotationDamping = 20.0f;
-		m_SmoothFollowCamera.heightDamping = 20.0f;
-		m_SmoothFollowCamera.distanceDamping = 20.0f;	
+		m_SmoothFollowCamera.rotationDamping = RESettings.CameraRotationDamping;
+		m_SmoothFollowCamera.heightDamping = RESettings.CameraHeightDamping;
+		m_SmoothFollowCamera.distanceDamping = RESettings.CameraDistanceDamping;	
 		
 		m_CameraZoom = 1;
 		m_CameraHeight = 1;
@@ -221,18 +221,18 @@ public class REMain : MonoBehaviour
 		m_CameraTarget.transform.position = m_CameraTargetPosition;
 		
 		if(Input.GetKey(KeyCode.LeftArrow))
-			m_CameraTarget.transform.Rotate(0, 140 * Time.deltaTime, 0);
+			m_CameraTarget.transform.Rotate(0, RESettings.CameraRotationSpeed * Time.deltaTime, 0);
 		if(Input.GetKey(KeyCode.RightArrow))
-			m_CameraTarget.transform.Rotate(0, -140 * Time.deltaTime, 0);
+			m_CameraTarget.transform.Rotate(0, -RESettings.CameraRotationSpeed * Time.deltaTime, 0);
 		
 		float change = 0.0f;
 		if(Input.GetKey(KeyCode.UpArrow))
 		{
-			change -= 1.0f * Time.deltaTime;	
+			change -= RESettings.CameraZoomSpeed * Time.deltaTime;	
 		}
 		if(Input.GetKey(KeyCode.DownArrow))
 		{
-			change += 1.0f * Time.deltaTime;	
+			change += RESettings.CameraZoomSpeed * Time.deltaTime;	
 		}
 		
 		// Zoom change
@@ -252,8 +252,8 @@ public class REMain : MonoBehaviour
 		if(m_CameraHeight <= 0.01f)
 			m_CameraHeight = 0.01f;
 		
-		m_SmoothFollowCamera.height = 30 * m_CameraHeight;
-		m_SmoothFollowCamera.TargetDistance = 30 * m_CameraZoom;
+		m_SmoothFollowCamera.height = RESettings.CameraDefaultHeight * m_CameraHeight;
+		m_SmoothFollowCamera.TargetDistance = RESettings.CameraDefaultDistance * m_CameraZoom;
 	
 		// Change to perspective		
 		if(Input.GetKeyDown(KeyCode.P))
@@ -294,7 +294,7 @@ public class REMain : MonoBehaviour
 		
 		REUtility.Label("Cam Zoom: " + m_CameraZoom.ToString("N2") + "   /   Cam Height: " + m_CameraHeight.ToString("N2"));
 		REUtility.Label("Grid Size: " + RESettings.Gridstep.ToString("N1"));
-		REUtility.Label("Testing Speeds: " + string.Format("Min[{0:N3}] / Current[{1:N3}] / Max[{2:N3}]", 0.4f, TestingSpeed, 0.8f));
+		REUtility.Label("Testing Speeds: " + string.Format("Min[{0:N3}] / Current[{1:N3}] / Max[{2:N3}]", GameConstants.MinSpeed, TestingSpeed, GameConstants.MaxSpeed));
 		
 		GUILayout.Space(40);
 		
@@ -348,9 +348,9 @@ public class REMain : MonoBehaviour
 				new Rect(Screen.width * 0.2f, Screen.height * 0.2f, Screen.width * 0.6f, Screen.height * 0.3f), 
 				TestingSpeed, 
 				minScroll, 
-				0.4f, 
-				0.8f + minScroll);
-			if(TestingSpeed > 0.4f)
+				GameConstants.MinSpeed, 
+				GameConstants.MaxSpeed + minScroll);
+			if(TestingSpeed > GameConstants.MinSpeed)
 			{
 				IsIncrementingSpeed = false;
 				GUI.Label(
@@ -389,7 +389,7 @@ public class REMain : MonoBehaviour
 		for(int i = 0; i < m_MasterSegments.Count; i++)
 		{
 			int maxPoly = m_MasterSegments[i].MaxPolyCount;
-			if(maxPoly > 25000)
+			if(maxPoly > RESettings.PolyCountWarning)
 			{
 				m_PolyWarning = true;
 				
@@ -400,7 +400,7 @@ public class REMain : MonoBehaviour
 					drawTitle = false;
 				}
 				
-				if(maxPoly > 30000)
+				if(maxPoly > RESettings.PolyCountError)
 				{
 					GUI.color = Color.red;	
 				}
@@ -1132,7 +1132,7 @@ public class REMain : MonoBehaviour
 			}
 		}
 		
-		while(DebugLogs.Count > 5000)
+		while(DebugLogs.Count > RESettings.MaxDebugLogs)
 			DebugLogs.RemoveAt(0);
 	}
 }
