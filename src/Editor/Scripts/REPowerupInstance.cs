@@ -37,12 +37,12 @@ public class REPowerupInstance : REBaseInstance
 		m_PositionWidget.OnPositionChanged += OnGUIPositionChanged;
 	}
 	
-	private static Rect m_InspectorWindowRect = new Rect(Screen.width - 240 - 270, Screen.height - 700 + 32, 270, 668);
+	private static Rect m_InspectorWindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight + RESettings.WindowHeaderHeight, RESettings.InspectorWidth, RESettings.InspectorHeight - RESettings.WindowHeaderHeight);
 	public override void _DrawGUIInHierarchy(int level)
 	{
 		GUILayout.BeginHorizontal();
 		
-		GUILayout.Space(20 * level);
+		GUILayout.Space(RESettings.HeirarchyTabSize * level);
 		
 		if (_Selected)
 		{
@@ -94,11 +94,10 @@ public class REPowerupInstance : REBaseInstance
 	{
 		GUILayout.BeginHorizontal();
 		REUtility.Label("Type:");
-		int newSelectedListItem = this.m_TypeDropDown.List(new Rect(0, 0, 100f, 16f), m_PowerupTypeDropdownContent, GUI.skin.box, GUI.skin.button);
-		PowerUpType newTileType = (PowerUpType)(newSelectedListItem);
-		if (newTileType != this.Data.PowType)
+		PowerUpType newType = (PowerUpType)this.m_TypeDropDown.List(new Rect(0, 0, 100f, 16f), m_PowerupTypeDropdownContent, GUI.skin.box, GUI.skin.button);
+		if (newType != this.Data.PowType)
 		{
-			this.Data.PowType = newTileType;
+			this.Data.PowType = newType;
 		}
 		GUILayout.EndHorizontal();
 	}
@@ -136,7 +135,7 @@ public class REPowerupInstance : REBaseInstance
 
 	private void UpdateInspectorRect()
 	{
-		m_InspectorWindowRect = new Rect(Screen.width - 240 - 270, Screen.height - 700 + 32, 270, 668);
+		m_InspectorWindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight + RESettings.WindowHeaderHeight, RESettings.InspectorWidth, RESettings.InspectorHeight - RESettings.WindowHeaderHeight);
 	}
 
 	public override string _GetHeirarchyName()
@@ -293,36 +292,34 @@ public class REPowerupInstance : REBaseInstance
 	
 	public override void _Update(float dt)
 	{
-	    const float v = 4f;
-	    
 		if (Input.GetKey(KeyCode.W))
 		{
-			this.Data.Position += new Vector3(0, 0, 2 * 4f * dt);
+			this.Data.Position += new Vector3(0, 0, RESettings.ObjectMoveSpeedZ * dt);
 		}
 		
 		if (Input.GetKey(KeyCode.S))
 		{
-			this.Data.Position += new Vector3(0, 0, -2 * 4f * dt);
+			this.Data.Position += new Vector3(0, 0, -RESettings.ObjectMoveSpeedZ * dt);
 		}
 		
 		if (Input.GetKey(KeyCode.A))
 		{
-			this.Data.Position += new Vector3(-v * dt, 0, 0);
+			this.Data.Position += new Vector3(-RESettings.ObjectMoveSpeedX * dt, 0, 0);
 		}
 		
 		if (Input.GetKey(KeyCode.D) && !REUtility.CommandControlHeld())
 		{
-			this.Data.Position += new Vector3(v * dt, 0, 0);
+			this.Data.Position += new Vector3(RESettings.ObjectMoveSpeedX * dt, 0, 0);
 		}
 		
 		if (Input.GetKey(KeyCode.R))
 		{
-			this.Data.Position += new Vector3(0, 2f * dt, 0);
+			this.Data.Position += new Vector3(0, RESettings.ObjectMoveSpeedY * dt, 0);
 		}
 		
 		if (Input.GetKey(KeyCode.F))
 		{
-			this.Data.Position += new Vector3(0, -2f * dt, 0);
+			this.Data.Position += new Vector3(0, -RESettings.ObjectMoveSpeedY * dt, 0);
 		}
 
 		if (Input.GetKeyDown(KeyCode.D) && REUtility.CommandControlHeld())
@@ -336,7 +333,7 @@ public class REPowerupInstance : REBaseInstance
 
 			if (position.x <= 0)
 			{
-				position.x = -1.5f;
+				position.x = -RESettings.LaneWidth;
 			}
 			else
 			{
@@ -352,7 +349,7 @@ public class REPowerupInstance : REBaseInstance
 
 			if (position.x >= 0)
 			{
-				position.x = 1.5f;
+				position.x = RESettings.LaneWidth;
 			}
 			else
 			{

@@ -18,7 +18,7 @@ public class RESegmentInstance : REBaseInstance
     public List<RETileInstance> m_Tiles = new List<RETileInstance>();
     public GameObject RenderParent;
     
-	private static GUIContent[] m_TileTypeDropdownContent;
+	private static GUIContent[] m_LocationDropdownContent;
 	private bool m_IsDirty = true;
 	private GUIPopup m_TypeDropDown = new GUIPopup();
 	private string m_MinSpawnStr = "0";
@@ -26,14 +26,14 @@ public class RESegmentInstance : REBaseInstance
 
     public RESegmentInstance() : base()
     {
-	    if (m_TileTypeDropdownContent == null)
+	    if (m_LocationDropdownContent == null)
 		{
-			string[] tileTypeNames = Enum.GetNames(typeof(SegmentSpawnLoc));
-			m_TileTypeDropdownContent = new GUIContent[tileTypeNames.Length];
+			string[] locationNames = Enum.GetNames(typeof(SegmentSpawnLoc));
+			m_LocationDropdownContent = new GUIContent[locationNames.Length];
 			
-			for (int i = 0; i < tileTypeNames.Length; i++)
+			for (int i = 0; i < locationNames.Length; i++)
 			{
-				m_TileTypeDropdownContent[i] = new GUIContent(tileTypeNames[i]);
+				m_LocationDropdownContent[i] = new GUIContent(locationNames[i]);
 			}
 		}
 	    
@@ -62,7 +62,7 @@ public class RESegmentInstance : REBaseInstance
                     for (int i = 0; i < this.m_Tiles.Count; i++)
         			{
         				this.m_Tiles[i].CurrentParent = this;
-        				this.m_Tiles[i]._AddToScene(this.RenderParent, new Vector3(0, 0, 39.99f * i));
+        				this.m_Tiles[i]._AddToScene(this.RenderParent, new Vector3(0, 0, GameConstants.CellSpacing * i));
         			}
 	            }
 	        }
@@ -77,12 +77,12 @@ public class RESegmentInstance : REBaseInstance
 		}
 	}
 	
-    private static Rect m_InspectorWindowRect = new Rect((Screen.width - 240 - 270), (Screen.height - 700 + 32), 270, 668);
+    private static Rect m_InspectorWindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight + RESettings.WindowHeaderHeight, RESettings.InspectorWidth, RESettings.InspectorHeight - RESettings.WindowHeaderHeight);
     public override void _DrawGUIInHierarchy(int level)
     {
         GUILayout.BeginHorizontal();
 
-        GUILayout.Space(20 * level);
+        GUILayout.Space(RESettings.HeirarchyTabSize * level);
 
         if (GUILayout.Button(_Expanded ? "-" : "+", GUILayout.Width(20), GUILayout.Height(20)))
         {
@@ -179,13 +179,11 @@ public class RESegmentInstance : REBaseInstance
 		GUILayout.BeginHorizontal();
 		REUtility.Label("Type:");
 		
-		int newSelectedListItem = this.m_TypeDropDown.List(new Rect(0, 0, 100f, 16f), m_TileTypeDropdownContent, GUI.skin.box, GUI.skin.button);
-
-		SegmentSpawnLoc newTileType = (SegmentSpawnLoc)(newSelectedListItem);
+		SegmentSpawnLoc newLocation = (SegmentSpawnLoc)this.m_TypeDropDown.List(new Rect(0, 0, 100f, 16f), m_LocationDropdownContent, GUI.skin.box, GUI.skin.button);
 		
-		if (newTileType != this.SegmentLocation)
+		if (newLocation != this.SegmentLocation)
 		{
-			this.SegmentLocation = newTileType;
+			this.SegmentLocation = newLocation;
 		}
 		
 		GUILayout.EndHorizontal();
@@ -195,7 +193,7 @@ public class RESegmentInstance : REBaseInstance
     {
         GUILayout.BeginHorizontal();
         REUtility.Label(Name);
-        REUtility.Label("Polys: " + this.GetMaxPolys(6));
+        REUtility.Label("Polys: " + this.GetMaxPolys(RESettings.NumTilesToCheckForLimits));
         if (GUILayout.Button("Rename"))
         {
             REMain.Instance.PendingGUIOperations.Add(delegate {
@@ -249,8 +247,7 @@ public class RESegmentInstance : REBaseInstance
         
         if (GUILayout.Button("Add Existing Tile"))
         {
-	        TileExplorerWindow dialog = BaseWindow.GetWindow<TileExplorerWindow>();
-            dialog.Open();
+	        BaseWindow.GetWindow<TileExplorerWindow>().Open();
         }
         GUILayout.EndHorizontal();
         GUILayout.Space(32);
@@ -279,7 +276,7 @@ public class RESegmentInstance : REBaseInstance
     
     private void UpdateInspectorRect()
     {
-        m_InspectorWindowRect = new Rect((Screen.width - 240 - 270), (Screen.height - 700 + 32), 270, 668);
+        m_InspectorWindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight + RESettings.WindowHeaderHeight, RESettings.InspectorWidth, RESettings.InspectorHeight - RESettings.WindowHeaderHeight);
     }
     
     public override int _GetPolyCountIncludingChildren()
@@ -337,7 +334,7 @@ public class RESegmentInstance : REBaseInstance
 		for (int i = 0; i < this.m_Tiles.Count; i++)
 		{
 			this.m_Tiles[i].CurrentParent = this;
-			this.m_Tiles[i]._AddToScene(this.RenderParent, new Vector3(0, 0, 39.99f * i));
+			this.m_Tiles[i]._AddToScene(this.RenderParent, new Vector3(0, 0, GameConstants.CellSpacing * i));
 		}
         
         this._RefreshPositions();
@@ -373,7 +370,7 @@ public class RESegmentInstance : REBaseInstance
         float height = 0;
         for (int i = 0; i < this.m_Tiles.Count; i++)
         {
-            this.m_Tiles[i]._SetPosition(new Vector3(0f, height, 39.99f * i));
+            this.m_Tiles[i]._SetPosition(new Vector3(0f, height, GameConstants.CellSpacing * i));
 
             if (this.m_Tiles[i].data.Type == enCellType.Hill_Down)
             {
@@ -444,7 +441,7 @@ public class RESegmentInstance : REBaseInstance
         
         if(addToScene)
         {
-            t._AddToScene(this.RenderParent, new Vector3(0, 0, 39.99f * this.m_Tiles.IndexOf(t)));
+            t._AddToScene(this.RenderParent, new Vector3(0, 0, GameConstants.CellSpacing * this.m_Tiles.IndexOf(t)));
         }
         
         this._RefreshPositions();

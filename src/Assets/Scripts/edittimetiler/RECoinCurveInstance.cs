@@ -28,11 +28,11 @@ public class RECoinCurveInstance : REBaseInstance
 
 		if(m_JumpTypeDropdownContent == null)
 		{
-			string[] arr = System.Enum.GetNames(typeof(CoinCurveGenerator.JumpType));
-			m_JumpTypeDropdownContent = new GUIContent[arr.Length];
-			for(int i = 0; i < arr.Length; ++i)
+			string[] jumpTypeNames = System.Enum.GetNames(typeof(CoinCurveGenerator.JumpType));
+			m_JumpTypeDropdownContent = new GUIContent[jumpTypeNames.Length];
+			for(int i = 0; i < jumpTypeNames.Length; ++i)
 			{
-				m_JumpTypeDropdownContent[i] = new GUIContent(arr[i]);
+				m_JumpTypeDropdownContent[i] = new GUIContent(jumpTypeNames[i]);
 			}
 		}
 
@@ -45,7 +45,7 @@ public class RECoinCurveInstance : REBaseInstance
 	public override void _DrawGUIInHierarchy(int level)
 	{
 		GUILayout.BeginHorizontal();
-		GUILayout.Space(20 * level);
+		GUILayout.Space(RESettings.HeirarchyTabSize * level);
 		if(_Selected)
 		{
 			REUtility.Label(_GetHeirarchyName(), RESettings.LabelSelectedStyle);																
@@ -65,14 +65,13 @@ public class RECoinCurveInstance : REBaseInstance
 		GUILayout.EndHorizontal();
 	}	
 	
-	static Rect m_InspectorWindowRect = new Rect(Screen.width - 240 - 270, Screen.height - 700 + 32, 270, 668);
+	static Rect m_InspectorWindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight + RESettings.WindowHeaderHeight, RESettings.InspectorWidth, RESettings.InspectorHeight - RESettings.WindowHeaderHeight);
 	
 	void DrawJumpType()
 	{
 		GUILayout.BeginHorizontal();
 		REUtility.Label("Type Of Jump:");
-		int chosenIndex = m_JumpTypeDropdown.List(new Rect(0, 0, 100, 16), m_JumpTypeDropdownContent, GUI.skin.box, GUI.skin.button);
-		CoinCurveGenerator.JumpType jump = (CoinCurveGenerator.JumpType)chosenIndex;
+		CoinCurveGenerator.JumpType jump = (CoinCurveGenerator.JumpType)m_JumpTypeDropdown.List(new Rect(0, 0, 100, 16), m_JumpTypeDropdownContent, GUI.skin.box, GUI.skin.button);
 		if(jump != Data.JumpType)
 		{
 			Data.JumpType = jump;
@@ -132,7 +131,7 @@ public class RECoinCurveInstance : REBaseInstance
 	
 	void UpdateInspectorRect()
 	{
-		m_InspectorWindowRect = new Rect(Screen.width - 240 - 270, Screen.height - 700 + 32, 270, 668);
+		m_InspectorWindowRect = new Rect(Screen.width - RESettings.HierarchyWidth - RESettings.InspectorWidth, Screen.height - RESettings.InspectorHeight + RESettings.WindowHeaderHeight, RESettings.InspectorWidth, RESettings.InspectorHeight - RESettings.WindowHeaderHeight);
 	}
 
 	public override string _GetHeirarchyName()
@@ -259,27 +258,27 @@ public class RECoinCurveInstance : REBaseInstance
 	{
 		if(Input.GetKey(KeyCode.W))
 		{
-			Data.Position += new Vector3(0, 0, 8 * dt);					
+			Data.Position += new Vector3(0, 0, RESettings.ObjectMoveSpeedZ * dt);					
 		}
 		if(Input.GetKey(KeyCode.S))
 		{
-			Data.Position += new Vector3(0, 0, -8 * dt);
+			Data.Position += new Vector3(0, 0, -RESettings.ObjectMoveSpeedZ * dt);
 		}
 		if(Input.GetKey(KeyCode.A))
 		{
-			Data.Position += new Vector3(-4 * dt, 0, 0);							
+			Data.Position += new Vector3(-RESettings.ObjectMoveSpeedX * dt, 0, 0);							
 		}
 		if(Input.GetKey(KeyCode.D) && !REUtility.CommandControlHeld())
 		{
-			Data.Position += new Vector3(4 * dt, 0, 0);																
+			Data.Position += new Vector3(RESettings.ObjectMoveSpeedX * dt, 0, 0);																
 		}
 		if(Input.GetKey(KeyCode.R))
 		{
-			Data.Position += new Vector3(0, 2 * dt, 0);											
+			Data.Position += new Vector3(0, RESettings.ObjectMoveSpeedY * dt, 0);											
 		}
 		if(Input.GetKey(KeyCode.F))
 		{
-			Data.Position += new Vector3(0, -2 * dt, 0);
+			Data.Position += new Vector3(0, -RESettings.ObjectMoveSpeedY * dt, 0);
 		}
 		if(Input.GetKeyDown(KeyCode.D) && REUtility.CommandControlHeld())
 		{
@@ -290,7 +289,7 @@ public class RECoinCurveInstance : REBaseInstance
 			Vector3 pos = Data.Position;
 			if(pos.x <= 0)
 			{
-				pos.x = -1.5f;
+				pos.x = -RESettings.LaneWidth;
 			}
 			else
 			{
@@ -303,7 +302,7 @@ public class RECoinCurveInstance : REBaseInstance
 			Vector3 pos = Data.Position;
 			if(pos.x >= 0)
 			{
-				pos.x = 1.5f;
+				pos.x = RESettings.LaneWidth;
 			}
 			else
 			{
