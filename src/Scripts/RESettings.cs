@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Magic.Matrix;
 
 public class RESettings
 {
