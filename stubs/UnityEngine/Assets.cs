@@ -218,10 +218,10 @@ namespace UnityEngine
             foreach (Component c in source.m_Components)
             {
                 if (c is Transform || c.m_Destroyed) continue;
-                Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
-                cc.m_GameObject = copy;
-                copy.m_Components.Add(cc);
-                map[c] = cc;
+                Component copied = (Component)Activator.CreateInstance(c.GetType(), true);
+                copied.m_GameObject = copy;
+                copy.m_Components.Add(copied);
+                map[c] = copied;
             }
             foreach (Transform child in source.transform) CopyTree(child.gameObject, copy.transform, map);
             foreach (Component c in copy.m_Components) if (!(c is Transform)) PlayerLoop.ComponentAdded(c);
