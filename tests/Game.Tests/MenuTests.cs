@@ -27,7 +27,7 @@ namespace Game.Tests
         {
             Session session = Play.Returning();
             // Tap To Play's sprite, which the main menu fades out as it leaves.
-            tk2dSprite tapToPlay = ((MenuMain2)UnityEngine.Object.FindObjectOfType(typeof(MenuMain2))).TapToPlayObject.AddComponent<tk2dSprite>();
+            tk2dSprite tapToPlay = UnityEngine.Object.FindObjectOfType<MenuMain2>().TapToPlayObject.AddComponent<tk2dSprite>();
             session.Run("click Shop");
             session.Wait(1);
             session.Run("click FreeCoinGems");

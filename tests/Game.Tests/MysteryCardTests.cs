@@ -9,11 +9,7 @@ namespace Game.Tests
         [Fact]
         public void AMysteryCardBoughtInTheShopAddsTheRewardOfTheCardPicked()
         {
-            Play.FreshProgress();
-            PlayerData.CompletedTutorial = true;
-            PlayerData.Coins = PlayerData.MysteryCardPrice;
-            Session session = Play.Launch("main");
-            session.Wait(7);
+            Session session = Play.Returning(coins: PlayerData.MysteryCardPrice);
 
             session.Run("click Shop");
             session.Wait(1);
